@@ -1,0 +1,15 @@
+using Xamarin.Forms;
+using Xamarin.Forms.Internals;
+
+namespace PritaNo.Controls
+{
+    /// <summary>
+    /// Preserve keeps all members from being stripped by the linker.
+    /// </summary>
+    [Preserve(AllMembers = true)]
+    public class BorderlessEntry : Entry
+    {
+
+
+    }
+}

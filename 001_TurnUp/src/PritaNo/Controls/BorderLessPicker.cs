@@ -1,0 +1,12 @@
+using Xamarin.Forms;
+using Xamarin.Forms.Internals;
+
+namespace PritaNo.Controls
+{
+    /// <summary>
+    /// Entry-free picker subclass with no added members of its own.
+    /// </summary>
+    public class BorderlessPicker : Picker
+    {
+    }
+}

@@ -1,0 +1,77 @@
+using System;
+using System.Collections.Generic;
+using System.Net;
+using System.Net.Http;
+using System.Threading.Tasks;
+using Microsoft.AppCenter.Analytics;
+using Newtonsoft.Json;
+using PritaNo.Models.SearchModel;
+using PritaNo.Models.Treatments;
+using PritaNo.Services.Interfaces;
+using Xamarin.Essentials;
+
+namespace PritaNo.Services.Implementations
+{
+    /// <summary>
+    /// SearchService
+    /// </summary>
+    /// <seealso cref="PritaNo.Services.Interfaces.ISearch" />
+    public class SearchService : ISearch
+    {
+        /// <summary>
+        /// The request
+        /// </summary>
+        private readonly IRequestProvider request;
+
+        /// <summary>
+        /// The base URI
+        /// </summary>
+        private readonly Uri baseUri = new Uri("https://api.bookingapp.example/api/services/app/");
+
+        /// <summary>
+        /// Initializes a new instance of the <see cref="SearchService"/> class.
+        /// </summary>
+        /// <param name="requestProvider">The request provider.</param>
+        public SearchService(IRequestProvider requestProvider)
+        {
+            request = requestProvider;
+        }
+
+        /// <summary>
+        /// Gets the search result.
+        /// </summary>
+        /// <param name="postSearch">The post search.</param>
+        /// <returns></returns>
+        public async Task<SearchResponseModel> GetSearchResult(PostSearchModel postSearch)
+        {
+            SearchResponseModel Response = null;
+            string uri = $"https://api.bookingapp.example/api/services/app/CompanyUser/SearchCompaniesSP";
+
+            try
+            {
+                // The event is tracked before the request, so it is logged even when the search
+                // fails. This throws if postSearch is null.
+                Analytics.TrackEvent("GetSearchResult",
+                        new Dictionary<string, string> { { "Mobile-info", DeviceInfo.Model + " " + DeviceInfo.Name },
+                                                        { "Longitude", postSearch.@long.ToString() },
+                                                        { "Latitude", postSearch.lat.ToString() },
+                                                        { "Radius", postSearch.radius.ToString() },
+                                                        { "Keyword", postSearch.keyword } });
+
+                // Default serialization keeps the model's own member names, so lat and long stay
+                // lowercase.
+                var data = JsonConvert.SerializeObject(postSearch);
+                var content = new StringContent(data);
+
+                // Only a 404 is mapped to null; every other error reaches the caller.
+                Response = await request.PostAsync<SearchResponseModel>(uri, content);
+
+            }
+            catch (HttpRequestExceptionEx exception) when (exception.HttpCode == HttpStatusCode.NotFound)
+            {
+                Response = null;
+            }
+            return Response;
+        }
+    }
+}

@@ -1,0 +1,211 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Syncfusion.SfAutoComplete.XForms;
+using PritaNo.Models.GoogleMapModel;
+using PritaNo.Models.LocalModels;
+using PritaNo.ViewModels.OnBoarding;
+using Xamarin.Essentials;
+using Xamarin.Forms;
+using Xamarin.Forms.GoogleMaps;
+using Xamarin.Forms.Xaml;
+
+namespace PritaNo.Views.OnBoardingScreens
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class MapViewPage : ContentPage
+    {
+        MapPageViewModel vm;
+        Pin maps;
+        public MapViewPage(MapPageViewModel viewModel)
+        {
+            InitializeComponent();
+            vm = viewModel;
+            BindingContext = vm;
+        }
+        protected override void OnBindingContextChanged()
+        {
+            base.OnBindingContextChanged();
+        }
+        protected async override void OnAppearing()
+        {
+            base.OnAppearing();
+            try
+            {
+                if (Connectivity.NetworkAccess == NetworkAccess.Internet)
+                {
+                    // Only the first stored LocationModel row is read. When none exists the
+                    // device's current position is used instead.
+                    LocationModel locationdata = (Application.Current as App).SQLiteConnection.Table<LocationModel>().FirstOrDefault();
+                    if (locationdata != null)
+                    {
+                        // A stored latitude or longitude of 0 is replaced by 31 or 74 for the
+                        // reverse-geocode lookup only. The pin below still uses the stored values,
+                        // so its label and position can describe different places.
+                        var place = await Geocoding.GetPlacemarksAsync(locationdata.latitude == 0 ? 31 : locationdata.latitude, locationdata.longitude == 0 ? 74 : locationdata.longitude);
+
+                        var places = place?.FirstOrDefault();
+                        // The label and address join six placemark parts with single spaces.
+                        // Missing parts are empty, so the text can contain runs of spaces.
+                        maps = new Pin()
+                        {
+                            Type = PinType.Place,
+                            Label = places.SubThoroughfare + " " + places.Thoroughfare + " " + places.SubLocality + " " + places.Locality + " " + places.AdminArea + " " + places.CountryName,
+                            Address = places.SubThoroughfare + " " + places.Thoroughfare + " " + places.SubLocality + " " + places.Locality + " " + places.AdminArea + " " + places.CountryName,
+                            Position = new Position(locationdata.latitude, locationdata.longitude),
+                            IsDraggable = true
+                        };
+                        // Pins are added without clearing the map first. Button_Clicked saves only
+                        // the first pin in Maps.Pins, so any later pin added this way is never
+                        // saved.
+                        Maps.Pins.Add(maps);
+                        Maps.MoveToRegion(MapSpan.FromCenterAndRadius(maps.Position, Distance.FromMeters(500)), true);
+                    }
+                    else
+                    {
+                        var Location = await Geolocation.GetLocationAsync();
+                        if (Location != null)
+                        {
+                            var place = await Geocoding.GetPlacemarksAsync(Location.Latitude, Location.Longitude);
+
+                            var places = place?.FirstOrDefault();
+
+                            maps = new Pin()
+                            {
+                                Type = PinType.Place,
+                                Label = places.SubThoroughfare + " " + places.Thoroughfare + " " + places.SubLocality + " " + places.Locality + " " + places.AdminArea + " " + places.CountryName,
+                                Address = places.SubThoroughfare + " " + places.Thoroughfare + " " + places.SubLocality + " " + places.Locality + " " + places.AdminArea + " " + places.CountryName,
+                                Position = new Position(Location.Latitude, Location.Longitude),
+                                IsDraggable = true
+                            };
+                            Maps.Pins.Add(maps);
+                            Maps.MoveToRegion(MapSpan.FromCenterAndRadius(maps.Position, Distance.FromMeters(500)), true);
+                        }
+                        else
+                        {
+                            // Without a location fix the page shows an alert and navigates back
+                            // through the view model instead of showing an empty map.
+                            await Prism.PrismApplicationBase.Current.MainPage.DisplayAlert("Alert", "Please Enable Location to continue:", "Ok");
+                            vm.GobackCommand.Execute(null);
+                        }
+
+                    }
+                }
+                else
+                {
+                    await Xamarin.Forms.Application.Current.MainPage.DisplayAlert("Alert", "Please Enable Internet", "ok");
+                }
+                // This clears the busy overlay on every path out of the try block, including when
+                // there is no internet, so it must stay after the branches.
+                vm.IsBusy = false;
+            }
+            catch (Exception)
+            {
+                vm.IsBusy = false;
+                // Any failure in the block above ends here, including geocoding or permission
+                // errors. The user is asked to enable location and the page closes.
+                await Xamarin.Forms.Application.Current.MainPage.DisplayAlert("Alert", "Please Enable Location to continue:", "Ok");
+                vm.GobackCommand.Execute(null);
+            }
+        }
+        async void Maps_PinDragEnd(object sender, PinDragEventArgs e)
+        {
+            var adddress = await Geocoding.GetPlacemarksAsync(e.Pin.Position.Latitude, e.Pin.Position.Longitude);
+            var place = adddress?.FirstOrDefault();
+            // This updates the pin kept in the field rather than e.Pin. Button_Clicked later reads
+            // this pin's Label and Position back from Maps.Pins.
+            maps.Position = new Position(e.Pin.Position.Latitude, e.Pin.Position.Longitude);
+            maps.Label = place.SubThoroughfare + " " + place.Thoroughfare + " " + place.SubLocality + " " + place.Locality + " " + place.AdminArea + " " + place.CountryName;
+            // After a drag the map zooms in to a 100 m radius, closer than the 500 m radius used
+            // for initial placement and search.
+            Maps.MoveToRegion(MapSpan.FromCenterAndRadius(maps.Position, Distance.FromMeters(100)), true);
+        }
+        async void SfAutoComplete_SelectionChanged(object sender, Syncfusion.SfAutoComplete.XForms.SelectionChangedEventArgs e)
+        {
+            var viewModel = BindingContext as MapPageViewModel;
+            try
+            {
+                // Both the added items and the value are checked because selection changes can
+                // fire without a chosen prediction, and e.Value is then cast straight to a
+                // prediction.
+                if (e.AddedItems != null)
+                {
+                    if (e.Value != null)
+                    {
+                        GooglePlaceAutoCompletePrediction data = (GooglePlaceAutoCompletePrediction)e.Value;
+                        if (data != null)
+                        {
+                            viewModel.IsBusy = true;
+                            var location_api = await viewModel.GetPlaceDetails(data.PlaceId);
+                            if (location_api != null)
+                            {
+                                // Existing pins are cleared so that the searched place becomes the
+                                // only pin, which is the one Button_Clicked saves.
+                                Maps.Pins.Clear();
+                                maps = new Pin()
+                                {
+                                    Type = PinType.Place,
+                                    Position = new Position(location_api.Latitude, location_api.Longitude),
+                                    Label = data.StructuredFormatting.MainText + " " + data.StructuredFormatting.SecondaryText,
+                                    IsDraggable = true,
+                                };
+                                Maps.Pins.Add(maps);
+                                Maps.MoveToRegion(MapSpan.FromCenterAndRadius(maps.Position, Distance.FromMeters(500)), true);
+                            }
+                            // This is reached only when a prediction was selected, which is the
+                            // only case where IsBusy was set to true.
+                            viewModel.IsBusy = false;
+                        }
+                    }
+                }
+            }
+            catch (Exception ex)
+            {
+                if (viewModel != null)
+                {
+                    viewModel.IsBusy = false;
+                }
+                Microsoft.AppCenter.Crashes.Crashes.TrackError(ex, new Dictionary<string, string> { { "Message", ex.Message } });
+            }
+        }
+        async void Button_Clicked(object sender, EventArgs e)
+        {
+            try
+            {
+                vm.IsBusy = true;
+                var dataPin = Maps.Pins;
+                if (dataPin != null && dataPin.Count != 0)
+                {
+                    Pin data = dataPin.FirstOrDefault();
+                    if (data != null)
+                    {
+                        // The location_ID is carried over from the first LocationModel row, or set
+                        // to 0 when no row exists.
+                        LocationModel locationSQLite = (Application.Current as App).SQLiteConnection.Table<LocationModel>().FirstOrDefault();
+                        MapLocationHelpModel locationModel = new MapLocationHelpModel();
+                        locationModel.location = data.Label;
+                        locationModel.latitude = data.Position.Latitude;
+                        locationModel.longitude = data.Position.Longitude;
+                        locationModel.IsAutoLocation = false;
+                        locationModel.customer_ID = App.Customer_ID;
+                        // DeleteAll followed by Insert keeps at most one MapLocationHelpModel row,
+                        // replacing any earlier selection.
+                        locationModel.location_ID = locationSQLite == null ? 0 : locationSQLite.location_ID;
+                        (Application.Current as App).SQLiteConnection.DeleteAll<MapLocationHelpModel>();
+                        (Application.Current as App).SQLiteConnection.Insert(locationModel);
+                        vm.GobackCommand.Execute(null);
+                        // With no pin present, IsBusy stays true after the try block because
+                        // nothing resets it on that path.
+                        vm.IsBusy = false;
+                    }
+                }
+            }
+            catch (Exception ex)
+            {
+                await Prism.PrismApplicationBase.Current.MainPage.DisplayAlert("Alert", "Unable to proceed please try again later", "Ok");
+                Microsoft.AppCenter.Crashes.Crashes.TrackError(ex, new Dictionary<string, string> { { "Point", "Selector Location" }, { "Message", ex.Message } });
+                vm.IsBusy = false;
+            }
+        }
+    }
+}

@@ -1,0 +1,16 @@
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+namespace PritaNo.Views.OnBoardingScreens
+{
+    [XamlCompilation (XamlCompilationOptions.Compile)]
+    public partial class Styles : ResourceDictionary
+    {
+        public Styles()
+        {
+            // Loads the BackgroundColor and RedButtonColor resources declared in the paired XAML
+            // file.
+            InitializeComponent();
+        }
+    }
+}

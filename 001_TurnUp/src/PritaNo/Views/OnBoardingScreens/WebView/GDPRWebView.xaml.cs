@@ -1,0 +1,17 @@
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+namespace PritaNo.Views.OnBoardingScreens.WebView
+{
+    [XamlCompilation (XamlCompilationOptions.Compile)]
+    public partial class GDPRWebView : ContentPage
+    {
+        public GDPRWebView()
+        {
+            InitializeComponent();
+            // Set after InitializeComponent, because the WebView field is only assigned by that
+            // call.
+            this.WebView.Source = "https://www.company.example/ ";
+        }
+    }
+}

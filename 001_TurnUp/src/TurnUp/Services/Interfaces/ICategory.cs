@@ -1,0 +1,20 @@
+using System.Threading.Tasks;
+using TurnUp.Models.CategoryModel;
+using TurnUp.Models.CustomerCategoryModel;
+
+namespace TurnUp.Services.Interfaces
+{
+    public interface ICategory
+    {
+        /// <summary>
+        /// Callers may leave out customerid. It is then sent as 0.
+        /// </summary>
+        Task<GetCategoriesModel> GetCategories(int customerid=0);
+        /// <summary>
+        /// Like CreateCustomerCategorySP below, this takes a customer id, not a model.
+        /// </summary>
+        Task<GetCustomerCategorySP> GetCustomerCategoriesSP(int customerid);
+        Task<UpdateCustomerCategoryResponseModel> UpdateCustomerCategory(UpdateCustomerCategoryModel updateUser);
+        Task<CreateCustomerCategorySPResponseModel> CreateCustomerCategorySP(CreateCustomerCategorySPModel updateUser);
+    }
+}

@@ -1,0 +1,16 @@
+using System.Threading.Tasks;
+using TurnUp.Models.AuthenticationModel;
+
+namespace TurnUp.Services.Interfaces
+{
+    public interface IUserAuthenticate
+    {
+        /// <summary>
+        /// Registration returns a LoginResponseModel, not a registration-specific result.
+        /// </summary>
+        Task<LoginResponseModel> PostRegisterUser(RegisterUserModel responseModel);
+        Task<OTPResponseModel> VerifyOTP(PostOTPModel responseModel);
+        Task<AppVersionResponseModel> GetAppVersion();
+        Task<CustomerAppVersionResponseModel> LinkCustomerToAppVersion(CustomerAppVersionModel customerAppVersion);
+    }
+}
