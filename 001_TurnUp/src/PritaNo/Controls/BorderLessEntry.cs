@@ -1,7 +1,7 @@
 using Xamarin.Forms;
 using Xamarin.Forms.Internals;
 
-namespace PritaNo.Controls
+namespace TurnUp.Controls
 {
     /// <summary>
     /// Preserve keeps all members from being stripped by the linker.

@@ -1,7 +1,7 @@
 using Xamarin.Forms;
 using Xamarin.Forms.Internals;
 
-namespace PritaNo.Controls
+namespace TurnUp.Controls
 {
     /// <summary>
     /// Entry-free picker subclass with no added members of its own.

@@ -1,9 +1,9 @@
 using System;
 using System.Globalization;
-using PritaNo.Helpers;
-using PritaNo.Models.CategoryModel;
+using TurnUp.Helpers;
+using TurnUp.Models.CategoryModel;
 
-namespace PritaNo.Converters.DashBoardConverters
+namespace TurnUp.Converters.DashBoardConverters
 {
     /// <summary>
     /// Builds a category image address from GlobalSetting.ImageURL plus the category's mediumImage.

@@ -1,7 +1,7 @@
 using System;
 using System.Globalization;
-using PritaNo.Helpers;
-namespace PritaNo.Converters.DashBoardConverters
+using TurnUp.Helpers;
+namespace TurnUp.Converters.DashBoardConverters
 {
     /// <summary>
     /// Prefixes GlobalSetting.DashboardImageURL to a banner file name; null gives an empty string.

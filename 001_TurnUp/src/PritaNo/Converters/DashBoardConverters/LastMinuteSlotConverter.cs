@@ -1,7 +1,7 @@
 using System;
 using System.Globalization;
-using PritaNo.Models.CategoryModel;
-namespace PritaNo.Converters.DashBoardConverters
+using TurnUp.Models.CategoryModel;
+namespace TurnUp.Converters.DashBoardConverters
 {
     /// <summary>
     /// Shows a slot's start as 24-hour "HH:mm", e.g. 09:05 or 17:30.

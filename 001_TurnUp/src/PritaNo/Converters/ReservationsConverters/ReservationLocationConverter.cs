@@ -1,8 +1,8 @@
 using System;
 using System.Globalization;
-using PritaNo.Models.Reservations.GetReservationsSPModel;
+using TurnUp.Models.Reservations.GetReservationsSPModel;
 
-namespace PritaNo.Converters.ReservationsConverters
+namespace TurnUp.Converters.ReservationsConverters
 {
     /// <summary>
     /// Turns a reservation Item into a "street city" line; anything that is null or not an Item

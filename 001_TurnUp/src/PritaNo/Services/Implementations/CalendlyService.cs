@@ -2,14 +2,14 @@ using Newtonsoft.Json;
 using System;
 using System.Net.Http;
 using System.Threading.Tasks;
-using PritaNo.Models;
-using PritaNo.Models.CalendlyModels;
-using PritaNo.Models.Reservations;
-using PritaNo.Services.Interfaces;
+using TurnUp.Models;
+using TurnUp.Models.CalendlyModels;
+using TurnUp.Models.Reservations;
+using TurnUp.Services.Interfaces;
 using System.Net;
 using Microsoft.AppCenter.Crashes;
 
-namespace PritaNo.Services.Implementations
+namespace TurnUp.Services.Implementations
 {
     /// <summary>
     /// calendly service class

@@ -3,10 +3,10 @@ using System;
 using System.Net;
 using System.Net.Http;
 using System.Threading.Tasks;
-using PritaNo.Models.CategoryModel;
-using PritaNo.Services.Interfaces;
+using TurnUp.Models.CategoryModel;
+using TurnUp.Services.Interfaces;
 
-namespace PritaNo.Services.Implementations
+namespace TurnUp.Services.Implementations
 {
     public class CategoryService : ICategory
     {

@@ -5,12 +5,12 @@ using System.Collections.Generic;
 using System.Net;
 using System.Net.Http;
 using System.Threading.Tasks;
-using PritaNo.Models;
-using PritaNo.Models.CompanyModel;
-using PritaNo.Services.Interfaces;
+using TurnUp.Models;
+using TurnUp.Models.CompanyModel;
+using TurnUp.Services.Interfaces;
 using Xamarin.Essentials;
 
-namespace PritaNo.Services.Implementations
+namespace TurnUp.Services.Implementations
 {
     /// <summary>
     /// comapany service class

@@ -3,11 +3,11 @@ using System;
 using System.Net;
 using System.Net.Http;
 using System.Threading.Tasks;
-using PritaNo.Models.CompanyModel;
-using PritaNo.Models.FavoriteCompany;
-using PritaNo.Services.Interfaces;
+using TurnUp.Models.CompanyModel;
+using TurnUp.Models.FavoriteCompany;
+using TurnUp.Services.Interfaces;
 
-namespace PritaNo.Services.Implementations
+namespace TurnUp.Services.Implementations
 {
     public class FavouriteCompanyService : IFavouriteCompany
     {

@@ -2,7 +2,7 @@ using System;
 using System.Net;
 using System.Net.Http;
 
-namespace PritaNo.Services.Implementations
+namespace TurnUp.Services.Implementations
 {
     /// <summary>
     /// Exception that keeps the HTTP status code, so callers can filter on it with a when clause,

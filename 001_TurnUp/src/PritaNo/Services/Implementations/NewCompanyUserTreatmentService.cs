@@ -1,10 +1,10 @@
 using System;
 using System.Net;
 using System.Threading.Tasks;
-using PritaNo.Models.Treatments;
-using PritaNo.Services.Interfaces;
+using TurnUp.Models.Treatments;
+using TurnUp.Services.Interfaces;
 
-namespace PritaNo.Services.Implementations
+namespace TurnUp.Services.Implementations
 {
     public class NewCompanyUserTreatmentService : INewCompanyUserTreatment
     {

@@ -1,8 +1,8 @@
 using System;
-using PritaNo.Models.Treatments;
-using PritaNo.Services.Interfaces;
+using TurnUp.Models.Treatments;
+using TurnUp.Services.Interfaces;
 
-namespace PritaNo.Services.Implementations
+namespace TurnUp.Services.Implementations
 {
     /// <summary>
     /// Stores the injected request provider and declares no operations of its own.

@@ -4,13 +4,13 @@ using System;
 using System.Collections.Generic;
 using System.Net;
 using System.Threading.Tasks;
-using PritaNo.Models.CategoryModel;
-using PritaNo.Models.CompanyModels;
-using PritaNo.Models.OpenSlotsModel;
-using PritaNo.Services.Interfaces;
+using TurnUp.Models.CategoryModel;
+using TurnUp.Models.CompanyModels;
+using TurnUp.Models.OpenSlotsModel;
+using TurnUp.Services.Interfaces;
 using Xamarin.Essentials;
 
-namespace PritaNo.Services.Implementations
+namespace TurnUp.Services.Implementations
 {
     public class OpenSlotsService : IOpenSlots
     {

@@ -1,8 +1,8 @@
-using PritaNo.Services.Interfaces;
+using TurnUp.Services.Interfaces;
 using Prism.Navigation;
-using PritaNo.ViewModels;
+using TurnUp.ViewModels;
 
-namespace PritaNo.Services.Implementations
+namespace TurnUp.Services.Implementations
 {
     /// <summary>
     /// Has no state and no members besides its parameterless constructor.

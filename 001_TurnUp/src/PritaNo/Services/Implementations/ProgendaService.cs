@@ -2,10 +2,10 @@ using System;
 using System.Net;
 using System.Net.Http;
 using System.Threading.Tasks;
-using PritaNo.Models.ProgendaModels;
-using PritaNo.Services.Interfaces;
+using TurnUp.Models.ProgendaModels;
+using TurnUp.Services.Interfaces;
 
-namespace PritaNo.Services.Implementations
+namespace TurnUp.Services.Implementations
 {
     /// <summary>
     /// Calls the agenda integration endpoints under /api/progendaIntegration, not

@@ -9,13 +9,13 @@ using System.Net;
 using System.Net.Http;
 using System.Net.Http.Headers;
 using System.Threading.Tasks;
-using PritaNo.Helpers;
-using PritaNo.Models;
-using PritaNo.Services.Interfaces;
+using TurnUp.Helpers;
+using TurnUp.Models;
+using TurnUp.Services.Interfaces;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 
-namespace PritaNo.Services.Implementations
+namespace TurnUp.Services.Implementations
 {
     /// <summary>
     /// RequestProvider

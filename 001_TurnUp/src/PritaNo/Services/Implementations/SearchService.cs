@@ -5,17 +5,17 @@ using System.Net.Http;
 using System.Threading.Tasks;
 using Microsoft.AppCenter.Analytics;
 using Newtonsoft.Json;
-using PritaNo.Models.SearchModel;
-using PritaNo.Models.Treatments;
-using PritaNo.Services.Interfaces;
+using TurnUp.Models.SearchModel;
+using TurnUp.Models.Treatments;
+using TurnUp.Services.Interfaces;
 using Xamarin.Essentials;
 
-namespace PritaNo.Services.Implementations
+namespace TurnUp.Services.Implementations
 {
     /// <summary>
     /// SearchService
     /// </summary>
-    /// <seealso cref="PritaNo.Services.Interfaces.ISearch" />
+    /// <seealso cref="TurnUp.Services.Interfaces.ISearch" />
     public class SearchService : ISearch
     {
         /// <summary>

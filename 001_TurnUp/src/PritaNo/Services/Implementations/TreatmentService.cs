@@ -1,16 +1,16 @@
 using System;
 using System.Net;
 using System.Threading.Tasks;
-using PritaNo.Models;
-using PritaNo.Models.Treatments;
-using PritaNo.Services.Interfaces;
+using TurnUp.Models;
+using TurnUp.Models.Treatments;
+using TurnUp.Services.Interfaces;
 
-namespace PritaNo.Services.Implementations
+namespace TurnUp.Services.Implementations
 {
     /// <summary>
     /// TreatmentService
     /// </summary>
-    /// <seealso cref="PritaNo.Services.Interfaces.ITreatment" />
+    /// <seealso cref="TurnUp.Services.Interfaces.ITreatment" />
     public class TreatmentService : ITreatment
     {
         /// <summary>

@@ -1,8 +1,8 @@
 using Syncfusion.XForms.Border;
-using PritaNo.Helpers;
+using TurnUp.Helpers;
 using Xamarin.Forms;
 
-namespace PritaNo.Views.Category
+namespace TurnUp.Views.Category
 {
     public partial class CategoryDetailPage : ContentPage
     {

@@ -2,15 +2,15 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Syncfusion.SfAutoComplete.XForms;
-using PritaNo.Models.GoogleMapModel;
-using PritaNo.Models.LocalModels;
-using PritaNo.ViewModels.OnBoarding;
+using TurnUp.Models.GoogleMapModel;
+using TurnUp.Models.LocalModels;
+using TurnUp.ViewModels.OnBoarding;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 using Xamarin.Forms.GoogleMaps;
 using Xamarin.Forms.Xaml;
 
-namespace PritaNo.Views.OnBoardingScreens
+namespace TurnUp.Views.OnBoardingScreens
 {
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class MapViewPage : ContentPage

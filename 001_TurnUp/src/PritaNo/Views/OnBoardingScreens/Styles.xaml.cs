@@ -1,7 +1,7 @@
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
-namespace PritaNo.Views.OnBoardingScreens
+namespace TurnUp.Views.OnBoardingScreens
 {
     [XamlCompilation (XamlCompilationOptions.Compile)]
     public partial class Styles : ResourceDictionary

@@ -1,7 +1,7 @@
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
-namespace PritaNo.Views.OnBoardingScreens.GoogleMaps
+namespace TurnUp.Views.OnBoardingScreens.GoogleMaps
 {
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class GoogleMapsMainPage : ContentPage

@@ -1,7 +1,7 @@
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
-namespace PritaNo.Views.OnBoardingScreens.WebView
+namespace TurnUp.Views.OnBoardingScreens.WebView
 {
     [XamlCompilation (XamlCompilationOptions.Compile)]
     public partial class GDPRWebView : ContentPage

@@ -1,9 +1,9 @@
 using System;
-using PritaNo.ViewModels.OnBoarding;
+using TurnUp.ViewModels.OnBoarding;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
-namespace PritaNo.Views.OnBoardingScreens.WebView
+namespace TurnUp.Views.OnBoardingScreens.WebView
 {
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class TermsWebView : ContentPage
