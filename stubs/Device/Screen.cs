@@ -1,0 +1,49 @@
+// Stand-in for the phone's screen and input: what the user sees and does, as text lines.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using Xamarin.Forms;
+
+namespace DeviceStandIn
+{
+    public static class Screen
+    {
+        /// <summary>The app's data folder: TURNUP_DATA, else ~/.turnup-device.</summary>
+        public static string DataFolder
+        {
+            get
+            {
+                var folder = Environment.GetEnvironmentVariable("TURNUP_DATA");
+                if (string.IsNullOrEmpty(folder))
+                    folder = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.UserProfile), ".turnup-device");
+                Directory.CreateDirectory(folder);
+                return folder;
+            }
+        }
+
+        /// <summary>Pages shown over the main and modal pages (popups), topmost last.</summary>
+        public static readonly List<Page> Popups = new List<Page>();
+
+        /// <summary>Commands that other stand-ins add (push, open-notification): name to handler of the rest of the line.</summary>
+        public static readonly Dictionary<string, Action<string>> Commands = new Dictionary<string, Action<string>>();
+
+        static readonly List<string> notes = new List<string>();
+
+        /// <summary>A line shown under the page at the next print: "toast: ...", "notification: ...", "url: ...".</summary>
+        public static void Note(string line)
+        {
+            lock (notes) notes.Add(line);
+        }
+
+        /// <summary>Takes the notes gathered since the last print.</summary>
+        public static List<string> TakeNotes()
+        {
+            lock (notes)
+            {
+                var taken = new List<string>(notes);
+                notes.Clear();
+                return taken;
+            }
+        }
+    }
+}
