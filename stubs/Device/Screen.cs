@@ -21,6 +21,20 @@ namespace DeviceStandIn
             }
         }
 
+        /// <summary>Where the device is: TURNUP_LOCATION "LAT,LONG", else Ghent's centre.</summary>
+        public static double Latitude => Coordinate(0, 51.0543);
+        public static double Longitude => Coordinate(1, 3.7174);
+
+        static double Coordinate(int index, double fallback)
+        {
+            var parts = (Environment.GetEnvironmentVariable("TURNUP_LOCATION") ?? "").Split(',');
+            return parts.Length == 2 && double.TryParse(parts[index], System.Globalization.NumberStyles.Float,
+                System.Globalization.CultureInfo.InvariantCulture, out var value) ? value : fallback;
+        }
+
+        /// <summary>The installed app's version name; the Android stand-in sets it from the head's manifest.</summary>
+        public static string AppVersion { get; set; } = "1.0";
+
         /// <summary>Pages shown over the main and modal pages (popups), topmost last.</summary>
         public static readonly List<Page> Popups = new List<Page>();
 
