@@ -3,25 +3,15 @@ using Prism.Navigation;
 using Progenda.Net.Api.Clients;
 using TurnUp.Converters;
 using TurnUp.Helpers;
-using TurnUp.Views.Organization;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using TurnUp.Views.Booking;
 using TurnUp.ViewModels.Category;
-using TurnUp.Ioc;
 using Progenda.Net.Api;
 
 namespace TurnUp.Views.Category
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class CategoryDetailPage : ContentPage
     {
-        public CategoryDetailPage()
-        {
-            // Must run before any binding context is set so bindings attach to the built tree.
-            InitializeComponent();
-        }
-
         private void InitializeComponent()
         {
             var resources = new ResourceDictionary();
@@ -190,7 +180,7 @@ namespace TurnUp.Views.Category
             var openSlotsLayout = new StackLayout { Padding = 0 };
             openSlotsLayout.SetBinding(BindableLayout.ItemsSourceProperty, "OpenSlotsList");
             openSlotsLayout.Spacing = 0;
-            BindableLayout.SetItemTemplate(openSlotsLayout, new DataTemplate(CreateOpenSlotView));
+            BindableLayout.SetItemTemplate(openSlotsLayout, new DataTemplate(CreateCompanyItemView));
             slotsStack.Children.Add(openSlotsLayout);
 
             var loadMoreLabel = new Label
@@ -280,11 +270,6 @@ namespace TurnUp.Views.Category
             // at construction time.
             trigger.Setters.Add(new Setter { Property = Button.FontFamilyProperty, Value = FindResource(fontFamilyKey) });
             return trigger;
-        }
-
-        private static BindingBase Translate(string key)
-        {
-            return ((IMarkupExtension<BindingBase>)new TranslateExtension { Text = key }).ProvideValue(null);
         }
 
         private object FindResource(string key)

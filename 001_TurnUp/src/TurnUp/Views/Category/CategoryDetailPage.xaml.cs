@@ -1,6 +1,5 @@
 using System;
 using Syncfusion.XForms.Buttons;
-using TurnUp.Models.Common;
 using TurnUp.Models.CompanyModel;
 using TurnUp.Models.LocalModels;
 using TurnUp.ViewModels.Category;
@@ -15,6 +14,7 @@ namespace TurnUp.Views.Category
     {
         public CategoryDetailPage()
         {
+            // Must run before any binding context is set so bindings attach to the built tree.
             InitializeComponent();
         }
 

@@ -1,7 +1,6 @@
 namespace TurnUp.Views.Company
 {
 	[global::Xamarin.Forms.Xaml.XamlFilePathAttribute("Views\\Company\\CompanyDetailPage.xaml")]
-	[global::Xamarin.Forms.Xaml.XamlCompilationAttribute(global::Xamarin.Forms.Xaml.XamlCompilationOptions.Compile)]
 public partial class CompanyDetailPage : global::Xamarin.Forms.ContentPage {
 
 /// <summary>
@@ -484,9 +483,7 @@ evenTreatmentStack.SetBinding(global::Xamarin.Forms.BindableLayout.ItemsSourcePr
 evenTreatmentStack.SetValue(global::Xamarin.Forms.View.HorizontalOptionsProperty, global::Xamarin.Forms.LayoutOptions.FillAndExpand);
 evenTreatmentStack.SetValue(global::Xamarin.Forms.StackLayout.SpacingProperty, (double)0);
 global::Xamarin.Forms.DataTemplate __template = evenTemplate;
-global::TurnUp.Views.Company.CompanyDetailPage.cy __obj = new global::TurnUp.Views.Company.CompanyDetailPage.cy();
-__obj.parentValues = new object[]{evenTemplate, evenTreatmentStack, treatmentGrid, scrollStack, scrollView, refreshView, mainStack, rootGrid, __parent};__obj.root = __parent;
-((global::Xamarin.Forms.Internals.IDataTemplate)__template).LoadTemplate = __obj.LoadDataTemplate;
+((global::Xamarin.Forms.Internals.IDataTemplate)__template).LoadTemplate = __parent.LoadDataTemplate;
 evenTreatmentStack.SetValue(global::Xamarin.Forms.BindableLayout.ItemTemplateProperty, evenTemplate);
 treatmentGrid.Children.Add(evenTreatmentStack);
 oddTreatmentStack.SetValue(global::Xamarin.Forms.Grid.ColumnProperty, 1);
@@ -498,9 +495,7 @@ oddTreatmentStack.SetBinding(global::Xamarin.Forms.BindableLayout.ItemsSourcePro
 oddTreatmentStack.SetValue(global::Xamarin.Forms.View.HorizontalOptionsProperty, global::Xamarin.Forms.LayoutOptions.FillAndExpand);
 oddTreatmentStack.SetValue(global::Xamarin.Forms.StackLayout.SpacingProperty, (double)0);
 global::Xamarin.Forms.DataTemplate __template2 = oddTemplate;
-global::TurnUp.Views.Company.CompanyDetailPage.cz __obj2 = new global::TurnUp.Views.Company.CompanyDetailPage.cz();
-__obj2.parentValues = new object[]{oddTemplate, oddTreatmentStack, treatmentGrid, scrollStack, scrollView, refreshView, mainStack, rootGrid, __parent};__obj2.root = __parent;
-((global::Xamarin.Forms.Internals.IDataTemplate)__template2).LoadTemplate = __obj2.LoadDataTemplate;
+((global::Xamarin.Forms.Internals.IDataTemplate)__template2).LoadTemplate = ((global::Xamarin.Forms.Internals.IDataTemplate)__parent.CreateTreatmentTemplate()).LoadTemplate;
 oddTreatmentStack.SetValue(global::Xamarin.Forms.BindableLayout.ItemTemplateProperty, oddTemplate);
 treatmentGrid.Children.Add(oddTreatmentStack);
 scrollStack.Children.Add(treatmentGrid);
@@ -522,6 +517,14 @@ activityIndicator.SetValue(global::Xamarin.Forms.View.VerticalOptionsProperty, g
 busyStack.Children.Add(activityIndicator);
 rootGrid.Children.Add(busyStack);
 __parent.SetValue(global::Xamarin.Forms.ContentPage.ContentProperty, rootGrid);
+}
+
+private void __InitComponentRuntime() {
+global::Xamarin.Forms.Xaml.Extensions.LoadFromXaml(this, typeof(CompanyDetailPage));
+MainScroll = global::Xamarin.Forms.NameScopeExtensions.FindByName<global::Xamarin.Forms.ScrollView>(this, "MainScroll");
+CompanyCategory = global::Xamarin.Forms.NameScopeExtensions.FindByName<global::Xamarin.Forms.Label>(this, "CompanyCategory");
+CompanyLocation = global::Xamarin.Forms.NameScopeExtensions.FindByName<global::Xamarin.Forms.Label>(this, "CompanyLocation");
+CompanyPhoneNo = global::Xamarin.Forms.NameScopeExtensions.FindByName<global::Xamarin.Forms.Label>(this, "CompanyPhoneNo");
 }
 }
 }

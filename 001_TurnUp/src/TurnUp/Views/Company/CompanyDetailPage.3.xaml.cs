@@ -1,6 +1,5 @@
 namespace TurnUp.Views.Company
 {
-    using TurnUp.Animations;
     using TurnUp.Helpers;
     using TurnUp.ViewModels;
     using Xamarin.Forms;
@@ -8,15 +7,6 @@ namespace TurnUp.Views.Company
 
     public partial class CompanyDetailPage : ContentPage
     {
-        object FindResource(string key)
-        {
-            // Page-level resources win over application-wide ones with the same key; a key found
-            // in neither throws from the application dictionary lookup.
-            if (Resources != null && Resources.TryGetValue(key, out var value))
-                return value;
-            return Application.Current.Resources[key];
-        }
-
         /// <summary>
         /// Builds one tile per bound treatment; every child shares a single grid cell, so the order
         /// of adding sets what is drawn over what.

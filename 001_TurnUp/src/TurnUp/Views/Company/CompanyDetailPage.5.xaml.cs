@@ -4,8 +4,6 @@ using Xamarin.Forms.Xaml;
 
 namespace TurnUp.Views.Company
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
-    [XamlFilePath("Views\\Company\\CompanyDetailPage.xaml")]
     public partial class CompanyDetailPage : ContentPage
     {
         private DataTemplate CreateTreatmentTemplate()

@@ -7,10 +7,9 @@ using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using Xamarin.Forms.GoogleMaps;
 using TurnUp.ViewModels;
-using TurnUp.Models.CompanyModel.CompaniesWithDetails;
+using static TurnUp.Models.CompanyModel.CompaniesWithDetails;
 using TurnUp.Helpers;
 using TurnUp.ViewModels.Company;
-using TurnUp.ViewModels.Appointment;
 
 namespace TurnUp.Views.Company
 {

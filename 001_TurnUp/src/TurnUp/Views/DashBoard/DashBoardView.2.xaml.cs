@@ -26,8 +26,8 @@ namespace TurnUp.Views.DashBoard
             Resources = resources;
             resources.MergedDictionaries.Add(new GlobalStyle());
 
-            var companyTemplate = new DataTemplate(LoadCompanyTemplate);
-            var employeeTemplate = new DataTemplate(LoadEmployeeTemplate);
+            var companyTemplate = CreateSearchResultTemplate();
+            var employeeTemplate = CreateEmployeeSearchResultTemplate();
             resources.Add("CompanyTemplate", companyTemplate);
             resources.Add("EmployeeTemplate", employeeTemplate);
             resources.Add("SlotCategoryNameConverter", new SlotCategoryNameConverter());
@@ -176,8 +176,8 @@ namespace TurnUp.Views.DashBoard
             horizontalList.Loaded += horizontalList_Loaded;
             horizontalList.Orientation = Orientation.Horizontal;
             horizontalList.SelectionMode = Syncfusion.ListView.XForms.SelectionMode.Multiple;
-            horizontalList.ItemTemplate = new DataTemplate(LoadLastMinuteItemTemplate);
-            horizontalList.LoadMoreTemplate = new DataTemplate(LoadLastMinuteLoadMoreTemplate);
+            horizontalList.ItemTemplate = CreateLastMinuteTemplate();
+            horizontalList.LoadMoreTemplate = CreateLastMinuteLoadMoreTemplate();
             lastMinuteGrid.Children.Add(horizontalList);
 
             var noLastMinuteStack = new StackLayout
@@ -234,7 +234,7 @@ namespace TurnUp.Views.DashBoard
             evenCategories.SetBinding(BindableLayout.ItemsSourceProperty, "EvenList");
             evenCategories.HorizontalOptions = LayoutOptions.FillAndExpand;
             evenCategories.Spacing = 0;
-            BindableLayout.SetItemTemplate(evenCategories, new DataTemplate(LoadEvenCategoryTemplate));
+            BindableLayout.SetItemTemplate(evenCategories, CreateCategoryTemplate());
             categoryGrid.Children.Add(evenCategories);
 
             var oddCategories = new StackLayout
@@ -246,7 +246,7 @@ namespace TurnUp.Views.DashBoard
             oddCategories.SetBinding(BindableLayout.ItemsSourceProperty, "OddList");
             oddCategories.HorizontalOptions = LayoutOptions.FillAndExpand;
             oddCategories.Spacing = 0;
-            BindableLayout.SetItemTemplate(oddCategories, new DataTemplate(LoadOddCategoryTemplate));
+            BindableLayout.SetItemTemplate(oddCategories, CreateCategoryTemplate());
             categoryGrid.Children.Add(oddCategories);
 
             dashboardStack.Children.Add(categoryGrid);

@@ -4,7 +4,6 @@ using Xamarin.Forms.Xaml;
 
 namespace TurnUp.Views.DashBoard
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class DashBoardView : ContentView
     {
         private DataTemplate CreateSearchResultTemplate()

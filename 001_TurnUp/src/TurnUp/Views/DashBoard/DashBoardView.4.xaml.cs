@@ -1,5 +1,4 @@
 using System;
-using TurnUp.Constants;
 using TurnUp.ViewModels;
 using Xamarin.Essentials;
 using Xamarin.Forms;
@@ -10,22 +9,13 @@ namespace TurnUp.Views.DashBoard
     /// <summary>
     /// Class that contains logics related to DashBoardView.xaml
     /// </summary>
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class DashBoardView : ContentView
     {
-        /// <summary>
-        /// Initializes a new instance of the <see cref="DashBoardView"/> class.
-        /// </summary>
-        public DashBoardView()
-        {
-            InitializeComponent();
-        }
-
         /// <summary>
         /// Creates the template that shows one employee found by searching.
         /// </summary>
         /// <returns>The search result template.</returns>
-        private DataTemplate CreateSearchResultTemplate()
+        private DataTemplate CreateEmployeeSearchResultTemplate()
         {
             // The factory runs once per realized item, so every card gets its own labels, layouts
             // and tap recognizer.
@@ -135,34 +125,6 @@ namespace TurnUp.Views.DashBoard
             // Indexing throws KeyNotFoundException when neither dictionary has the key, and the
             // cast throws if the resource is not a string.
             return (string)Application.Current.Resources[key];
-        }
-
-        /// <summary>
-        /// Method to process the result of select employee by searching.
-        /// </summary>
-        /// <param name="sender">Sender parameter.</param>
-        /// <param name="e">Event arguments.</param>
-        private void SearchResultEmployee(object sender, EventArgs e)
-        {
-            try
-            {
-                var search = (View)sender;
-                var view = (DashBoardViewModel)this.BindingContext;
-                // Each card's binding context is the item it shows, cast to DashBoardViewModel,
-                // while the page's own context supplies NavigateCommand. A card bound to any other
-                // type throws here and the tap is dropped.
-                var filterListView = (DashBoardViewModel)search.BindingContext;
-                // The container id is stored before navigating, so whatever the command opens can
-                // read it from preferences.
-                Preferences.Set(ApplicationConstants.ContainerId, filterListView.ContainerId);
-                view.NavigateCommand.Execute(filterListView.ContainerId);
-            }
-            catch (Exception ex)
-            {
-                // Failures are only written to debug output; the user sees no message, and nothing
-                // is stored or opened if the casts fail.
-                System.Diagnostics.Debug.WriteLine(ex.Message);
-            }
         }
     }
 }

@@ -9,7 +9,6 @@ using Xamarin.Forms.Xaml;
 
 namespace TurnUp.Views.DashBoard
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     [XamlFilePath("Views\\DashBoard\\DashBoardView.xaml")]
     public partial class DashBoardView : ContentView
     {

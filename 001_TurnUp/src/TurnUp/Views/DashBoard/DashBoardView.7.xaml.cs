@@ -6,13 +6,6 @@ namespace TurnUp.Views.DashBoard
 {
     public partial class DashBoardView : ContentView
     {
-        #region constructor
-        public DashBoardView()
-        {
-            InitializeComponent();          
-        }
-        #endregion 
-
         #region templates
         /// <summary>
         /// Builds the load-more row for the last-minute slot list; each call yields a fresh

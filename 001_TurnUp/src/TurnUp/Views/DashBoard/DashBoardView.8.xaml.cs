@@ -12,19 +12,8 @@ using Xamarin.Forms.Xaml;
 
 namespace TurnUp.Views.DashBoard
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class DashBoardView : ContentView
     {
-        public DashBoardView()
-        {
-            InitializeComponent();
-
-            // Walks this view's public properties by reflection and only logs how many
-            // SvgCachedImage instances it finds; the list is not kept.
-            var props = GetPropertiesOfType<SvgCachedImage>(this);
-            Debug.WriteLine($"propscount:{props.Count}");
-        }
-
         /// <summary>
         /// Collects values of type T from obj's public properties, descending into any property
         /// that is a sequence of reference-type items. A property value that is a single non-T

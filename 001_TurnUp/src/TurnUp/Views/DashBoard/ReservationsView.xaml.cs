@@ -1,6 +1,5 @@
 using System;
 using Syncfusion.SfCalendar.XForms;
-using TurnUp.Models.Clients;
 using TurnUp.Models.Reservations;
 using TurnUp.ViewModels.DashBoard;
 using Xamarin.Forms;
@@ -8,7 +7,6 @@ using Xamarin.Forms.Xaml;
 
 namespace TurnUp.Views.DashBoard
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class SchedulerView : ContentView
     {
         /// <summary>
@@ -17,10 +15,6 @@ namespace TurnUp.Views.DashBoard
         /// </summary>
         private MainTabPageViewModel viewModel;
 
-        public SchedulerView()
-        {
-            this.InitializeComponent();
-        }
         protected override void OnBindingContextChanged()
         {
             base.OnBindingContextChanged();

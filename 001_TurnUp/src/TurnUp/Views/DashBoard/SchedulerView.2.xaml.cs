@@ -3,7 +3,6 @@ using Xamarin.Forms.Xaml;
 using Xamarin.Forms.Shapes;
 using TurnUp.Models;
 using Prism.Events;
-using TurnUp.Events;
 using TurnUp.Helpers;
 using Syncfusion.XForms.Border;
 using FFImageLoading.Forms;

@@ -1,8 +1,6 @@
 using System;
 using FFImageLoading;
 using TurnUp.ViewModels.DashBoard;
-using TurnUp.Constants;
-using TurnUp.Models.DashBoard;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using Xamarin.Forms.Internals;
@@ -16,10 +14,13 @@ using Syncfusion.SfNavigationDrawer.XForms;
 
 namespace TurnUp.Views.DashBoard
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     [XamlFilePath("Views\\DashBoard\\SchedulerView.xaml")]
     public partial class SchedulerView : ContentView
     {
+        private SfNavigationDrawer navigationDrawer;
+        private SfListView listView;
+        private DatePickerLocal datePick;
+
         /// <summary>
         /// Resources are filled before any FindResource call below. Children added later to
         /// contentGrid draw on top, so the white screen covers the empty state, which covers the
@@ -129,14 +130,11 @@ namespace TurnUp.Views.DashBoard
             listView.SetBinding(SfListView.LoadMoreCommandParameterProperty, new Binding(".", source: listView));
 
             var itemTemplate = new DataTemplate();
-            var itemTemplateLoader = new cg();
-            itemTemplateLoader.parentValues = new object[] { itemTemplate, listView, listRefreshView, listLayout, contentGrid, navigationDrawer, rootLayout, this };
-            itemTemplateLoader.root = this;
-            ((IDataTemplate)itemTemplate).LoadTemplate = itemTemplateLoader.LoadDataTemplate;
+            ((IDataTemplate)itemTemplate).LoadTemplate = LoadDataTemplate;
             listView.ItemTemplate = itemTemplate;
 
             var loadMoreTemplate = new DataTemplate();
-            var loadMoreTemplateLoader = new ch();
+            var loadMoreTemplateLoader = new LoadMoreTemplate();
             loadMoreTemplateLoader.parentValues = new object[] { loadMoreTemplate, listView, listRefreshView, listLayout, contentGrid, navigationDrawer, rootLayout, this };
             loadMoreTemplateLoader.root = this;
             ((IDataTemplate)loadMoreTemplate).LoadTemplate = loadMoreTemplateLoader.LoadDataTemplate;

@@ -4,14 +4,8 @@ using Xamarin.Forms.Xaml;
 
 namespace TurnUp.Views.OnBoardingScreens
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class CompanyPage : ContentPage
     {
-        public CompanyPage()
-        {
-            InitializeComponent();
-        }
-
         /// <summary>
         /// Looks up the page's own resources first and falls back to the application-wide
         /// dictionary; the indexer on the fallback throws KeyNotFoundException if neither defines

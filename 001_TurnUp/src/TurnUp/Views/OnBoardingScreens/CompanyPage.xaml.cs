@@ -19,6 +19,9 @@ namespace TurnUp.Views.OnBoardingScreens
             try
             {
                 InitializeComponent();
+                ((TemplateSelector)Resources["SearchTemplate"]).CompanyTemplate = CreateSearchListTemplate();
+                companyList.GroupHeaderTemplate = CreateCategoryHeaderTemplate();
+                companyList.ItemTemplate = new DataTemplate(CreateCompanyItemView);
             }
             catch (Exception e)
             {

@@ -2,11 +2,9 @@ using System;
 using Syncfusion.XForms.Border;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using TurnUp.Views.Reserves;
 
 namespace TurnUp.Views.Slots
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class CalendarPage : ContentPage
     {
         public CalendarPage()

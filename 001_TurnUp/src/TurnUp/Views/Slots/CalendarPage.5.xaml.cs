@@ -4,14 +4,8 @@ using Xamarin.Forms.Xaml;
 
 namespace TurnUp.Views.Slots
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class CalendarPage : ContentPage
     {
-        public CalendarPage()
-        {
-            InitializeComponent();
-        }
-
         /// <summary>
         /// Builds one row per employee; the check box binds "isChecked" and "name" from each item,
         /// so the item type must expose those exact property names.

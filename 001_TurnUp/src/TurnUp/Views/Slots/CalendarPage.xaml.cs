@@ -4,6 +4,7 @@ using System.Linq;
 using TurnUp.Models.Slots;
 using TurnUp.ViewModels.Slots;
 using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
 using Syncfusion.SfAutoComplete.XForms;
 using Syncfusion.SfCalendar.XForms;
 using Microsoft.AppCenter.Crashes;
@@ -25,6 +26,8 @@ namespace TurnUp.Views.Slots
         {
             string lang_code = App.CurrentLanguage.ToLower();
             InitializeComponent();
+            BindableLayout.SetItemTemplate(openSlotList, new DataTemplate(CreateSlotView));
+            BindableLayout.SetItemTemplate(employeeList, CreateCompanyEmployeeTemplate());
 
             // Replaces the field's initial calendar so the locale is fixed at creation: any
             // language code containing "en" maps to en-US, then "fr" to fr-FR, and everything else
@@ -55,7 +58,7 @@ namespace TurnUp.Views.Slots
                 // Added to the grid before selection and month-view settings are applied; any
                 // exception in this block is swallowed, leaving a partly styled calendar.
                 calanderGrid.Children.Add(calendar);
-                calendar.SelectionMode = SelectionMode.SingleSelection;
+                calendar.SelectionMode = Syncfusion.SfCalendar.XForms.SelectionMode.SingleSelection;
                 calendar.ShowInlineEvents = false;
                 calendar.ToggleDaySelection = false;
                 calendar.ViewMode = ViewMode.MonthView;

@@ -14,6 +14,8 @@ namespace TurnUp.Views.Slots
     {
         private sealed partial class SlotItemTemplate
         {
+            internal GroupSlotsPage root;
+
             /// <summary>
             /// Builds the visual tree for one group slot card in code. Every call returns a new,
             /// independent tree, so each item gets its own controls and gesture handlers, all

@@ -1,7 +1,6 @@
 using System;
 using Prism.Services;
 using TurnUp.Services;
-using TurnUp.Tool;
 using Xamarin.Forms;
 using Syncfusion.XForms.Buttons;
 using TurnUp.ViewModels;
@@ -9,31 +8,8 @@ using Screen = Xamarin.Forms.PlatformConfiguration.iOSSpecific.Page;
 
 namespace TurnUp.Views.Slots
 {
-    [Xamarin.Forms.Xaml.XamlCompilation(Xamarin.Forms.Xaml.XamlCompilationOptions.Compile)]
     public partial class GroupSlotsPage : ContentPage
     {
-        private ApiParameters apiParameters;
-
-        public GroupSlotsPage(DateTime selectedDate)
-        {
-            InitializeComponent();
-
-            var activeCompanies = CompanyService.Instance.GetSlotCompanies(selectedDate);
-            ListView.ItemsSource = activeCompanies;
-        }
-
-        public void SfCheckBox_StateChanged(object sender, StateChangedEventArgs e)
-        {
-            var checkBox = (SfCheckBox) sender;
-            // Assumes every row's binding context is a CompanyEmployeeViewModel; any other item
-            // type in ItemsSource throws an InvalidCastException here.
-            var data = (CompanyEmployeeViewModel) checkBox.BindingContext;
-
-            // IsChecked is a nullable bool, so an indeterminate (null) state counts as unticked
-            // here; only an explicit true marks the entry selected.
-            data.isChecked = checkBox.IsChecked == true;
-        }
-
         /// <summary>
         /// Builds each row as a checkbox showing the entry's name, wrapped in a white frame with 10
         /// units of outer padding.

@@ -17,10 +17,6 @@ namespace TurnUp.Views.Slots
     public partial class GroupSlotsPage : ContentPage
     {
         GroupSlotsPageViewModel ViewModel;
-        public GroupSlotsPage()
-        {
-            InitializeComponent();
-        }
 
         protected override void OnDisappearing()
         {
@@ -99,11 +95,6 @@ namespace TurnUp.Views.Slots
             vm.SetReservations(Date, StartTime, EndTime, model.companyUserTreatmentId).GetAwaiter();
         }
 
-        private void FilterIcon_Clicked(object sender, EventArgs e)
-        {
-            navigationDrawer.ToggleDrawer();
-        }
-
         private void SfCheckBox_StateChanged(object sender, StateChangedEventArgs e)
         {
             var vm = BindingContext as GroupSlotsPageViewModel;
@@ -140,10 +131,6 @@ namespace TurnUp.Views.Slots
         private void FrameGesture(object sender, EventArgs e)
         {
             datePick.Focus();
-        }
-        private void CloseDrawer(object sender, EventArgs e)
-        {
-            navigationDrawer.ToggleDrawer();
         }
     }
 }

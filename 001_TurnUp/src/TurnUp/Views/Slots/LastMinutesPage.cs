@@ -7,6 +7,9 @@ using Xamarin.Forms.Xaml;
 namespace TurnUp.Views.Slots {
 	public partial class LastMinutesPage : global::Xamarin.Forms.ContentPage {
 		private sealed partial class LastMinuteTemplate {
+			internal object[] parentValues;
+			internal LastMinutesPage root;
+
 			/// <summary>
 			/// Builds the visual tree for one slot card. The result is a rounded border holding two
 			/// parts: a photo area with a half-transparent red overlay and white name, person and

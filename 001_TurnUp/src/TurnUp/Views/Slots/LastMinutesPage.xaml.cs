@@ -4,10 +4,8 @@ using System.Linq;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using Syncfusion.XForms.Buttons;
-using TurnUp.Constants;
 using TurnUp.Models.CompanyModel;
 using TurnUp.ViewModels.Slots;
-using TurnUp.Models.CommonModels;
 using TurnUp.Models.Slots;
 using Prism;
 using TurnUp.Helpers;
@@ -22,6 +20,8 @@ namespace TurnUp.Views.Slots
         public LastMinutesPage()
         {
             InitializeComponent();
+            BindableLayout.SetItemTemplate(lastMinuteList, new DataTemplate(new LastMinuteTemplate { root = this, parentValues = new object[] { this } }.LoadDataTemplate));
+            BindableLayout.SetItemTemplate(employeeList, CreateCompanyEmployeeItemTemplate());
         }
 
         protected override void OnDisappearing()

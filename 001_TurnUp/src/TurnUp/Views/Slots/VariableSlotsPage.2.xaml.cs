@@ -1,13 +1,11 @@
 using Syncfusion.XForms.Border;
 using TurnUp.Helpers;
 using TurnUp.Models;
-using TurnUp.Services.Slots;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
 namespace TurnUp.Views.Slots
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class VariableSlotsPage : ContentPage
     {
         public VariableSlotsPage()
@@ -32,7 +30,7 @@ namespace TurnUp.Views.Slots
         /// Labels bind to the slot item, so property names must match the model exactly, including
         /// "userName" and "startTime" in lower camel case.
         /// </summary>
-        private object LoadDataTemplate()
+        private object LoadLastMinuteDataTemplate()
         {
             //Title
             var companyLabel = new Label { FontFamily = (string)Application.Current.Resources["Manrope-Bold"], FontSize = 20,

@@ -3,7 +3,6 @@ using Xamarin.Forms.Xaml;
 
 namespace TurnUp.Views.Slots
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class VariableSlotsPage : ContentPage
     {
         /// <summary>

@@ -4,30 +4,12 @@ using TurnUp.Models;
 using Xamarin.Forms;
 using TurnUp.ViewModels;
 using MoreLinq;
-using TurnUp.ViewModels.Calendar;
 using Xamarin.Forms.Xaml;
 
 namespace TurnUp.Views.Slots
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class VariableSlotsPage : ContentPage
     {
-        /// <summary>
-        /// Not assigned anywhere in this file, so it stays null unless set elsewhere.
-        /// </summary>
-        ShiftSlotsPageViewModel viewModel;
-        public VariableSlotsPage()
-        {
-            InitializeComponent();
-            // Must follow InitializeComponent so that listView exists before ItemsSource is set.
-            Init();
-        }
-        void Init()
-        {
-            listView.ItemsSource = AddEmployeeToDictionary();
-           
-        }
-
         DataTemplate EmployeeItemTemplate()
         {
             return new DataTemplate(() =>

@@ -9,9 +9,8 @@ using System;
 using System.Collections.ObjectModel;
 using System.Globalization;
 using System.Linq;
-using TurnUp.Common;
 using TurnUp.Models.CompanyModel;
-using TurnUp.Models.OpenSlotsModel.GetAllOpenSlotsModel;
+using TurnUp.Models.OpenSlotsModel;
 using TurnUp.ViewModels.Slots;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
@@ -29,6 +28,10 @@ namespace TurnUp.Views.Slots
             string language = App.CurrentLanguage.ToLower();
 
             InitializeComponent();
+            lastMinuteList.ItemTemplate = new DataTemplate(LoadLastMinuteDataTemplate);
+            lastMinuteList.LoadMoreTemplate = new DataTemplate(new LoadMoreTemplate().LoadDataTemplate);
+            BindableLayout.SetItemTemplate(openSlotList, new DataTemplate(LoadDataTemplate));
+            BindableLayout.SetItemTemplate(employeeList, EmployeeItemTemplate());
 
             SfCalendar sfcalendar = new SfCalendar();
             if (language.Contains("en"))

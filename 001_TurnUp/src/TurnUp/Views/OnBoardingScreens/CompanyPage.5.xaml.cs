@@ -3,8 +3,6 @@
 using Xamarin.Forms;
 
 namespace TurnUp.Views.OnBoardingScreens {
-    [Xamarin.Forms.Xaml.XamlFilePathAttribute("Views\\OnBoardingScreens\\CompanyPage.xaml")]
-    [Xamarin.Forms.Xaml.XamlCompilationAttribute(Xamarin.Forms.Xaml.XamlCompilationOptions.Compile)]
     public partial class CompanyPage : Xamarin.Forms.ContentPage {
 
         private DataTemplate CreateCategoryHeaderTemplate() {
