@@ -207,12 +207,12 @@ namespace TurnUp.Views.Category
         {
             if (Resources != null && Resources.TryGetValue(key, out var value))
             {
-                return value;
+                return value.PlatformValue();
             }
 
             if (Application.Current != null && Application.Current.Resources.TryGetValue(key, out value))
             {
-                return value;
+                return value.PlatformValue();
             }
 
             return null;

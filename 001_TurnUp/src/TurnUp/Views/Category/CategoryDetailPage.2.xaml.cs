@@ -275,10 +275,10 @@ namespace TurnUp.Views.Category
         private object FindResource(string key)
         {
             if (Resources.TryGetValue(key, out var value))
-                return value;
+                return value.PlatformValue();
             // Falls back to the application-wide dictionary when the page's own resources lack the
             // key; the indexer throws KeyNotFoundException if neither has it.
-            return Application.Current.Resources[key];
+            return Application.Current.Resources[key].PlatformValue();
         }
     }
 }

@@ -217,7 +217,7 @@ __serviceProviderMarkupExtension3.Add(typeof(global::Xamarin.Forms.Xaml.IXamlTyp
 }, System.Reflection.IntrospectionExtensions.GetTypeInfo(typeof(TurnUp.Views.Company.CompanyDetailPage)).Assembly));
 __serviceProviderMarkupExtension3.Add(typeof(global::Xamarin.Forms.Xaml.IXmlLineInfoProvider), new global::Xamarin.Forms.Xaml.Internals.XmlLineInfoProvider(new global::Xamarin.Forms.Xaml.XmlLineInfo(30, 40)));
 object __value3 = ((global::Xamarin.Forms.Xaml.IMarkupExtension)__valueproviderMarkupExtension3).ProvideValue(__serviceProviderMarkupExtension3);
-CompanyName.FontFamily = (string) __value3;
+CompanyName.FontFamily = (string) __value3.PlatformValue();
 CompanyName.SetValue(global::Xamarin.Forms.Label.FontSizeProperty, new global::Xamarin.Forms.FontSizeConverter().ConvertFromInvariantString("20"));
 CompanyName.SetValue(global::Xamarin.Forms.View.HorizontalOptionsProperty, global::Xamarin.Forms.LayoutOptions.StartAndExpand);
 CompanyName.SetValue(global::Xamarin.Forms.Label.HorizontalTextAlignmentProperty, new global::Xamarin.Forms.TextAlignmentConverter().ConvertFromInvariantString("Start"));
@@ -255,7 +255,7 @@ __serviceProviderMarkupExtension4.Add(typeof(global::Xamarin.Forms.Xaml.IXamlTyp
 }, System.Reflection.IntrospectionExtensions.GetTypeInfo(typeof(TurnUp.Views.Company.CompanyDetailPage)).Assembly));
 __serviceProviderMarkupExtension4.Add(typeof(global::Xamarin.Forms.Xaml.IXmlLineInfoProvider), new global::Xamarin.Forms.Xaml.Internals.XmlLineInfoProvider(new global::Xamarin.Forms.Xaml.XmlLineInfo(38, 44)));
 object __value4 = ((global::Xamarin.Forms.Xaml.IMarkupExtension)__valueproviderMarkupExtension4).ProvideValue(__serviceProviderMarkupExtension4);
-label.FontFamily = (string) __value4;
+label.FontFamily = (string) __value4.PlatformValue();
 label.SetValue(global::Xamarin.Forms.Label.FontSizeProperty, new global::Xamarin.Forms.FontSizeConverter().ConvertFromInvariantString("16"));
 label.SetValue(global::Xamarin.Forms.Label.HorizontalTextAlignmentProperty, new global::Xamarin.Forms.TextAlignmentConverter().ConvertFromInvariantString("Center"));
 MarkupExtension5.Key = "CategoryNameConvert";
@@ -318,7 +318,7 @@ __serviceProviderMarkupExtension6.Add(typeof(global::Xamarin.Forms.Xaml.IXamlTyp
 }, System.Reflection.IntrospectionExtensions.GetTypeInfo(typeof(TurnUp.Views.Company.CompanyDetailPage)).Assembly));
 __serviceProviderMarkupExtension6.Add(typeof(global::Xamarin.Forms.Xaml.IXmlLineInfoProvider), new global::Xamarin.Forms.Xaml.Internals.XmlLineInfoProvider(new global::Xamarin.Forms.Xaml.XmlLineInfo(49, 44)));
 object __value6 = ((global::Xamarin.Forms.Xaml.IMarkupExtension)__valueproviderMarkupExtension6).ProvideValue(__serviceProviderMarkupExtension6);
-label2.FontFamily = (string) __value6;
+label2.FontFamily = (string) __value6.PlatformValue();
 label2.SetValue(global::Xamarin.Forms.Label.FontSizeProperty, new global::Xamarin.Forms.FontSizeConverter().ConvertFromInvariantString("14"));
 label2.SetValue(global::Xamarin.Forms.Label.HorizontalTextAlignmentProperty, new global::Xamarin.Forms.TextAlignmentConverter().ConvertFromInvariantString("Center"));
 BindingExtension5.Path = "CompanyLocation";
@@ -360,7 +360,7 @@ __serviceProviderMarkupExtension7.Add(typeof(global::Xamarin.Forms.Xaml.IXamlTyp
 }, System.Reflection.IntrospectionExtensions.GetTypeInfo(typeof(TurnUp.Views.Company.CompanyDetailPage)).Assembly));
 __serviceProviderMarkupExtension7.Add(typeof(global::Xamarin.Forms.Xaml.IXmlLineInfoProvider), new global::Xamarin.Forms.Xaml.Internals.XmlLineInfoProvider(new global::Xamarin.Forms.Xaml.XmlLineInfo(60, 44)));
 object __value7 = ((global::Xamarin.Forms.Xaml.IMarkupExtension)__valueproviderMarkupExtension7).ProvideValue(__serviceProviderMarkupExtension7);
-label3.FontFamily = (string) __value7;
+label3.FontFamily = (string) __value7.PlatformValue();
 label3.SetValue(global::Xamarin.Forms.Label.FontSizeProperty, new global::Xamarin.Forms.FontSizeConverter().ConvertFromInvariantString("14"));
 label3.SetValue(global::Xamarin.Forms.Label.HorizontalTextAlignmentProperty, new global::Xamarin.Forms.TextAlignmentConverter().ConvertFromInvariantString("Center"));
 BindingExtension6.Path = "CompanyPhone";
@@ -410,7 +410,7 @@ __serviceProviderMarkupExtension8.Add(typeof(global::Xamarin.Forms.Xaml.IXamlTyp
 }, System.Reflection.IntrospectionExtensions.GetTypeInfo(typeof(TurnUp.Views.Company.CompanyDetailPage)).Assembly));
 __serviceProviderMarkupExtension8.Add(typeof(global::Xamarin.Forms.Xaml.IXmlLineInfoProvider), new global::Xamarin.Forms.Xaml.Internals.XmlLineInfoProvider(new global::Xamarin.Forms.Xaml.XmlLineInfo(76, 40)));
 object __value8 = ((global::Xamarin.Forms.Xaml.IMarkupExtension)__valueproviderMarkupExtension8).ProvideValue(__serviceProviderMarkupExtension8);
-label4.FontFamily = (string) __value8;
+label4.FontFamily = (string) __value8.PlatformValue();
 label4.SetValue(global::Xamarin.Forms.Label.FontSizeProperty, new global::Xamarin.Forms.FontSizeConverter().ConvertFromInvariantString("14"));
 label4.SetValue(global::Xamarin.Forms.Label.HorizontalTextAlignmentProperty, new global::Xamarin.Forms.TextAlignmentConverter().ConvertFromInvariantString("Center"));
 translateExtension.Text = "BackButton";

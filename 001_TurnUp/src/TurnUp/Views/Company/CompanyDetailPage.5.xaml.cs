@@ -118,9 +118,9 @@ namespace TurnUp.Views.Company
         private object FindResource(string key)
         {
             if (Resources != null && Resources.TryGetValue(key, out var value))
-                return value;
+                return value.PlatformValue();
             if (Application.Current?.Resources != null && Application.Current.Resources.TryGetValue(key, out value))
-                return value;
+                return value.PlatformValue();
             return null;
         }
     }

@@ -310,8 +310,8 @@ namespace TurnUp.Views.DashBoard
         private T FindResource<T>(string key)
         {
             if (Resources.TryGetValue(key, out var value))
-                return (T)value;
-            return (T)Application.Current.Resources[key];
+                return (T)value.PlatformValue();
+            return (T)Application.Current.Resources[key].PlatformValue();
         }
 
         private static BindingBase Translate(string key)

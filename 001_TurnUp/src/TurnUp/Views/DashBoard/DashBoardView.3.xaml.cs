@@ -99,9 +99,9 @@ namespace TurnUp.Views.DashBoard
         private object FindStaticResource(string key)
         {
             if (Resources != null && Resources.TryGetValue(key, out var value))
-                return value;
+                return value.PlatformValue();
             if (Application.Current != null && Application.Current.Resources.TryGetValue(key, out value))
-                return value;
+                return value.PlatformValue();
             return null;
         }
     }

@@ -119,12 +119,12 @@ namespace TurnUp.Views.DashBoard
             // A key on this view takes precedence over the application resource of the same name.
             if (this.Resources != null && this.Resources.TryGetValue(key, out var value))
             {
-                return (string)value;
+                return (string)value.PlatformValue();
             }
 
             // Indexing throws KeyNotFoundException when neither dictionary has the key, and the
             // cast throws if the resource is not a string.
-            return (string)Application.Current.Resources[key];
+            return (string)Application.Current.Resources[key].PlatformValue();
         }
     }
 }

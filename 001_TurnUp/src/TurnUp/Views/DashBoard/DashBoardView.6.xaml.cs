@@ -276,8 +276,8 @@ namespace TurnUp.Views.DashBoard
         private object FindDashBoardResource(string key)
         {
             if (Resources != null && Resources.TryGetValue(key, out object value))
-                return value;
-            return Application.Current.Resources[key];
+                return value.PlatformValue();
+            return Application.Current.Resources[key].PlatformValue();
         }
     }
 }

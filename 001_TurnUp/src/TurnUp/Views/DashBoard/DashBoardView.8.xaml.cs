@@ -55,8 +55,8 @@ namespace TurnUp.Views.DashBoard
             // Local resources take precedence; the application dictionary indexer throws
             // KeyNotFoundException if the key is also missing there.
             if (Resources != null && Resources.TryGetValue(key, out var value))
-                return value;
-            return Application.Current.Resources[key];
+                return value.PlatformValue();
+            return Application.Current.Resources[key].PlatformValue();
         }
 
         private DataTemplate CreateCategoryTemplate()

@@ -28,8 +28,8 @@ namespace TurnUp.Views.DashBoard
         private T GetResource<T>(string key)
         {
             if (Resources != null && Resources.TryGetValue(key, out var localValue))
-                return (T)localValue;
-            return (T)Application.Current.Resources[key];
+                return (T)localValue.PlatformValue();
+            return (T)Application.Current.Resources[key].PlatformValue();
         }
 
         /// <summary>

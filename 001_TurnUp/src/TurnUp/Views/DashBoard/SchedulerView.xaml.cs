@@ -310,9 +310,9 @@ namespace TurnUp.Views.DashBoard
             // Local lookup includes the merged GlobalStyle dictionary, so it wins over application
             // resources.
             if (Resources != null && Resources.TryGetValue(key, out var value))
-                return value;
+                return value.PlatformValue();
             if (Application.Current != null && Application.Current.Resources.TryGetValue(key, out value))
-                return value;
+                return value.PlatformValue();
             // Callers casting to Color need the key to exist, since a null result cannot unbox.
             return null;
         }

@@ -14,8 +14,8 @@ namespace TurnUp.Views.OnBoardingScreens
         private object GetStaticResource(string key)
         {
             if (Resources.TryGetValue(key, out var value))
-                return value;
-            return Application.Current.Resources[key];
+                return value.PlatformValue();
+            return Application.Current.Resources[key].PlatformValue();
         }
 
         /// <summary>

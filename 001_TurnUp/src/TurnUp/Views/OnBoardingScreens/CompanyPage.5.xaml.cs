@@ -48,9 +48,9 @@ namespace TurnUp.Views.OnBoardingScreens {
 
         private object FindResource(string key) {
             if (Resources != null && Resources.TryGetValue(key, out var value)) {
-                return value;
+                return value.PlatformValue();
             }
-            return Application.Current.Resources[key];
+            return Application.Current.Resources[key].PlatformValue();
         }
     }
 }

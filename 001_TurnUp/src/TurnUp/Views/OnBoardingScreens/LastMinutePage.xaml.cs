@@ -1,4 +1,3 @@
-using TurnUp.ViewModels.OnBoardingScreens;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 

@@ -100,9 +100,9 @@ namespace TurnUp.Views.Slots
         private object FindStaticResource(string key)
         {
             if (Resources != null && Resources.TryGetValue(key, out object value))
-                return value;
+                return value.PlatformValue();
             if (Application.Current != null && Application.Current.Resources.TryGetValue(key, out value))
-                return value;
+                return value.PlatformValue();
             throw new InvalidOperationException($"StaticResource not found for key {key}");
         }
     }

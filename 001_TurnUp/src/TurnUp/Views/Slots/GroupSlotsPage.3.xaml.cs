@@ -253,10 +253,10 @@ namespace TurnUp.Views.Slots
             private object FindResource(string key)
             {
                 if (root.Resources != null && root.Resources.TryGetValue(key, out var value))
-                    return value;
+                    return value.PlatformValue();
                 // Falls back to the application dictionary. A key missing there throws, so every
                 // key used above must exist in one of the two dictionaries.
-                return Application.Current.Resources[key];
+                return Application.Current.Resources[key].PlatformValue();
             }
         }
     }

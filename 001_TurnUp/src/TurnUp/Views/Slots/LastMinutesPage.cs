@@ -155,10 +155,10 @@ namespace TurnUp.Views.Slots {
 						if (parent is global::Xamarin.Forms.VisualElement element
 							&& element.Resources != null
 							&& element.Resources.TryGetValue(key, out var value))
-							return value;
+							return value.PlatformValue();
 					}
 				}
-				return global::Xamarin.Forms.Application.Current.Resources[key];
+				return global::Xamarin.Forms.Application.Current.Resources[key].PlatformValue();
 			}
 		}
 	}

@@ -33,30 +33,30 @@ namespace TurnUp.Views.Slots
         private object LoadLastMinuteDataTemplate()
         {
             //Title
-            var companyLabel = new Label { FontFamily = (string)Application.Current.Resources["Manrope-Bold"], FontSize = 20,
+            var companyLabel = new Label { FontFamily = (string)Application.Current.Resources["Manrope-Bold"].PlatformValue(), FontSize = 20,
                 Margin = new Thickness(0,0,0,0), TextColor = Color.White, VerticalTextAlignment = TextAlignment.End };
             companyLabel.SetBinding(Label.TextProperty, "CompanyName");
 
-            var userLabel = new Label { Margin = new Thickness(0,0,0,0), FontFamily = (string)Application.Current.Resources["Manrope-Regular"], FontSize = 16,
+            var userLabel = new Label { Margin = new Thickness(0,0,0,0), FontFamily = (string)Application.Current.Resources["Manrope-Regular"].PlatformValue(), FontSize = 16,
                 TextColor = Color.White, VerticalTextAlignment = TextAlignment.End };
             userLabel.SetBinding(Label.TextProperty, "userName");
 
-            var locationLabel = new Label { Margin = new Thickness(0,0,0,0), FontFamily = (string)Application.Current.Resources["Manrope-Regular"], FontSize = 16,
+            var locationLabel = new Label { Margin = new Thickness(0,0,0,0), FontFamily = (string)Application.Current.Resources["Manrope-Regular"].PlatformValue(), FontSize = 16,
                 TextColor = Color.White, VerticalTextAlignment = TextAlignment.End };
             locationLabel.SetBinding(Label.TextProperty, "CompanyLocation");
 
-            var startTimeLabel = new Label { FontFamily = (string)Application.Current.Resources["Manrope-Regular"], FontSize = 16,
+            var startTimeLabel = new Label { FontFamily = (string)Application.Current.Resources["Manrope-Regular"].PlatformValue(), FontSize = 16,
                 TextColor = (Color)Application.Current.Resources["BackgroundColor"] };
             // The start time goes through "SlotTimeConverter", found with the page-first lookup,
             // so a page-level converter takes precedence over an application one with the same
             // key.
             startTimeLabel.SetBinding(Label.TextProperty, new Binding("startTime", converter: (IValueConverter)FindResource("SlotTimeConverter")));
 
-            var timerLabel = new Label { FontFamily = (string)Application.Current.Resources["Manrope-Regular"], FontSize = 18,
+            var timerLabel = new Label { FontFamily = (string)Application.Current.Resources["Manrope-Regular"].PlatformValue(), FontSize = 18,
                 TextColor = (Color)Application.Current.Resources["BackgroundColor"] };
             timerLabel.SetBinding(Label.TextProperty, "Timer");
 
-            var reserveLabel = new Label { FontSize = 16, FontFamily = (string)Application.Current.Resources["Manrope-Regular"], HorizontalOptions = LayoutOptions.Center,
+            var reserveLabel = new Label { FontSize = 16, FontFamily = (string)Application.Current.Resources["Manrope-Regular"].PlatformValue(), HorizontalOptions = LayoutOptions.Center,
                 TextColor = (Color)Application.Current.Resources["RedButtonColor"], VerticalTextAlignment = TextAlignment.Center };
             // The "ReserveBtn" text is bound through the translate extension's binding rather than
             // set as a fixed string, so the label can follow the binding's source instead of a

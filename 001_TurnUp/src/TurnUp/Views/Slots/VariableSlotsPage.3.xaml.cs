@@ -36,7 +36,7 @@ namespace TurnUp.Views.Slots
 
             var userName = new Label()
             { 
-                FontFamily = (string)Application.Current.Resources["Manrope-Regular"],
+                FontFamily = (string)Application.Current.Resources["Manrope-Regular"].PlatformValue(),
                 FontSize = 16
             };
             userName.SetBinding(Label.TextProperty, new Binding("userName"));
@@ -46,7 +46,7 @@ namespace TurnUp.Views.Slots
             // SlotStartTime
             var slotTime = new Label()
             {
-                FontFamily = (string)Application.Current.Resources["Manrope-Regular"],
+                FontFamily = (string)Application.Current.Resources["Manrope-Regular"].PlatformValue(),
                 FontSize = 16
             };
 
@@ -82,7 +82,7 @@ namespace TurnUp.Views.Slots
 
             var reserveText = new Label()
             {
-                FontFamily = (string)Application.Current.Resources["Manrope-Regular"],
+                FontFamily = (string)Application.Current.Resources["Manrope-Regular"].PlatformValue(),
                 FontSize = 16,
                 HorizontalOptions = LayoutOptions.Center
             };

@@ -5,7 +5,6 @@ using TurnUp.ViewModels.OnBoarding;
 using TurnUp.Models.TestModel;
 using TurnUp.Models.CompanyModel;
 using Rg.Plugins.Popup.Services;
-using TurnUp.ViewModels.Base;
 using Xamarin.CommunityToolkit.Extensions;
 using Prism;
 

@@ -1,4 +1,3 @@
-using TurnUp.Views.Menus;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using TurnUp.ViewModels.UserProfile;
