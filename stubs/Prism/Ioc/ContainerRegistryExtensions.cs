@@ -45,7 +45,5 @@ namespace Prism.Ioc
     public static class IContainerProviderExtensions
     {
         public static T Resolve<T>(this IContainerProvider provider) => (T)provider.Resolve(typeof(T));
-
-        public static T Resolve<T>(this IContainerProvider provider, string name) => (T)provider.Resolve(typeof(T), name);
     }
 }

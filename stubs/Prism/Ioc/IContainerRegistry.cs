@@ -1,4 +1,4 @@
-// Stands in for Prism's Prism.Ioc container abstractions (IContainerRegistry, IContainerProvider, IContainerExtension).
+// Stands in for Prism's Prism.Ioc container abstractions (IContainerRegistry, IContainerProvider).
 using System;
 
 namespace Prism.Ioc
@@ -10,17 +10,11 @@ namespace Prism.Ioc
         IContainerRegistry Register(Type from, Type to, string name);
         IContainerRegistry RegisterSingleton(Type from, Type to);
         IContainerRegistry RegisterInstance(Type type, object instance);
-        bool IsRegistered(Type type);
     }
 
     /// <summary>Resolution side of the container.</summary>
     public interface IContainerProvider
     {
         object Resolve(Type type);
-        object Resolve(Type type, string name);
-    }
-
-    public interface IContainerExtension : IContainerRegistry, IContainerProvider
-    {
     }
 }

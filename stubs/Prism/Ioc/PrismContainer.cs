@@ -7,7 +7,7 @@ using System.Runtime.ExceptionServices;
 
 namespace Prism.Ioc
 {
-    internal sealed class PrismContainer : IContainerExtension
+    internal sealed class PrismContainer : IContainerRegistry, IContainerProvider
     {
         private sealed class Registration
         {
@@ -28,7 +28,6 @@ namespace Prism.Ioc
         {
             RegisterInstance(typeof(IContainerProvider), this);
             RegisterInstance(typeof(IContainerRegistry), this);
-            RegisterInstance(typeof(IContainerExtension), this);
         }
 
         private static string Key(Type type, string name) => type.FullName + "|" + name;
@@ -55,8 +54,6 @@ namespace Prism.Ioc
         internal void RegisterFactory(Type type, Func<IDictionary<Type, object>, object> factory) =>
             Add(type, null, new Registration { Factory = factory });
 
-        public bool IsRegistered(Type type) => Find(type, null) != null;
-
         private Registration Find(Type type, string name)
         {
             lock (_gate)
@@ -67,8 +64,6 @@ namespace Prism.Ioc
         internal Type RegisteredType(Type type, string name) => Find(type, name)?.Implementation;
 
         public object Resolve(Type type) => Resolve(type, null, null);
-
-        public object Resolve(Type type, string name) => Resolve(type, name, null);
 
         /// <summary>Resolves <paramref name="type"/>; <paramref name="overrides"/> answer for their types first, at every depth.</summary>
         internal object Resolve(Type type, string name, IDictionary<Type, object> overrides) => Resolve(type, name, overrides, 0);

@@ -44,9 +44,6 @@ namespace Prism.Navigation
             return default;
         }
 
-        public IEnumerable<T> GetValues<T>(string key) =>
-            _entries.Where(e => e.Key == key).Select(e => Convert<T>(e.Value)).ToList();
-
         public bool TryGetValue<T>(string key, out T value)
         {
             value = default;
