@@ -5,7 +5,6 @@ using System.Collections.Generic;
 using System.Net;
 using System.Threading.Tasks;
 using TurnUp.Models.CategoryModel;
-using TurnUp.Models.CompanyModels;
 using TurnUp.Models.OpenSlotsModel;
 using TurnUp.Services.Interfaces;
 using Xamarin.Essentials;

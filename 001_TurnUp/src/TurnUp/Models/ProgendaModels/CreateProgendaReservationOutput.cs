@@ -1,5 +1,4 @@
 using System.Text.Json.Serialization;
-using TurnUp.Interfaces;
 
 namespace TurnUp.Models.ProgendaModels
 {

@@ -66,8 +66,7 @@ namespace TurnUp.Models.Reservations
         public bool isReservationNotificationEnabled { get; set; }
         public string companyUserId { get; set; }
         /// <summary>
-        /// CompanyUser is not declared in this namespace, so it resolves from another type in
-        /// scope.
+        /// CompanyUser is the company employee who gives the treatment.
         /// </summary>
         public CompanyUser companyUser { get; set; }
         public string treatmentId { get; set; }
