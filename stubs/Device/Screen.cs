@@ -6,7 +6,7 @@ using Xamarin.Forms;
 
 namespace DeviceStandIn
 {
-    public static class Screen
+    public static partial class Screen
     {
         /// <summary>The app's data folder: TURNUP_DATA, else ~/.turnup-device.</summary>
         public static string DataFolder

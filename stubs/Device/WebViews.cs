@@ -1,0 +1,91 @@
+// Stand-in for the platform's web view: loads pages over HTTP, raises Navigating/Navigated and answers simple scripts from the loaded page.
+using System;
+using System.Net.Http;
+using System.Runtime.CompilerServices;
+using System.Text.RegularExpressions;
+using System.Threading.Tasks;
+using Xamarin.Forms;
+
+namespace DeviceStandIn
+{
+    sealed class Browser : IWebViewDelegate
+    {
+        static ConditionalWeakTable<WebView, Browser> browsers = new ConditionalWeakTable<WebView, Browser>();
+
+        readonly WebView view;
+        public string Url = "";
+        public string Html = "";
+
+        Browser(WebView view)
+        {
+            this.view = view;
+            ((IWebViewController)view).EvaluateJavaScriptRequested += Evaluate;
+            view.PropertyChanged += (sender, e) =>
+            {
+                if (e.PropertyName == WebView.SourceProperty.PropertyName) view.Source?.Load(this);
+            };
+            view.Source?.Load(this);
+        }
+
+        public static Browser Of(WebView view) => browsers.GetValue(view, v => new Browser(v));
+
+        public void LoadHtml(string html, string baseUrl)
+        {
+            Html = html ?? "";
+            Url = baseUrl ?? "about:blank";
+            var source = new HtmlWebViewSource { Html = html, BaseUrl = baseUrl };
+            ((IWebViewController)view).SendNavigated(new WebNavigatedEventArgs(WebNavigationEvent.NewPage, source, Url, WebNavigationResult.Success));
+        }
+
+        public async void LoadUrl(string url)
+        {
+            var controller = (IWebViewController)view;
+            var source = new UrlWebViewSource { Url = url };
+            var navigating = new WebNavigatingEventArgs(WebNavigationEvent.NewPage, source, url);
+            controller.SendNavigating(navigating);
+            if (navigating.Cancel) return;
+            var result = WebNavigationResult.Success;
+            try
+            {
+                using (var response = await HeadlessPlatform.Http.GetAsync(url))
+                {
+                    Html = await response.Content.ReadAsStringAsync();
+                    Url = response.RequestMessage.RequestUri.ToString();
+                    if (!response.IsSuccessStatusCode) result = WebNavigationResult.Failure;
+                }
+            }
+            catch (Exception ex) when (ex is HttpRequestException || ex is TaskCanceledException || ex is InvalidOperationException || ex is UriFormatException)
+            {
+                Html = "";
+                Url = url;
+                result = ex is TaskCanceledException ? WebNavigationResult.Timeout : WebNavigationResult.Failure;
+            }
+            controller.SendNavigated(new WebNavigatedEventArgs(WebNavigationEvent.NewPage, source, url, result));
+        }
+
+        /// <summary>Answers the page's location, its HTML and its title; other scripts give null (as a failed script does).</summary>
+        Task<string> Evaluate(string script)
+        {
+            // Off Android, Forms wraps the script as try{JSON.stringify(eval('SCRIPT'))}catch(e){'null'};
+            var wrapped = Regex.Match(script, @"eval\('(.*)'\)\)\}catch");
+            if (wrapped.Success) script = Regex.Unescape(wrapped.Groups[1].Value);
+            var expression = script.Trim().TrimEnd(';').Trim();
+            switch (expression)
+            {
+                case "window.location.href":
+                case "location.href":
+                case "document.URL":
+                case "document.location.href":
+                    return Task.FromResult(Url);
+                case "document.documentElement.outerHTML":
+                    return Task.FromResult(Html);
+                case "document.body.innerHTML":
+                    return Task.FromResult(Regex.Match(Html, @"<body[^>]*>(.*)</body>", RegexOptions.Singleline | RegexOptions.IgnoreCase).Groups[1].Value);
+                case "document.title":
+                    return Task.FromResult(Regex.Match(Html, @"<title[^>]*>(.*?)</title>", RegexOptions.Singleline | RegexOptions.IgnoreCase).Groups[1].Value);
+                default:
+                    return Task.FromResult<string>(null);
+            }
+        }
+    }
+}
