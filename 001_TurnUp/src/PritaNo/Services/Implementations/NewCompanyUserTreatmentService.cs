@@ -9,7 +9,7 @@ namespace TurnUp.Services.Implementations
     public class NewCompanyUserTreatmentService : INewCompanyUserTreatment
     {
         private readonly IRequestProvider request;
-        private readonly Uri baseUri = new Uri("https://api.bookingplatform.example/api/services/app/");
+        private readonly Uri baseUri = new Uri(Settings.BaseEndPoint + Settings.ApiEndpoint + "services/app/");
 
         public NewCompanyUserTreatmentService(IRequestProvider requestProvider)
         {
@@ -22,7 +22,7 @@ namespace TurnUp.Services.Implementations
 
             // Only the first page is ever requested (SkipCount=0, MaxResultCount=10), so tiles
             // after the tenth are never fetched.
-            string uri = $"https://api.bookingplatform.example/api/services/app/NewCompanyUserTreatment/GetTreatmentTiles?CompanyId=" + CompanyId + "&SkipCount=0&MaxResultCount=10";
+            string uri = $"{Settings.BaseEndPoint}{Settings.ApiEndpoint}services/app/NewCompanyUserTreatment/GetTreatmentTiles?CompanyId=" + CompanyId + "&SkipCount=0&MaxResultCount=10";
 
             try
             {
@@ -42,7 +42,7 @@ namespace TurnUp.Services.Implementations
 
             // treatmentId is appended without URL escaping, so it must already be safe to use in a
             // query string.
-            string uri = $"https://api.bookingplatform.example/api/services/app/NewCompanyUserTreatment/Get?Id=" + treatmentId;
+            string uri = $"{Settings.BaseEndPoint}{Settings.ApiEndpoint}services/app/NewCompanyUserTreatment/Get?Id=" + treatmentId;
 
             try
             {

@@ -10,7 +10,7 @@ namespace TurnUp.Services.Implementations
     public class NewTreatmentService
     {
         private readonly IRequestProvider request;
-        private readonly Uri baseUri = new Uri("https://api.bookingplatform.example/api/services/app/");
+        private readonly Uri baseUri = new Uri(Settings.BaseEndPoint + Settings.ApiEndpoint + "services/app/");
 
         public NewTreatmentService(IRequestProvider requestProvider)
         {

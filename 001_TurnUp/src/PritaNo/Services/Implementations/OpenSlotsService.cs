@@ -14,7 +14,7 @@ namespace TurnUp.Services.Implementations
     public class OpenSlotsService : IOpenSlots
     {
         private readonly IRequestProvider request;
-        private readonly Uri baseUri = new Uri("https://api.bookingplatform.example/api/services/app/");
+        private readonly Uri baseUri = new Uri(Settings.BaseEndPoint + Settings.ApiEndpoint + "services/app/");
 
         public OpenSlotsService(IRequestProvider requestProvider)
         {
@@ -43,7 +43,7 @@ namespace TurnUp.Services.Implementations
 
             // Dates are inserted raw without escaping, so callers must pass them in a query-safe
             // form the API accepts.
-            string uri = $"https://api.bookingplatform.example/api/services/app/Slot/GetSlotSP?StartsAt=" + startDate + "&ExpiresAt=" + endDate + "&CategoryId=" + categoryID + "&Lat=" + latitude + "&Long=" + longitude + "&Radius=" + radius + "&SkipCount=" + skipcount + "&MaxResultCount=" + maxcount;
+            string uri = $"{Settings.BaseEndPoint}{Settings.ApiEndpoint}services/app/Slot/GetSlotSP?StartsAt=" + startDate + "&ExpiresAt=" + endDate + "&CategoryId=" + categoryID + "&Lat=" + latitude + "&Long=" + longitude + "&Radius=" + radius + "&SkipCount=" + skipcount + "&MaxResultCount=" + maxcount;
 
             // The event is tracked before the request, so it is logged even when the call fails or
             // returns 404. Mobile-Info joins Name and Model with no space between them.
@@ -93,7 +93,7 @@ namespace TurnUp.Services.Implementations
                        {"radius",radius.ToString() }
                    });
 
-            string uri = $"https://api.bookingplatform.example/api/services/app/Slot/GetSlotSP?StartsAt=" + startDate + "&ExpiresAt=" + endDate + "&CompanyId=" + companyID + "&Lat=" + latitude + "&Long=" + longitude + "&Radius=" + radius + "&SkipCount=" + skipcount + "&MaxResultCount=" + maxcount;
+            string uri = $"{Settings.BaseEndPoint}{Settings.ApiEndpoint}services/app/Slot/GetSlotSP?StartsAt=" + startDate + "&ExpiresAt=" + endDate + "&CompanyId=" + companyID + "&Lat=" + latitude + "&Long=" + longitude + "&Radius=" + radius + "&SkipCount=" + skipcount + "&MaxResultCount=" + maxcount;
             try
             {
                 Response = await request.GetAsync<GetCategoryOpenSlots>(uri, "");
@@ -129,7 +129,7 @@ namespace TurnUp.Services.Implementations
                        {"radius",radius.ToString() }
                    });
 
-            string uri = $"https://api.bookingplatform.example/api/services/app/Slot/GetSlotSP?StartsAt=" + startDate + "&ExpiresAt=" + endDate + "&Lat=" + latitude + "&Long=" + longitude + "&Radius=" + radius + "&SkipCount=" + skipcount + "&MaxResultCount=" + maxcount;
+            string uri = $"{Settings.BaseEndPoint}{Settings.ApiEndpoint}services/app/Slot/GetSlotSP?StartsAt=" + startDate + "&ExpiresAt=" + endDate + "&Lat=" + latitude + "&Long=" + longitude + "&Radius=" + radius + "&SkipCount=" + skipcount + "&MaxResultCount=" + maxcount;
             try
             {
                 Response = await request.GetAsync<GetCategoryOpenSlots>(uri, "");
@@ -181,7 +181,7 @@ namespace TurnUp.Services.Implementations
 
             // api holds only the relative path and query, so it must not start with a slash or the
             // path segment would double.
-            string uri = $"https://api.bookingplatform.example/api/services/app/" + api;
+            string uri = $"{Settings.BaseEndPoint}{Settings.ApiEndpoint}services/app/" + api;
             try
             {
                 Response = await request.GetAsync<GetAllOpenSlotsModel>(uri, "");
@@ -198,7 +198,7 @@ namespace TurnUp.Services.Implementations
             GetOpenSlotsModel Response = null;
 
             // The trailing empty string changes nothing in the URI.
-            string uri = $"https://api.bookingplatform.example/api/services/app/Slot/GetSlot?slotId=" + id + "";
+            string uri = $"{Settings.BaseEndPoint}{Settings.ApiEndpoint}services/app/Slot/GetSlot?slotId=" + id + "";
             try
             {
                 Response = await request.GetAsync<GetOpenSlotsModel>(uri, "");
@@ -216,7 +216,7 @@ namespace TurnUp.Services.Implementations
             GetOpenSlotsModel Response = null;
 
             // Always returns only the first ten open slots.
-            var uri = "https://api.bookingplatform.example/api/services/app/Slot/GetAllOpenSlots?SkipCount=0&MaxResultCount=10";
+            var uri = Settings.BaseEndPoint + Settings.ApiEndpoint + "services/app/Slot/GetAllOpenSlots?SkipCount=0&MaxResultCount=10";
             try
             {
                 Response = await request.GetAsync<GetOpenSlotsModel>(uri, "");
@@ -234,7 +234,7 @@ namespace TurnUp.Services.Implementations
 
             // This endpoint is under /api/LastMinute, not /api/services/app, so it does not share
             // the path prefix of the other calls.
-            var uri = "https://api.bookingplatform.example/api/LastMinute/GetLastMinutesByCustomerId?customerId=" + customerId + "&companyId=" + companyId;
+            var uri = Settings.BaseEndPoint + Settings.ApiEndpoint + "LastMinute/GetLastMinutesByCustomerId?customerId=" + customerId + "&companyId=" + companyId;
             try
             {
                 Response = await request.GetAsync<GetLastMinutesModel>(uri, "");

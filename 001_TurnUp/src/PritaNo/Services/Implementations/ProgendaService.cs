@@ -14,7 +14,7 @@ namespace TurnUp.Services.Implementations
     public class ProgendaService : IProgenda
     {
         private readonly IRequestProvider _requestprovider;
-        private readonly Uri baseUri = new Uri("https://api.bookingplatform.example/api/services/app/");
+        private readonly Uri baseUri = new Uri(Settings.BaseEndPoint + Settings.ApiEndpoint + "services/app/");
 
         public ProgendaService(IRequestProvider requestProvider)
         {
@@ -25,7 +25,7 @@ namespace TurnUp.Services.Implementations
         {
             GetTreatmentsOutput Response = null;
 
-            string uri = $"https://api.bookingplatform.example/api/" + string.Format("progendaIntegration/treatments?companyId={0}", companyId);
+            string uri = $"{Settings.BaseEndPoint}{Settings.ApiEndpoint}" + string.Format("progendaIntegration/treatments?companyId={0}", companyId);
 
             try
             {
@@ -43,7 +43,7 @@ namespace TurnUp.Services.Implementations
         {
             InitCalendarPageOutput Response = null;
 
-            string uri = $"https://api.bookingplatform.example/api/" + string.Format("progendaIntegration/initcalendarpage?companyId={0}&serviceId={1}", companyId, serviceId);
+            string uri = $"{Settings.BaseEndPoint}{Settings.ApiEndpoint}" + string.Format("progendaIntegration/initcalendarpage?companyId={0}&serviceId={1}", companyId, serviceId);
 
             try
             {
@@ -61,7 +61,7 @@ namespace TurnUp.Services.Implementations
         {
             CreateProgendaReservationOutput Response = null;
 
-            string uri = $"https://api.bookingplatform.example/api/progendaIntegration/createReservation";
+            string uri = $"{Settings.BaseEndPoint}{Settings.ApiEndpoint}progendaIntegration/createReservation";
 
             try
             {
@@ -82,7 +82,7 @@ namespace TurnUp.Services.Implementations
         {
             CancelProgendaReservationOutput Response = null;
 
-            string uri = $"https://api.bookingplatform.example/api/progendaIntegration/cancelReservation";
+            string uri = $"{Settings.BaseEndPoint}{Settings.ApiEndpoint}progendaIntegration/cancelReservation";
 
             try
             {

@@ -21,7 +21,7 @@ namespace TurnUp.Services.Implementations
         /// <summary>
         /// The base URI
         /// </summary>
-        private readonly Uri baseUri = new Uri("https://api.bookingapp.example/api/services/app/");
+        private readonly Uri baseUri = new Uri(Settings.BaseEndPoint + Settings.ApiEndpoint + "services/app/");
 
         /// <summary>
         /// Initializes a new instance of the <see cref="ReservationService"/> class.
@@ -46,7 +46,7 @@ namespace TurnUp.Services.Implementations
             GetReservationsModel Response = null;
             // The values are joined into the query unencoded. This works for integers, but strings
             // containing characters such as '&' or '+' would split or change the query.
-            string uri = $"https://api.bookingapp.example/api/services/app/Reservation/GetReservationSP?CustomerId=" + customerID + "&SkipCount=" + skipcount + "&MaxResultCount=" + maxcount;
+            string uri = $"{Settings.BaseEndPoint}{Settings.ApiEndpoint}services/app/Reservation/GetReservationSP?CustomerId=" + customerID + "&SkipCount=" + skipcount + "&MaxResultCount=" + maxcount;
             try
             {
                 Response = await _requestProvider.GetAsync<GetReservationsModel>(uri);
@@ -73,7 +73,7 @@ namespace TurnUp.Services.Implementations
             AbpRoot<GetReservationsWithDetailsDtoSPItem> Response = null;
             // startTime is inserted unescaped, so a space in a date string reaches the query
             // as-is.
-            string uri = $"https://api.bookingapp.example/api/services/app/NewReservation/GetReservationsWithDetailsSP?CustomerIds=" + customerID + "&StartDate=" + startTime + "&SkipCount=" + skipcount + "&MaxResultCount=" + maxcount;
+            string uri = $"{Settings.BaseEndPoint}{Settings.ApiEndpoint}services/app/NewReservation/GetReservationsWithDetailsSP?CustomerIds=" + customerID + "&StartDate=" + startTime + "&SkipCount=" + skipcount + "&MaxResultCount=" + maxcount;
             try
             {
                Response = await _requestProvider.GetAsync<AbpRoot<GetReservationsWithDetailsDtoSPItem>>(uri);
@@ -93,7 +93,7 @@ namespace TurnUp.Services.Implementations
         public async Task<GetReservationsModel> GetReservationsByID(int id)
         {
             GetReservationsModel Response = null;
-            string uri = $"https://api.bookingapp.example/api/services/app/Reservation/GetReservation?reservationId=" + id;
+            string uri = $"{Settings.BaseEndPoint}{Settings.ApiEndpoint}services/app/Reservation/GetReservation?reservationId=" + id;
             try
             {
                 Response = await _requestProvider.GetAsync<GetReservationsModel>(uri);
@@ -118,7 +118,7 @@ namespace TurnUp.Services.Implementations
             GetReservationsModel Response = null;
 
             // This is the same endpoint and query that GetReservationsByCustomerId uses.
-            string uri = $"https://api.bookingapp.example/api/services/app/NewReservation/GetAllByCustomerId?CustomerId=" + customerId + "&StartTime=" + StartTime +"&SkipCount=" + SkipCount + "&MaxResultCount=" + MaxResultCount;
+            string uri = $"{Settings.BaseEndPoint}{Settings.ApiEndpoint}services/app/NewReservation/GetAllByCustomerId?CustomerId=" + customerId + "&StartTime=" + StartTime +"&SkipCount=" + SkipCount + "&MaxResultCount=" + MaxResultCount;
             try
             {
                 Response = await _requestProvider.GetAsync<GetReservationsModel>(uri);
@@ -143,7 +143,7 @@ namespace TurnUp.Services.Implementations
             GetReservationsModel Response = null;
 
             // This is identical to GetAllByCustomerId.
-            string uri = $"https://api.bookingapp.example/api/services/app/NewReservation/GetAllByCustomerId?CustomerId=" + customerId + "&StartTime=" + StartTime + "&SkipCount=" + SkipCount + "&MaxResultCount=" + MaxResultCount;
+            string uri = $"{Settings.BaseEndPoint}{Settings.ApiEndpoint}services/app/NewReservation/GetAllByCustomerId?CustomerId=" + customerId + "&StartTime=" + StartTime + "&SkipCount=" + SkipCount + "&MaxResultCount=" + MaxResultCount;
             try
             {
                 Response = await _requestProvider.GetAsync<GetReservationsModel>(uri);
@@ -165,7 +165,7 @@ namespace TurnUp.Services.Implementations
         {
             CreateLastMinuteReservationResponseModel Response = null;
             // This path is outside services/app, unlike the other reservation endpoints.
-            string uri = $"https://api.bookingapp.example/api/LastMinute/TakeLastMinuteByMobile";
+            string uri = $"{Settings.BaseEndPoint}{Settings.ApiEndpoint}LastMinute/TakeLastMinuteByMobile";
             try
             {
                 // The model is serialized with default settings, so the property names must
@@ -191,7 +191,7 @@ namespace TurnUp.Services.Implementations
         public async Task<CreateReservationOutput> SetNewReservations(CreateReservationInput setReservationsModel)
         {
             CreateReservationOutput Response = null;
-            string uri = $"https://api.bookingapp.example/api/services/app/NewReservation/Create";
+            string uri = $"{Settings.BaseEndPoint}{Settings.ApiEndpoint}services/app/NewReservation/Create";
             try
             {
                 var json = JsonConvert.SerializeObject(setReservationsModel);
@@ -214,7 +214,7 @@ namespace TurnUp.Services.Implementations
         public async Task<SetReservationsResponseModel> SetReservations(PostSetReservationsModel setReservationsModel)
         {
             SetReservationsResponseModel Response = null;
-            string uri = $"https://api.bookingapp.example/api/services/app/Reservation/SetReservation";
+            string uri = $"{Settings.BaseEndPoint}{Settings.ApiEndpoint}services/app/Reservation/SetReservation";
             try
             {
                 var json = JsonConvert.SerializeObject(setReservationsModel);
@@ -237,7 +237,7 @@ namespace TurnUp.Services.Implementations
         public async Task<PostSetReservationsResponseModel> UpdateReservations(UpdateReservationModel updateReservation)
         {
             PostSetReservationsResponseModel Response = null;
-            string uri = $"https://api.bookingapp.example/api/services/app/Reservation/UpdateReservation";
+            string uri = $"{Settings.BaseEndPoint}{Settings.ApiEndpoint}services/app/Reservation/UpdateReservation";
             try
             {
                 var json = JsonConvert.SerializeObject(updateReservation);
@@ -266,7 +266,7 @@ namespace TurnUp.Services.Implementations
             GetReservationsSPModel Response = null;
             // StartDate comes first here and date is not escaped; skipCount and maxcount keep
             // their usual meaning.
-            string uri = $"https://api.bookingapp.example/api/services/app/Reservation/GetReservationSP?StartDate=" + date + "&CustomerId=" + customer_id + "&SkipCount=" + skipCount + "&MaxResultCount=" + maxcount;
+            string uri = $"{Settings.BaseEndPoint}{Settings.ApiEndpoint}services/app/Reservation/GetReservationSP?StartDate=" + date + "&CustomerId=" + customer_id + "&SkipCount=" + skipCount + "&MaxResultCount=" + maxcount;
             try
             {
                 Response = await _requestProvider.GetAsync<GetReservationsSPModel>(uri);
@@ -286,7 +286,7 @@ namespace TurnUp.Services.Implementations
         public async Task<PostSetReservationsResponseModel> CancelReservations(CancelReservationInput reservationModel)
         {
             PostSetReservationsResponseModel Response = null;
-            string uri = $"https://api.bookingapp.example/api/services/app/NewReservation/CancelReservation";
+            string uri = $"{Settings.BaseEndPoint}{Settings.ApiEndpoint}services/app/NewReservation/CancelReservation";
             try
             {
                 var content = new StringContent(JsonConvert.SerializeObject(reservationModel));
@@ -309,7 +309,7 @@ namespace TurnUp.Services.Implementations
         public async Task<PostSetReservationsResponseModel> sendCanceledSlotLastMinuteNotification(CancelReservationInput reservationModel)
         {
             PostSetReservationsResponseModel Response = null;
-            string uri = $"https://api.bookingapp.example/api/services/app/Notification/SendLastMinCancelledSlotNotifications";
+            string uri = $"{Settings.BaseEndPoint}{Settings.ApiEndpoint}services/app/Notification/SendLastMinCancelledSlotNotifications";
             try
             {
                 var content = new StringContent(JsonConvert.SerializeObject(reservationModel));

@@ -26,7 +26,7 @@ namespace TurnUp.Services.Implementations
         /// <summary>
         /// The base URI
         /// </summary>
-        private readonly Uri baseUri = new Uri("https://api.bookingapp.example/api/services/app/");
+        private readonly Uri baseUri = new Uri(Settings.BaseEndPoint + Settings.ApiEndpoint + "services/app/");
 
         /// <summary>
         /// Initializes a new instance of the <see cref="SearchService"/> class.
@@ -45,7 +45,7 @@ namespace TurnUp.Services.Implementations
         public async Task<SearchResponseModel> GetSearchResult(PostSearchModel postSearch)
         {
             SearchResponseModel Response = null;
-            string uri = $"https://api.bookingapp.example/api/services/app/CompanyUser/SearchCompaniesSP";
+            string uri = $"{Settings.BaseEndPoint}{Settings.ApiEndpoint}services/app/CompanyUser/SearchCompaniesSP";
 
             try
             {

@@ -21,7 +21,7 @@ namespace TurnUp.Services.Implementations
         /// <summary>
         /// The base URI
         /// </summary>
-        private readonly Uri baseUri = new Uri("https://api.bookingapp.example/api/services/app/");
+        private readonly Uri baseUri = new Uri(Settings.BaseEndPoint + Settings.ApiEndpoint + "services/app/");
         
         /// <summary>
         /// Initializes a new instance of the <see cref="TreatmentService"/> class.
@@ -41,7 +41,7 @@ namespace TurnUp.Services.Implementations
         {
             GetTreatmentsModel Response = null;
             // userID is an int, so no escaping is needed here.
-            string uri = $"https://api.bookingapp.example/api/services/app/Treatment/GetTreatments?UserId=" + userID;
+            string uri = $"{Settings.BaseEndPoint}{Settings.ApiEndpoint}services/app/Treatment/GetTreatments?UserId=" + userID;
             
             try
             {
@@ -72,7 +72,7 @@ namespace TurnUp.Services.Implementations
             // not escaped.
             var stime = time.ToString("yyyy-MM-dd HH:mm:ss");
 
-            string uri = $"https://api.bookingapp.example/api/services/app/NewTreatment/GetCompanyTreatmentTiles?CompanyId=" + CompanyId + "&inputTime=" + stime;
+            string uri = $"{Settings.BaseEndPoint}{Settings.ApiEndpoint}services/app/NewTreatment/GetCompanyTreatmentTiles?CompanyId=" + CompanyId + "&inputTime=" + stime;
 
             try
             {
@@ -95,7 +95,7 @@ namespace TurnUp.Services.Implementations
         {
             GetTreatmentDetails Response = null;
             // The query key is spelled TreatementId here, while GetVariableSlots uses TreatmentId.
-            string uri = $"https://api.bookingapp.example/api/services/app/NewTreatment/GetGroupedTreatment?TreatementId=" + treatmentId + "&companyId=" + companyId;
+            string uri = $"{Settings.BaseEndPoint}{Settings.ApiEndpoint}services/app/NewTreatment/GetGroupedTreatment?TreatementId=" + treatmentId + "&companyId=" + companyId;
             try
             {
                 Response = await request.GetAsync<GetTreatmentDetails>(uri);
@@ -118,7 +118,7 @@ namespace TurnUp.Services.Implementations
             GetVariableTreatmentDetail Response = null;
             // month is given as the full current local date, for example "2024-03-02", not as a
             // month alone.
-            string uri = $"https://api.bookingapp.example/api/services/app/Slot/GetVariableSlots?TreatmentId=" + treatmentId + "&CompanyId=" + companyId + "&month=" + DateTime.Now.ToString("yyyy-MM-dd");
+            string uri = $"{Settings.BaseEndPoint}{Settings.ApiEndpoint}services/app/Slot/GetVariableSlots?TreatmentId=" + treatmentId + "&CompanyId=" + companyId + "&month=" + DateTime.Now.ToString("yyyy-MM-dd");
             try
             {
                 Response = await request.GetAsync<GetVariableTreatmentDetail>(uri);

@@ -11,6 +11,7 @@ namespace TurnUp.Services.Interfaces
         Task<LoginResponseModel> PostRegisterUser(RegisterUserModel responseModel);
         Task<OTPResponseModel> VerifyOTP(PostOTPModel responseModel);
         Task<AppVersionResponseModel> GetAppVersion();
+        Task<CustomerAppVersionResponseModel> GetAppVersionByCustomerId(CustomerAppVersionModel customerAppVersion);
         Task<CustomerAppVersionResponseModel> LinkCustomerToAppVersion(CustomerAppVersionModel customerAppVersion);
     }
 }
