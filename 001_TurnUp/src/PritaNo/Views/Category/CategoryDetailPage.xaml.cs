@@ -1,6 +1,7 @@
 using Syncfusion.XForms.Border;
 using TurnUp.Helpers;
 using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
 
 namespace TurnUp.Views.Category
 {

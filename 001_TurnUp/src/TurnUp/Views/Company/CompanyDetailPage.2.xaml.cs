@@ -138,7 +138,7 @@ global::Xamarin.Forms.Xaml.Internals.XamlServiceProvider __serviceProviderMarkup
 global::Xamarin.Forms.Xaml.Internals.SimpleValueTargetProvider __provideValueTargetMarkupExtension = new global::Xamarin.Forms.Xaml.Internals.SimpleValueTargetProvider(new object[] { refreshView, mainStack, rootGrid, __parent, }, global::Xamarin.Forms.RefreshView.RefreshColorProperty, __scope);
 __serviceProviderMarkupExtension.Add(typeof(global::Xamarin.Forms.Xaml.IProvideValueTarget), __provideValueTargetMarkupExtension);
 __serviceProviderMarkupExtension.Add(typeof(global::Xamarin.Forms.Xaml.IReferenceProvider), __provideValueTargetMarkupExtension);
-__serviceProviderMarkupExtension.Add(typeof(global::Xamarin.Forms.Xaml.IXamlTypeResolver), new global::Xamarin.Forms.Xaml.Internals.XamlTypeResolver(new global::Xamarin.Forms.Xaml.Internals.XmlNamespaceResolver {
+__serviceProviderMarkupExtension.Add(typeof(global::Xamarin.Forms.Xaml.IXamlTypeResolver), new global::Xamarin.Forms.Xaml.Internals.XamlTypeResolver(new NamespaceResolver {
 { "", "http://xamarin.com/schemas/2014/forms" },
 { "x", "http://schemas.microsoft.com/winfx/2009/xaml" },
 { "FFImage", "clr-namespace:FFImageLoading.Svg.Forms;assembly=FFImageLoading.Svg.Forms" },
@@ -175,7 +175,7 @@ global::Xamarin.Forms.Xaml.Internals.XamlServiceProvider __serviceProviderMarkup
 global::Xamarin.Forms.Xaml.Internals.SimpleValueTargetProvider __provideValueTargetMarkupExtension2 = new global::Xamarin.Forms.Xaml.Internals.SimpleValueTargetProvider(new object[] { MainFilter, headerGrid, scrollStack, scrollView, refreshView, mainStack, rootGrid, __parent, }, global::Xamarin.Forms.VisualElement.BackgroundColorProperty, __scope);
 __serviceProviderMarkupExtension2.Add(typeof(global::Xamarin.Forms.Xaml.IProvideValueTarget), __provideValueTargetMarkupExtension2);
 __serviceProviderMarkupExtension2.Add(typeof(global::Xamarin.Forms.Xaml.IReferenceProvider), __provideValueTargetMarkupExtension2);
-__serviceProviderMarkupExtension2.Add(typeof(global::Xamarin.Forms.Xaml.IXamlTypeResolver), new global::Xamarin.Forms.Xaml.Internals.XamlTypeResolver(new global::Xamarin.Forms.Xaml.Internals.XmlNamespaceResolver {
+__serviceProviderMarkupExtension2.Add(typeof(global::Xamarin.Forms.Xaml.IXamlTypeResolver), new global::Xamarin.Forms.Xaml.Internals.XamlTypeResolver(new NamespaceResolver {
 { "", "http://xamarin.com/schemas/2014/forms" },
 { "x", "http://schemas.microsoft.com/winfx/2009/xaml" },
 { "FFImage", "clr-namespace:FFImageLoading.Svg.Forms;assembly=FFImageLoading.Svg.Forms" },
@@ -204,7 +204,7 @@ global::Xamarin.Forms.Xaml.Internals.XamlServiceProvider __serviceProviderMarkup
 global::Xamarin.Forms.Xaml.Internals.SimpleValueTargetProvider __provideValueTargetMarkupExtension3 = new global::Xamarin.Forms.Xaml.Internals.SimpleValueTargetProvider(new object[] { CompanyName, infoStack, headerGrid, scrollStack, scrollView, refreshView, mainStack, rootGrid, __parent, }, global::Xamarin.Forms.Label.FontFamilyProperty, __scope);
 __serviceProviderMarkupExtension3.Add(typeof(global::Xamarin.Forms.Xaml.IProvideValueTarget), __provideValueTargetMarkupExtension3);
 __serviceProviderMarkupExtension3.Add(typeof(global::Xamarin.Forms.Xaml.IReferenceProvider), __provideValueTargetMarkupExtension3);
-__serviceProviderMarkupExtension3.Add(typeof(global::Xamarin.Forms.Xaml.IXamlTypeResolver), new global::Xamarin.Forms.Xaml.Internals.XamlTypeResolver(new global::Xamarin.Forms.Xaml.Internals.XmlNamespaceResolver {
+__serviceProviderMarkupExtension3.Add(typeof(global::Xamarin.Forms.Xaml.IXamlTypeResolver), new global::Xamarin.Forms.Xaml.Internals.XamlTypeResolver(new NamespaceResolver {
 { "", "http://xamarin.com/schemas/2014/forms" },
 { "x", "http://schemas.microsoft.com/winfx/2009/xaml" },
 { "FFImage", "clr-namespace:FFImageLoading.Svg.Forms;assembly=FFImageLoading.Svg.Forms" },
@@ -242,7 +242,7 @@ global::Xamarin.Forms.Xaml.Internals.XamlServiceProvider __serviceProviderMarkup
 global::Xamarin.Forms.Xaml.Internals.SimpleValueTargetProvider __provideValueTargetMarkupExtension4 = new global::Xamarin.Forms.Xaml.Internals.SimpleValueTargetProvider(new object[] { label, categoryStack, infoStack, headerGrid, scrollStack, scrollView, refreshView, mainStack, rootGrid, __parent, }, global::Xamarin.Forms.Label.FontFamilyProperty, __scope);
 __serviceProviderMarkupExtension4.Add(typeof(global::Xamarin.Forms.Xaml.IProvideValueTarget), __provideValueTargetMarkupExtension4);
 __serviceProviderMarkupExtension4.Add(typeof(global::Xamarin.Forms.Xaml.IReferenceProvider), __provideValueTargetMarkupExtension4);
-__serviceProviderMarkupExtension4.Add(typeof(global::Xamarin.Forms.Xaml.IXamlTypeResolver), new global::Xamarin.Forms.Xaml.Internals.XamlTypeResolver(new global::Xamarin.Forms.Xaml.Internals.XmlNamespaceResolver {
+__serviceProviderMarkupExtension4.Add(typeof(global::Xamarin.Forms.Xaml.IXamlTypeResolver), new global::Xamarin.Forms.Xaml.Internals.XamlTypeResolver(new NamespaceResolver {
 { "", "http://xamarin.com/schemas/2014/forms" },
 { "x", "http://schemas.microsoft.com/winfx/2009/xaml" },
 { "FFImage", "clr-namespace:FFImageLoading.Svg.Forms;assembly=FFImageLoading.Svg.Forms" },
@@ -265,7 +265,7 @@ global::Xamarin.Forms.Xaml.Internals.XamlServiceProvider __serviceProviderMarkup
 global::Xamarin.Forms.Xaml.Internals.SimpleValueTargetProvider __provideValueTargetMarkupExtension5 = new global::Xamarin.Forms.Xaml.Internals.SimpleValueTargetProvider(new object[] { BindingExtension4, label, categoryStack, infoStack, headerGrid, scrollStack, scrollView, refreshView, mainStack, rootGrid, __parent, }, global::System.Reflection.RuntimeReflectionExtensions.GetRuntimeProperty(typeof(global::Xamarin.Forms.Xaml.BindingExtension), "Converter"), __scope);
 __serviceProviderMarkupExtension5.Add(typeof(global::Xamarin.Forms.Xaml.IProvideValueTarget), __provideValueTargetMarkupExtension5);
 __serviceProviderMarkupExtension5.Add(typeof(global::Xamarin.Forms.Xaml.IReferenceProvider), __provideValueTargetMarkupExtension5);
-__serviceProviderMarkupExtension5.Add(typeof(global::Xamarin.Forms.Xaml.IXamlTypeResolver), new global::Xamarin.Forms.Xaml.Internals.XamlTypeResolver(new global::Xamarin.Forms.Xaml.Internals.XmlNamespaceResolver {
+__serviceProviderMarkupExtension5.Add(typeof(global::Xamarin.Forms.Xaml.IXamlTypeResolver), new global::Xamarin.Forms.Xaml.Internals.XamlTypeResolver(new NamespaceResolver {
 { "", "http://xamarin.com/schemas/2014/forms" },
 { "x", "http://schemas.microsoft.com/winfx/2009/xaml" },
 { "FFImage", "clr-namespace:FFImageLoading.Svg.Forms;assembly=FFImageLoading.Svg.Forms" },
@@ -305,7 +305,7 @@ global::Xamarin.Forms.Xaml.Internals.XamlServiceProvider __serviceProviderMarkup
 global::Xamarin.Forms.Xaml.Internals.SimpleValueTargetProvider __provideValueTargetMarkupExtension6 = new global::Xamarin.Forms.Xaml.Internals.SimpleValueTargetProvider(new object[] { label2, locationStack, infoStack, headerGrid, scrollStack, scrollView, refreshView, mainStack, rootGrid, __parent, }, global::Xamarin.Forms.Label.FontFamilyProperty, __scope);
 __serviceProviderMarkupExtension6.Add(typeof(global::Xamarin.Forms.Xaml.IProvideValueTarget), __provideValueTargetMarkupExtension6);
 __serviceProviderMarkupExtension6.Add(typeof(global::Xamarin.Forms.Xaml.IReferenceProvider), __provideValueTargetMarkupExtension6);
-__serviceProviderMarkupExtension6.Add(typeof(global::Xamarin.Forms.Xaml.IXamlTypeResolver), new global::Xamarin.Forms.Xaml.Internals.XamlTypeResolver(new global::Xamarin.Forms.Xaml.Internals.XmlNamespaceResolver {
+__serviceProviderMarkupExtension6.Add(typeof(global::Xamarin.Forms.Xaml.IXamlTypeResolver), new global::Xamarin.Forms.Xaml.Internals.XamlTypeResolver(new NamespaceResolver {
 { "", "http://xamarin.com/schemas/2014/forms" },
 { "x", "http://schemas.microsoft.com/winfx/2009/xaml" },
 { "FFImage", "clr-namespace:FFImageLoading.Svg.Forms;assembly=FFImageLoading.Svg.Forms" },
@@ -347,7 +347,7 @@ global::Xamarin.Forms.Xaml.Internals.XamlServiceProvider __serviceProviderMarkup
 global::Xamarin.Forms.Xaml.Internals.SimpleValueTargetProvider __provideValueTargetMarkupExtension7 = new global::Xamarin.Forms.Xaml.Internals.SimpleValueTargetProvider(new object[] { label3, phoneStack, infoStack, headerGrid, scrollStack, scrollView, refreshView, mainStack, rootGrid, __parent, }, global::Xamarin.Forms.Label.FontFamilyProperty, __scope);
 __serviceProviderMarkupExtension7.Add(typeof(global::Xamarin.Forms.Xaml.IProvideValueTarget), __provideValueTargetMarkupExtension7);
 __serviceProviderMarkupExtension7.Add(typeof(global::Xamarin.Forms.Xaml.IReferenceProvider), __provideValueTargetMarkupExtension7);
-__serviceProviderMarkupExtension7.Add(typeof(global::Xamarin.Forms.Xaml.IXamlTypeResolver), new global::Xamarin.Forms.Xaml.Internals.XamlTypeResolver(new global::Xamarin.Forms.Xaml.Internals.XmlNamespaceResolver {
+__serviceProviderMarkupExtension7.Add(typeof(global::Xamarin.Forms.Xaml.IXamlTypeResolver), new global::Xamarin.Forms.Xaml.Internals.XamlTypeResolver(new NamespaceResolver {
 { "", "http://xamarin.com/schemas/2014/forms" },
 { "x", "http://schemas.microsoft.com/winfx/2009/xaml" },
 { "FFImage", "clr-namespace:FFImageLoading.Svg.Forms;assembly=FFImageLoading.Svg.Forms" },
@@ -397,7 +397,7 @@ global::Xamarin.Forms.Xaml.Internals.XamlServiceProvider __serviceProviderMarkup
 global::Xamarin.Forms.Xaml.Internals.SimpleValueTargetProvider __provideValueTargetMarkupExtension8 = new global::Xamarin.Forms.Xaml.Internals.SimpleValueTargetProvider(new object[] { label4, backStack, headerGrid, scrollStack, scrollView, refreshView, mainStack, rootGrid, __parent, }, global::Xamarin.Forms.Label.FontFamilyProperty, __scope);
 __serviceProviderMarkupExtension8.Add(typeof(global::Xamarin.Forms.Xaml.IProvideValueTarget), __provideValueTargetMarkupExtension8);
 __serviceProviderMarkupExtension8.Add(typeof(global::Xamarin.Forms.Xaml.IReferenceProvider), __provideValueTargetMarkupExtension8);
-__serviceProviderMarkupExtension8.Add(typeof(global::Xamarin.Forms.Xaml.IXamlTypeResolver), new global::Xamarin.Forms.Xaml.Internals.XamlTypeResolver(new global::Xamarin.Forms.Xaml.Internals.XmlNamespaceResolver {
+__serviceProviderMarkupExtension8.Add(typeof(global::Xamarin.Forms.Xaml.IXamlTypeResolver), new global::Xamarin.Forms.Xaml.Internals.XamlTypeResolver(new NamespaceResolver {
 { "", "http://xamarin.com/schemas/2014/forms" },
 { "x", "http://schemas.microsoft.com/winfx/2009/xaml" },
 { "FFImage", "clr-namespace:FFImageLoading.Svg.Forms;assembly=FFImageLoading.Svg.Forms" },
@@ -420,7 +420,7 @@ global::Xamarin.Forms.Xaml.Internals.XamlServiceProvider __serviceTranslateExten
 global::Xamarin.Forms.Xaml.Internals.SimpleValueTargetProvider __provideValueTargetTranslateExtension = new global::Xamarin.Forms.Xaml.Internals.SimpleValueTargetProvider(new object[] { label4, backStack, headerGrid, scrollStack, scrollView, refreshView, mainStack, rootGrid, __parent, }, global::Xamarin.Forms.Label.TextProperty, __scope);
 __serviceTranslateExtension.Add(typeof(global::Xamarin.Forms.Xaml.IProvideValueTarget), __provideValueTargetTranslateExtension);
 __serviceTranslateExtension.Add(typeof(global::Xamarin.Forms.Xaml.IReferenceProvider), __provideValueTargetTranslateExtension);
-__serviceTranslateExtension.Add(typeof(global::Xamarin.Forms.Xaml.IXamlTypeResolver), new global::Xamarin.Forms.Xaml.Internals.XamlTypeResolver(new global::Xamarin.Forms.Xaml.Internals.XmlNamespaceResolver {
+__serviceTranslateExtension.Add(typeof(global::Xamarin.Forms.Xaml.IXamlTypeResolver), new global::Xamarin.Forms.Xaml.Internals.XamlTypeResolver(new NamespaceResolver {
 { "", "http://xamarin.com/schemas/2014/forms" },
 { "x", "http://schemas.microsoft.com/winfx/2009/xaml" },
 { "FFImage", "clr-namespace:FFImageLoading.Svg.Forms;assembly=FFImageLoading.Svg.Forms" },
@@ -517,6 +517,13 @@ activityIndicator.SetValue(global::Xamarin.Forms.View.VerticalOptionsProperty, g
 busyStack.Children.Add(activityIndicator);
 rootGrid.Children.Add(busyStack);
 __parent.SetValue(global::Xamarin.Forms.ContentPage.ContentProperty, rootGrid);
+}
+
+/// <summary>
+/// The namespace resolver filled with a collection initializer above; the Forms one has Add but is not enumerable.
+/// </summary>
+private sealed class NamespaceResolver : global::Xamarin.Forms.Xaml.Internals.XmlNamespaceResolver, global::System.Collections.IEnumerable {
+global::System.Collections.IEnumerator global::System.Collections.IEnumerable.GetEnumerator() { yield break; }
 }
 
 private void __InitComponentRuntime() {

@@ -1,3 +1,5 @@
+using Xamarin.Forms;
+
 namespace TurnUp.Views.Slots {
     
     
