@@ -20,22 +20,14 @@ using TurnUp.Views;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 using System.Net.Http;
-using TurnUp.Core.Models;
 using System.Globalization;
 using TurnUp.Models.LocalModels;
-using TurnUp.Core.Event_Bus;
 using TurnUp.Models.OpenSlotsModel;
-using TurnUp.Core.Locations;
 using Microsoft.AppCenter.Analytics;
 using Microsoft.AppCenter;
 using Microsoft.AppCenter.Crashes;
-using TurnUp.Data;
 using System.Text.Json;
 using solleLio.Core.Exceptions;
-using TurnUp.Services.CustomCalendarServices.CalendarCore;
-using TurnUp.Core.Constants;
-using TurnUp.Core.Api;
-using TurnUp.Resources;
 using TurnUp.Models.AuthenticationModel;
 using TurnUp.Views.Popup;
 using TurnUp.Models;
@@ -59,6 +51,55 @@ namespace TurnUp
         private INotificationService notificationService;
         private IUserProfile userProfileService;
         public App(IPlatformInitializer initialzer = null) : base(initialzer) { }
+
+        protected override void RegisterTypes(IContainerRegistry containerRegistry)
+        {
+            // Every page navigated to, under the name the code navigates by, with the view model it
+            // binds to (the names do not follow Prism's convention).
+            containerRegistry.RegisterForNavigation<NavigationPage>();
+            containerRegistry.RegisterForNavigation<Views.DashBoard.MainTabPage, ViewModels.DashBoard.MainTabPageViewModel>();
+            containerRegistry.RegisterForNavigation<Views.OnBoardingScreens.LastMinutePage, ViewModels.OnBoarding.LastMinuteScreenViewModel>();
+            containerRegistry.RegisterForNavigation<Views.OnBoardingScreens.MobileNumberPage, ViewModels.OnBoarding.MobileNumberPageViewModel>();
+            containerRegistry.RegisterForNavigation<Views.OnBoardingScreens.OtpPage, ViewModels.OnBoarding.OtpPageViewModel>();
+            containerRegistry.RegisterForNavigation<Views.OnBoardingScreens.GdprPage, ViewModels.OnBoarding.GdprViewModel>();
+            containerRegistry.RegisterForNavigation<Views.OnBoardingScreens.CompanyPage, ViewModels.OnBoarding.CompanyPageViewModel>();
+            containerRegistry.RegisterForNavigation<Views.OnBoardingScreens.WebView.PrivacyPolicyWebView, ViewModels.OnBoarding.MobileNumberPageViewModel>();
+            containerRegistry.RegisterForNavigation<Views.OnBoardingScreens.WebView.TermsWebView, ViewModels.OnBoarding.MobileNumberPageViewModel>();
+            containerRegistry.RegisterForNavigation<Views.OnBoardingScreens.MapViewPage, ViewModels.OnBoarding.MapPageViewModel>();
+            containerRegistry.RegisterForNavigation<Views.DashBoard.Location.SetLocationPage, ViewModels.DashBoard.SetLocationPageViewModel>();
+            containerRegistry.RegisterForNavigation<Views.DashBoard.User.FavouriteCompanyPage, ViewModels.OnBoarding.FavouriteCompanyPageViewModel>();
+            containerRegistry.RegisterForNavigation<Views.DashBoard.User.UserProfilePage, ViewModels.UserProfile.UserProfileViewModel>();
+            containerRegistry.RegisterForNavigation<Views.DashBoard.User.LanguageSelectionPage, ViewModels.UserProfile.LanguageSelectionViewModel>();
+            containerRegistry.RegisterForNavigation<Views.DashBoard.User.NotificationPreferencePage, ViewModels.UserProfile.NotificationPreferenceViewModel>();
+            containerRegistry.RegisterForNavigation<Views.DashBoard.User.NotificationsPage, ViewModels.UserProfile.NotificationsViewModel>();
+            containerRegistry.RegisterForNavigation<Views.Category.CategoryDetailPage, ViewModels.Category.CategoryDetailViewModel>();
+            containerRegistry.RegisterForNavigation<Views.Company.CompanyDetailPage, ViewModels.Company.CompanyDetailViewModel>();
+            containerRegistry.RegisterForNavigation<Views.Slots.LastMinutesPage, ViewModels.Slots.LastMinutesPageViewModel>();
+            containerRegistry.RegisterForNavigation<Views.Slots.GroupSlotsPage, ViewModels.Slots.GroupSlotsPageViewModel>();
+            containerRegistry.RegisterForNavigation<Views.Slots.CalendlySlotsPage, ViewModels.Slots.CalendlySlotsPageViewModel>();
+            containerRegistry.RegisterForNavigation<Views.Slots.CalendarPage, ViewModels.Slots.CalendarPageViewModel>();
+            containerRegistry.RegisterForNavigation<Views.Slots.VariableSlotsPage, ViewModels.Slots.VariableSlotsPageViewModel>();
+
+            // These pages take their view model in the constructor.
+            containerRegistry.Register<ViewModels.OnBoarding.MapPageViewModel>();
+            containerRegistry.Register<ViewModels.DashBoard.SetLocationPageViewModel>();
+            containerRegistry.Register<ViewModels.OnBoarding.FavouriteCompanyPageViewModel>();
+            containerRegistry.Register<ViewModels.Slots.CalendarPageViewModel>();
+            containerRegistry.Register<ViewModels.Slots.VariableSlotsPageViewModel>();
+
+            containerRegistry.Register<IRequestProvider, RequestProvider>();
+            containerRegistry.Register<ICategory, CategoryService>();
+            containerRegistry.Register<ICompany, CompanyService>();
+            containerRegistry.Register<IFavouriteCompany, FavouriteCompanyService>();
+            containerRegistry.Register<IOpenSlots, OpenSlotsService>();
+            containerRegistry.Register<IReservations, ReservationService>();
+            containerRegistry.Register<ISearch, SearchService>();
+            containerRegistry.Register<ITreatment, TreatmentService>();
+            containerRegistry.Register<ICalendly, CalendlyService>();
+            containerRegistry.Register<IProgenda, ProgendaService>();
+            containerRegistry.Register<IUserAuthenticate, UserAuthenticateService>();
+            containerRegistry.Register<IUserProfile, UserProfileService>();
+        }
         #region Notifications
         private void NotificationReceived(object source, FirebasePushNotificationDataEventArgs e)
         {
@@ -196,6 +237,7 @@ namespace TurnUp
             // This runs before any navigation so that the first page already sees the saved or
             // detected language.
             LoadApplicationSettings();
+            Helpers.LocalizationResourceManager.Instance.SetCulture(new CultureInfo(CurrentLanguage));
 
             var requestProvider = new RequestProvider();
             var userAuthenticateService = new UserAuthenticateService(requestProvider);

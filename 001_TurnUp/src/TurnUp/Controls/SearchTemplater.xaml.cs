@@ -1,5 +1,4 @@
 using System;
-using TurnUp.View;
 using TurnUp.ViewModels.DashBoard;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;

@@ -1,6 +1,6 @@
 using System;
 using System.Globalization;
-using TurnUp.Models.Reservations.GetReservationsSPModel;
+using static TurnUp.Models.Reservations.GetReservationsSPModel;
 
 namespace TurnUp.Converters.ReservationsConverters
 {

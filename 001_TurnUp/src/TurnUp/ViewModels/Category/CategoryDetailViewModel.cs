@@ -7,17 +7,12 @@ using Microsoft.AppCenter.Crashes;
 using Prism.Navigation;
 using Rg.Plugins.Popup.Services;
 using TurnUp.Helpers;
-using TurnUp.Models.Alerts;
 using TurnUp.Models.CategoryModel;
 using TurnUp.Models.CompanyModel;
-using TurnUp.Models.Customer;
 using TurnUp.Models.LocalModels;
 using TurnUp.Models.OpenSlotsModel;
-using TurnUp.Models.QueueModel;
-using TurnUp.Models.ReservationModel;
 using TurnUp.Models.Treatments;
 using TurnUp.Services.Interfaces;
-using TurnUp.Views.Popups;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 

@@ -4,7 +4,6 @@ using TurnUp.Models;
 using TurnUp.Models.CompanyModel;
 using static TurnUp.Models.CompanyModel.CompaniesWithDetails;
 using TurnUp.Models.FavoriteCompany;
-using TurnUp.Models.GroupTreatment;
 using TurnUp.Models.LocalModels;
 using TurnUp.Models.OpenSlotsModel;
 using TurnUp.Models.ProgendaModels;
@@ -23,11 +22,10 @@ using Xamarin.CommunityToolkit.Extensions;
 using TurnUp.Models.CalendlyModels;
 using System.Collections.ObjectModel;
 using Syncfusion.Data.Extensions;
-using TurnUp.ViewModels.Initial;
 using Xamarin.Essentials;
 using Microsoft.AppCenter.Crashes;
 using MoreLinq;
-using TurnUp.Models.ReservationModels;
+using VariableSlotsListData = TurnUp.Models.Slots.VariableSlotsListData;
 
 namespace TurnUp.ViewModels.Company
 {

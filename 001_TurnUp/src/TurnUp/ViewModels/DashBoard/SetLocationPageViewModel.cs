@@ -11,10 +11,9 @@ using Xamarin.Essentials;
 using Xamarin.CommunityToolkit.Extensions;
 using Xamarin.Forms;
 using Xamarin.Forms.GoogleMaps;
-using TurnUp.Resource;
 using Rg.Plugins.Popup.Services;
 using Device = Xamarin.Forms.Device;
-using static TurnUp.Models.UserProfileModel;
+using TurnUp.Models.UserProfileModel;
 using Position = Xamarin.Forms.GoogleMaps.Position;
 
 namespace TurnUp.ViewModels.DashBoard

@@ -11,7 +11,6 @@ using System.Diagnostics;
 using TurnUp.Models.AuthenticationModel;
 using TurnUp.Models.LocalModels;
 using TurnUp.Models.TestModel;
-using TurnUp.ViewModels.TestModels;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 using System.Threading.Tasks;

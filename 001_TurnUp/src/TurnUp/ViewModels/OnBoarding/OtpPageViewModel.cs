@@ -9,7 +9,6 @@ using TurnUp.Models.AuthenticationModel;
 using TurnUp.Models.LocalModels;
 using TurnUp.Models.UserProfileModel;
 using TurnUp.Services.Interfaces;
-using TurnUp.Views.SetUp;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 using System.Threading.Tasks;

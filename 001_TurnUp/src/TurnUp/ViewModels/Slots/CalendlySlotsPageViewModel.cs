@@ -4,10 +4,8 @@ using Prism.Navigation;
 using System;
 using System.Text.RegularExpressions;
 using TurnUp.Local;
-using TurnUp.Models.Company;
 using TurnUp.Services.Interfaces;
 using Xamarin.Forms;
-using TurnUp.Models.Employees;
 using System.Threading.Tasks;
 using TurnUp.Models.Treatments;
 using Microsoft.AppCenter.Crashes;
@@ -15,9 +13,7 @@ using MoreLinq;
 using System.Web;
 using TurnUp.Models.CompanyModel;
 using TurnUp.Models.Reservations;
-using TurnUp.Helper;
 using TurnUp.Models.CalendlyModels;
-using TurnUp.UserDialog;
 
 namespace TurnUp.ViewModels.Slots
 {

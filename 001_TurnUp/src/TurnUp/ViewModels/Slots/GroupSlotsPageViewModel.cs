@@ -14,7 +14,6 @@ using TurnUp.Models.Reservations;
 using TurnUp.Models.Slots;
 using TurnUp.Models.Treatments;
 using TurnUp.Services.Interfaces;
-using TurnUp.UserDialog;
 using Xamarin.Forms;
 using static TurnUp.Models.Treatments.GetTreatmentsModel;
 using static TurnUp.Models.Treatments.GetAllNewTreatment;
