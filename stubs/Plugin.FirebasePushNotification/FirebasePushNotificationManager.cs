@@ -48,10 +48,14 @@ namespace Plugin.FirebasePushNotification
         /// Starts push on the device: the device's pushes ("push KEY=VALUE;...") become data messages,
         /// and the device's token is announced once through OnTokenRefresh (to its first listener).
         /// </summary>
-        public static void Initialize(object context, bool resetToken, bool createDefaultNotificationChannel = true, bool autoRegistration = true)
+        public static void Initialize(object context, bool resetToken, bool createDefaultNotificationChannel, bool autoRegistration)
         {
             Context = context;
             DefaultNotificationChannelCreated = createDefaultNotificationChannel;
+            // The app's process starts here: nothing listens yet.
+            Instance.tokenRefresh = null;
+            Instance.OnNotificationReceived = null;
+            Instance.undeliveredToken = null;
             Screen.Commands["push"] = rest => Instance.Receive(ParseData(rest));
             if (resetToken)
                 Instance.UnregisterForPushNotifications();
@@ -59,7 +63,7 @@ namespace Plugin.FirebasePushNotification
                 Instance.RegisterForPushNotifications();
         }
 
-        public static void ProcessIntent(object activity, object intent, bool enableDelayedResponse = true)
+        public static void ProcessIntent(object activity, object intent, bool enableDelayedResponse)
         {
             LastIntent = intent;
         }
