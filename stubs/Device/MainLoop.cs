@@ -22,8 +22,14 @@ namespace DeviceStandIn
         public static void UseThisThread()
         {
             mainThreadId = Thread.CurrentThread.ManagedThreadId;
-            lock (gate) queue.Clear();
             SynchronizationContext.SetSynchronizationContext(new MainContext());
+        }
+
+        /// <summary>A fresh start of the app's process: nothing left queued, the calling thread is the main thread.</summary>
+        public static void Restart()
+        {
+            lock (gate) queue.Clear();
+            UseThisThread();
         }
 
         public static void Post(Action action)

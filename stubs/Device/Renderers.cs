@@ -33,8 +33,14 @@ namespace DeviceStandIn
                 try { attributes = assembly.GetCustomAttributes(typeof(HandlerAttribute), false); }
                 catch (Exception) { continue; }
                 foreach (HandlerAttribute attribute in attributes)
-                    if (attribute.GetType().Name == "ExportRendererAttribute")
-                        exported[(Type)target.GetValue(attribute)] = (Type)handler.GetValue(attribute);
+                {
+                    if (attribute.GetType().Name != "ExportRendererAttribute") continue;
+                    // Forms names the element type "handler" and the renderer "target".
+                    var one = (Type)handler.GetValue(attribute);
+                    var other = (Type)target.GetValue(attribute);
+                    if (typeof(Element).IsAssignableFrom(one)) exported[one] = other;
+                    else exported[other] = one;
+                }
             }
         }
 

@@ -102,6 +102,20 @@ namespace TurnUp.Droid
 		}
 
 		/// <summary>
+		/// The positive button replaces the dialog's own OK, so it sets the date shown in the dialog.
+		/// </summary>
+		void OnDone(object sender, DialogClickEventArgs e)
+		{
+			datePicker.Date = pickerDialog.DatePicker.DateTime;
+			((IElementController)datePicker).SetValueFromRenderer(VisualElement.IsFocusedPropertyKey, false);
+		}
+
+		void OnCancel(object sender, DialogClickEventArgs e)
+		{
+			((IElementController)datePicker).SetValueFromRenderer(VisualElement.IsFocusedPropertyKey, false);
+		}
+
+		/// <summary>
 		/// Rewrites the dialog header as a localised weekday, month and day, for example "Tue, Mar
 		/// 5" in English.
 		/// </summary>

@@ -22,7 +22,7 @@ using AndroidX.Core.Content;
 
 namespace TurnUp.Droid
 {
-    [Activity(LaunchMode = LaunchMode.SingleTop, Label = "TurnUp", Icon = "@mipmap/icon2",MainLauncher = false, Exported = true, 
+    [Activity(LaunchMode = LaunchMode.SingleTop, Label = "TurnUp", Icon = "@mipmap/icon2",MainLauncher = true, Exported = true, 
                ConfigurationChanges = ConfigChanges.Orientation | ConfigChanges.ScreenSize, ScreenOrientation = ScreenOrientation.Portrait)]
     public class MainActivity : FormsAppCompatActivity
     {
