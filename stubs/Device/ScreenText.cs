@@ -69,7 +69,13 @@ namespace DeviceStandIn
                 case Label label:
                     var text = LabelText(label);
                     if (!string.IsNullOrWhiteSpace(text))
-                        Add(depth, new Shown { Element = label, Line = text, Tap = () => Tapped(label) });
+                        Add(depth, new Shown { Element = label, Line = (OwnTap(label) != null ? "(tap) " : "") + text, Tap = () => Tapped(label) });
+                    // A span with a tap gesture is a link of its own within the label.
+                    foreach (var span in label.FormattedText?.Spans.Where(s => s.GestureRecognizers.OfType<TapGestureRecognizer>().Any()) ?? Enumerable.Empty<Span>())
+                    {
+                        var link = span.GestureRecognizers.OfType<TapGestureRecognizer>().First();
+                        Add(depth + 1, new Shown { Element = span, Line = "(link) " + span.Text, Tap = () => link.SendTapped(label) });
+                    }
                     return;
                 case Button button:
                     Add(depth, new Shown { Element = button, Line = "(button) " + button.Text, Tap = () => { Enabled(button); button.SendClicked(); } });
@@ -121,7 +127,7 @@ namespace DeviceStandIn
                     return;
                 case WebView web:
                     var browser = Browser.Of(web);
-                    Add(depth, new Shown { Element = web, Line = "(web) " + browser.Url, Type = url => browser.LoadUrl(url) });
+                    Add(depth, new Shown { Element = web, Line = "(web) " + browser.Url + (browser.State == "" ? "" : " (" + browser.State + ")"), Type = url => browser.LoadUrl(url) });
                     return;
                 case ActivityIndicator busy:
                     if (busy.IsRunning) Plain(depth, "(busy)");
@@ -166,7 +172,7 @@ namespace DeviceStandIn
             var tappable = element is View view && OwnTap(view) != null;
             if (element is Label || element is Image)
             {
-                if (tappable) View(element, depth);
+                if (tappable || (element is Label label && label.FormattedText?.Spans.Any(s => s.GestureRecognizers.Count > 0) == true)) View(element, depth);
                 return;
             }
             if (tappable || element is Button || element is ImageButton || element is InputView || element is Switch || element is CheckBox

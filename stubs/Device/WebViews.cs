@@ -15,6 +15,8 @@ namespace DeviceStandIn
         readonly WebView view;
         public string Url = "";
         public string Html = "";
+        /// <summary>"" when the page is shown, else "loading" or "failed".</summary>
+        public string State = "";
 
         Browser(WebView view)
         {
@@ -44,6 +46,8 @@ namespace DeviceStandIn
             var navigating = new WebNavigatingEventArgs(WebNavigationEvent.NewPage, source, url);
             controller.SendNavigating(navigating);
             if (navigating.Cancel) return;
+            Url = url;
+            State = "loading";
             var result = WebNavigationResult.Success;
             try
             {
@@ -60,6 +64,7 @@ namespace DeviceStandIn
                 Url = url;
                 result = ex is TaskCanceledException ? WebNavigationResult.Timeout : WebNavigationResult.Failure;
             }
+            State = result == WebNavigationResult.Success ? "" : "failed";
             controller.SendNavigated(new WebNavigatedEventArgs(WebNavigationEvent.NewPage, source, url, result));
         }
 
