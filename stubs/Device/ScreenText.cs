@@ -146,7 +146,10 @@ namespace DeviceStandIn
             // A touchable area reads as one line with its texts; what can be touched inside it follows.
             if (element is View tappable && OwnTap(tappable) != null)
             {
-                Add(depth, new Shown { Element = tappable, Line = "(tap) " + Texts(tappable), Tap = () => Tapped(tappable) });
+                // An empty tap area laid over others reads as what it covers: its container's texts.
+                var covered = Texts(tappable);
+                if (covered.Length == 0 && tappable.Parent is Layout) covered = Texts(tappable.Parent);
+                Add(depth, new Shown { Element = tappable, Line = "(tap) " + covered, Tap = () => Tapped(tappable) });
                 foreach (var child in element.LogicalChildren.ToList())
                     Inside(child, depth + 1);
                 return;
@@ -320,7 +323,9 @@ namespace DeviceStandIn
         {
             var texts = new List<string>();
             Collect(element, texts);
-            return string.Join(" | ", texts);
+            // An area that shows only pictures reads as its first picture.
+            var picture = texts.Count == 0 ? element.Descendants().OfType<Image>().FirstOrDefault(i => i.IsVisible && i.Source != null) : null;
+            return picture != null ? "(image " + SourceText(picture.Source) + ")" : string.Join(" | ", texts);
         }
 
         static void Collect(Element element, List<string> texts)
