@@ -81,7 +81,22 @@ namespace DeviceStandIn
             {
                 messages.Add("! " + ex.Message);
             }
+            catch (Exception ex)
+            {
+                // The app's own handler failed: on a phone the app would crash; here it is shown and the device goes on.
+                Console.Error.WriteLine("crash: " + ex);
+                Note("crash: " + ex.GetType().Name + ": " + ex.Message);
+            }
             return Show();
+        }
+
+        /// <summary>The number [N] of the first item on the screen as last printed whose line contains the text.</summary>
+        public static int NumberOf(string text)
+        {
+            if (last == null) Show();
+            var index = last.Items.FindIndex(item => item.Line.IndexOf(text, StringComparison.OrdinalIgnoreCase) >= 0);
+            if (index < 0) throw new InvalidOperationException("nothing on the screen reads \"" + text + "\"");
+            return index + 1;
         }
 
         /// <summary>Lets the main loop settle and returns the shown page's text.</summary>
