@@ -6,7 +6,8 @@ using TurnUp.Models.Slots;
 namespace TurnUp.Converters
 {
     /// <summary>
-    /// A slot's address as "street number, zipcode city"; a bound text is shown as it is.
+    /// A slot's address as "street number, zipcode city" (no number where it is 0, as on a promotion);
+    /// a bound text is shown as it is.
     /// </summary>
     public class CategoryLocationConverter : OneWayConverter
     {
@@ -14,7 +15,8 @@ namespace TurnUp.Converters
         {
             if (value == null || value is string)
                 return value ?? "";
-            var street = (Get(value, "street") + " " + Get(value, "number")).Trim();
+            var number = Get(value, "number");
+            var street = (Get(value, "street") + (Equals(number, 0) ? "" : " " + number)).Trim();
             var city = (Get(value, "zipcode") + " " + Get(value, "city")).Trim();
             return street.Length > 0 && city.Length > 0 ? street + ", " + city : street + city;
         }
