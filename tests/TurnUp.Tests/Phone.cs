@@ -1,0 +1,53 @@
+using System;
+using System.IO;
+using AndroidStandIn;
+using DeviceStandIn;
+using Microsoft.AspNetCore.Builder;
+using ServerStandIn;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace TurnUp.Tests
+{
+    /// <summary>A phone with the app installed on a fresh data folder, talking to its own server on a free loopback port.</summary>
+    public sealed class Phone : IDisposable
+    {
+        public readonly WebApplication Server;
+        public readonly Store Data;
+        public readonly string DataFolder = Path.Combine(Path.GetTempPath(), "turnup-test-" + Guid.NewGuid().ToString("N"));
+
+        public Phone()
+        {
+            Server = TurnUpServer.Build("http://127.0.0.1:0");
+            Server.StartAsync().GetAwaiter().GetResult();
+            Data = TurnUpServer.Data(Server);
+            Environment.SetEnvironmentVariable("TURNUP_API_BASE", TurnUpServer.BaseUrl(Server));
+            Environment.SetEnvironmentVariable("TURNUP_PLACES_BASE", TurnUpServer.BaseUrl(Server));
+            Environment.SetEnvironmentVariable("TURNUP_DATA", DataFolder);
+            Environment.SetEnvironmentVariable("TURNUP_LOCATION", null);
+        }
+
+        /// <summary>Launches the app as Android does (again: a restart on the same data) and returns the first screen.</summary>
+        public string Start()
+        {
+            AndroidLauncher.Launch(typeof(TurnUp.Droid.MainActivity).Assembly);
+            return Screen.Show();
+        }
+
+        public string Do(string command) => Screen.Execute(command);
+
+        /// <summary>Taps the first item on the screen whose line holds the text.</summary>
+        public string Tap(string text) => Do("tap " + Screen.NumberOf(text));
+
+        /// <summary>Types into the first entry whose line holds the text (its placeholder).</summary>
+        public string Type(string text, string value) => Do("type " + Screen.NumberOf(text) + " " + value);
+
+        public void Dispose()
+        {
+            // Off the device's main thread: its loop is not pumped any more.
+            System.Threading.Tasks.Task.Run(async () => { await Server.StopAsync(); await Server.DisposeAsync(); }).GetAwaiter().GetResult();
+            try { Directory.Delete(DataFolder, true); } catch (IOException) { }
+        }
+    }
+}
