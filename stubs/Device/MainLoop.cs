@@ -12,6 +12,7 @@ namespace DeviceStandIn
         static readonly Queue<Action> queue = new Queue<Action>();
         static readonly object gate = new object();
         static int mainThreadId = -1;
+        static int running;
 
         /// <summary>Runs after each step of work, before the loop waits (the screen uses it to follow the shown page).</summary>
         internal static Action AfterWork;
@@ -29,6 +30,7 @@ namespace DeviceStandIn
         public static void Restart()
         {
             lock (gate) queue.Clear();
+            running = 0;
             UseThisThread();
         }
 
@@ -41,11 +43,12 @@ namespace DeviceStandIn
             }
         }
 
-        /// <summary>Runs queued work until nothing has been queued for <paramref name="idle"/> (at most <paramref name="limit"/> in all).</summary>
+        /// <summary>Runs queued work until nothing has been queued for <paramref name="idle"/> and no async void handler of the
+        /// app is still running, unless it waits for an answer to a dialog (at most <paramref name="limit"/> in all).</summary>
         public static void Settle(TimeSpan idle, TimeSpan limit)
         {
             var deadline = DateTime.UtcNow + limit;
-            while (DateTime.UtcNow < deadline && RunNext(idle)) { }
+            while (DateTime.UtcNow < deadline && (RunNext(idle) || (running > 0 && Dialogs.Open.Count == 0))) { }
         }
 
         /// <summary>Runs queued work as it comes for the given time.</summary>
@@ -122,6 +125,10 @@ namespace DeviceStandIn
             }
 
             public override SynchronizationContext CreateCopy() => this;
+
+            public override void OperationStarted() => Interlocked.Increment(ref running);
+
+            public override void OperationCompleted() => Interlocked.Decrement(ref running);
         }
     }
 

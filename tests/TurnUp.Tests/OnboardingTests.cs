@@ -17,5 +17,13 @@ namespace TurnUp.Tests
                 screen = phone.Tap("Next!");
             Assert.Contains("== GdprPage", screen);
         }
+    
+        [Fact]
+        public void SignUpReachesTheMainTabs()
+        {
+            using var phone = new Phone();
+            var screen = phone.SignUp();
+            Assert.Contains("== MainTabPage", screen);
+        }
     }
 }

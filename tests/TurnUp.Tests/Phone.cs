@@ -35,13 +35,42 @@ namespace TurnUp.Tests
             return Screen.Show();
         }
 
-        public string Do(string command) => Screen.Execute(command);
+        /// <summary>Runs a device command; with TURNUP_PHONE_LOG set, the command and the screen go to that file too.</summary>
+        public string Do(string command)
+        {
+            var screen = Screen.Execute(command);
+            var log = Environment.GetEnvironmentVariable("TURNUP_PHONE_LOG");
+            if (!string.IsNullOrEmpty(log)) File.AppendAllText(log, "> " + command + "\n" + screen);
+            return screen;
+        }
 
         /// <summary>Taps the first item on the screen whose line holds the text.</summary>
         public string Tap(string text) => Do("tap " + Screen.NumberOf(text));
 
         /// <summary>Types into the first entry whose line holds the text (its placeholder).</summary>
         public string Type(string text, string value) => Do("type " + Screen.NumberOf(text) + " " + value);
+
+        /// <summary>The last code the server sent by SMS.</summary>
+        public string LastSmsCode()
+        {
+            lock (Data.Gate) return Data.Sms[Data.Sms.Count - 1].Split(": ")[1];
+        }
+
+        /// <summary>A first launch through the intro, GDPR, mobile number, code and favourites, up to the main tabs.</summary>
+        public string SignUp(string mobile = "470123456")
+        {
+            Start();
+            Tap("Next!");
+            Tap("I agree to TurnUp processing");
+            Tap("Next!");
+            Type("(entry: Mobile no)", mobile);
+            Type("(entry: Firstname)", "Jan");
+            Type("(entry: Enter Your Lastname)", "Peeters");
+            Tap("Next!");
+            Type("(entry: 1234)", LastSmsCode());
+            Tap("Next!");
+            return Tap("Next!");
+        }
 
         public void Dispose()
         {
