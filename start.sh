@@ -5,7 +5,7 @@ set -euo pipefail
 cd "$(dirname "$0")"
 head=002_TurnUp/src/TurnUp.Droid.csproj
 dotnet build TurnUp.sln -nologo -v q >&2
-port=5080
+port="${TURNUP_PORT:-5080}"
 dotnet run --no-build --project stubs/Server -- --urls "http://127.0.0.1:$port" >&2 &
 server=$!
 trap 'kill $server 2>/dev/null || true' EXIT
