@@ -1,9 +1,11 @@
 #!/usr/bin/env bash
 # Builds TurnUp, starts the backend stand-in (stubs/Server) on 127.0.0.1:5080 and runs the Android head
-# on the device stand-in, reading device commands from standard input. `./start.sh < script.txt` runs a script.
+# (`./start.sh ios`: the iOS head) on the device stand-in, reading device commands from standard input.
+# `./start.sh < script.txt` runs a script.
 set -euo pipefail
 cd "$(dirname "$0")"
 head=002_TurnUp/src/TurnUp.Droid.csproj
+if [ "${1:-}" = ios ]; then head=001_TurnUp/src/TurnUp/iOS/TurnUp.iOS.csproj; fi
 dotnet build TurnUp.sln -nologo -v q >&2
 port="${TURNUP_PORT:-5080}"
 dotnet run --no-build --project stubs/Server -- --urls "http://127.0.0.1:$port" >&2 &

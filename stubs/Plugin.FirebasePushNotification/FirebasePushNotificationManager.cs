@@ -63,6 +63,10 @@ namespace Plugin.FirebasePushNotification
                 Instance.RegisterForPushNotifications();
         }
 
+        /// <summary>iOS: starts push from FinishedLaunching with its launch options (no notification channels there).</summary>
+        public static void Initialize(object options, bool autoRegistration = true)
+            => Initialize(options, false, false, autoRegistration);
+
         public static void ProcessIntent(object activity, object intent, bool enableDelayedResponse)
         {
             LastIntent = intent;
