@@ -15,8 +15,8 @@ namespace TurnUp.Views.DashBoard
             InitializeComponent();
 
             // Overwrites the translated label text once at construction, and any language code
-            // other than FR or NL shows English.
-            switch (App.CurrentLanguage)
+            // other than FR or NL (in either case) shows English.
+            switch (App.CurrentLanguage.ToUpper())
             {
                 case "FR":
                     labelSelectedLanguage.Text = Local.Local.French_Lang;
