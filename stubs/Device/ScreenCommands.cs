@@ -142,6 +142,9 @@ namespace DeviceStandIn
                 case "tab":
                     Tab(int.Parse(rest, CultureInfo.InvariantCulture));
                     break;
+                case "pull":
+                    Pull();
+                    break;
                 case "wait":
                     MainLoop.RunFor(TimeSpan.FromSeconds(double.Parse(rest, CultureInfo.InvariantCulture)));
                     break;
@@ -150,7 +153,7 @@ namespace DeviceStandIn
                     break;
                 default:
                     if (!Commands.TryGetValue(name, out var handler))
-                        throw new InvalidOperationException("unknown command \"" + name + "\"; commands: tap N, type N TEXT, pick N VALUE, toggle N, back, tab N, answer TEXT, wait SECONDS, quit"
+                        throw new InvalidOperationException("unknown command \"" + name + "\"; commands: tap N, type N TEXT, pick N VALUE, toggle N, back, tab N, answer TEXT, pull, wait SECONDS, quit"
                             + string.Concat(Commands.Keys.Select(key => ", " + key)));
                     handler(rest);
                     break;
@@ -189,6 +192,22 @@ namespace DeviceStandIn
             }
             if (!main.SendBackButtonPressed())
                 messages.Add("! nothing to go back to: the app would close");
+        }
+
+        /// <summary>Pulls the shown page down: its first visible RefreshView starts refreshing, as a finger's pull does.</summary>
+        static void Pull()
+        {
+            var refresh = Chain().LastOrDefault()?.Descendants().OfType<RefreshView>()
+                .FirstOrDefault(view => view.IsEnabled && Seen(view));
+            if (refresh == null) throw new InvalidOperationException("nothing on the screen can be pulled to refresh");
+            if (!refresh.IsRefreshing) ((IElementController)refresh).SetValueFromRenderer(RefreshView.IsRefreshingProperty, true);
+        }
+
+        static bool Seen(Element element)
+        {
+            for (; element != null; element = element.Parent)
+                if (element is VisualElement visual && !visual.IsVisible) return false;
+            return true;
         }
 
         /// <summary>Shows the Nth tab (from 1) of the shown TabbedPage, or of a shown tab control (a view with a SelectedIndex).</summary>

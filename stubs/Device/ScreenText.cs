@@ -146,6 +146,12 @@ namespace DeviceStandIn
             // A touchable area reads as one line with its texts; what can be touched inside it follows.
             if (element is View tappable && OwnTap(tappable) != null)
             {
+                // A tap area wholly filled by another (a list row around a tappable card) reads as the inner one: a finger reaches that.
+                if (Filler(tappable) is View inner)
+                {
+                    View(inner, depth);
+                    return;
+                }
                 // An empty tap area laid over others reads as what it covers: its container's texts.
                 var covered = Texts(tappable);
                 if (covered.Length == 0 && tappable.Parent is Layout) covered = Texts(tappable.Parent);
@@ -370,6 +376,14 @@ namespace DeviceStandIn
         }
 
         static TapGestureRecognizer OwnTap(View view) => view.GestureRecognizers.OfType<TapGestureRecognizer>().FirstOrDefault();
+
+        /// <summary>The tappable view that alone fills an element (through wrappers with one visible child each), or null.</summary>
+        static View Filler(Element element)
+        {
+            var children = element.LogicalChildren.Where(child => !(child is VisualElement visual) || visual.IsVisible).ToList();
+            if (children.Count != 1 || !(children[0] is View only)) return null;
+            return OwnTap(only) != null ? only : Filler(only);
+        }
 
         /// <summary>A touch on a view goes to the nearest tap gesture of it or its containers (not past a list or the page).</summary>
         static void Tapped(View view)
