@@ -14,7 +14,8 @@ namespace Syncfusion.SfCalendar.XForms
     /// weekday names, then the month's days as tappable cells. Days before MinDate (or before today
     /// when EnableDatesInPast is false) and BlackoutDates show in brackets and cannot be tapped;
     /// the selected day shows in square brackets. Tapping a day selects it and raises
-    /// OnCalendarTapped; paging raises MonthChanged with DisplayDate on the first of the new month.
+    /// OnCalendarTapped; paging raises MonthChanged with DisplayDate on the first of the new month,
+    /// and so does showing the first month when the calendar is placed in a layout.
     /// </summary>
     public class SfCalendar : ContentView
     {
@@ -26,6 +27,7 @@ namespace Syncfusion.SfCalendar.XForms
         int firstDayofWeek;
         CultureInfo locale = CultureInfo.CurrentCulture;
         ObservableCollection<DateTime> blackoutDates;
+        bool shown;
 
         public SfCalendar()
         {
@@ -120,6 +122,15 @@ namespace Syncfusion.SfCalendar.XForms
                 var start = shownMonth.AddDays(-(((int)shownMonth.DayOfWeek - firstDayofWeek + 7) % 7));
                 return Enumerable.Range(0, 42).Select(i => start.AddDays(i)).ToList();
             }
+        }
+
+        protected override void OnParentSet()
+        {
+            base.OnParentSet();
+            if (Parent == null || shown)
+                return;
+            shown = true;
+            MonthChanged?.Invoke(this, new MonthChangedEventArgs());
         }
 
         static DateTime FirstOfMonth(DateTime date) => new DateTime(date.Year, date.Month, 1);
