@@ -15,8 +15,12 @@ namespace DeviceStandIn
         readonly WebView view;
         public string Url = "";
         public string Html = "";
+        /// <summary>The address of the page shown (Html's): while a load runs, Url already names the one coming.</summary>
+        string location = "";
         /// <summary>"" when the page is shown, else "loading" or "failed".</summary>
         public string State = "";
+        /// <summary>Counts the loads begun: a load that a later one overtook is dropped, as a browser stops the older navigation.</summary>
+        int loads;
 
         Browser(WebView view)
         {
@@ -33,8 +37,9 @@ namespace DeviceStandIn
 
         public void LoadHtml(string html, string baseUrl)
         {
+            loads++;
             Html = html ?? "";
-            Url = baseUrl ?? "about:blank";
+            Url = location = baseUrl ?? "about:blank";
             var source = new HtmlWebViewSource { Html = html, BaseUrl = baseUrl };
             ((IWebViewController)view).SendNavigated(new WebNavigatedEventArgs(WebNavigationEvent.NewPage, source, Url, WebNavigationResult.Success));
         }
@@ -48,22 +53,26 @@ namespace DeviceStandIn
             if (navigating.Cancel) return;
             Url = url;
             State = "loading";
+            var load = ++loads;
             var result = WebNavigationResult.Success;
+            string html, address;
             try
             {
                 using (var response = await HeadlessPlatform.Http.GetAsync(url))
                 {
-                    Html = await response.Content.ReadAsStringAsync();
-                    Url = response.RequestMessage.RequestUri.ToString();
+                    html = await response.Content.ReadAsStringAsync();
+                    address = response.RequestMessage.RequestUri.ToString();
                     if (!response.IsSuccessStatusCode) result = WebNavigationResult.Failure;
                 }
             }
             catch (Exception ex) when (ex is HttpRequestException || ex is TaskCanceledException || ex is InvalidOperationException || ex is UriFormatException)
             {
-                Html = "";
-                Url = url;
+                html = "";
+                address = url;
                 result = ex is TaskCanceledException ? WebNavigationResult.Timeout : WebNavigationResult.Failure;
             }
+            if (load != loads) return;
+            (Html, Url, location) = (html, address, address);
             State = result == WebNavigationResult.Success ? "" : "failed";
             controller.SendNavigated(new WebNavigatedEventArgs(WebNavigationEvent.NewPage, source, url, result));
         }
@@ -81,7 +90,7 @@ namespace DeviceStandIn
                 case "location.href":
                 case "document.URL":
                 case "document.location.href":
-                    return Task.FromResult(Url);
+                    return Task.FromResult(location);
                 case "document.documentElement.outerHTML":
                     return Task.FromResult(Html);
                 case "document.body.innerHTML":

@@ -52,6 +52,14 @@ namespace TurnUp.Views.DashBoard
                 {
                     this.TabView.SelectedIndex = 1;
                 });
+                MessagingCenter.Subscribe<TurnUp.ViewModels.Slots.CalendarPageViewModel>(this, "ReservationSuccessful", (sender) =>
+                {
+                    this.TabView.SelectedIndex = 1;
+                });
+                MessagingCenter.Subscribe<TurnUp.ViewModels.Slots.CalendlySlotsPageViewModel>(this, "CalendlyReservationSuccessful", (sender) =>
+                {
+                    this.TabView.SelectedIndex = 1;
+                });
             }
             catch (Exception e)
             {
