@@ -58,6 +58,7 @@ namespace AndroidStandIn
             ResourceClass = types.FirstOrDefault(t => t.Name == "Resource" && t.GetNestedTypes().Length > 0);
             NotificationManager.Instance = new NotificationManager();
             Screen.Commands["open-notification"] = _ => NotificationManager.Instance.OpenNewest();
+            Screen.Commands["resume"] = _ => Resume();
 
             var applicationType = types.FirstOrDefault(t => t.IsDefined(typeof(ApplicationAttribute)) && typeof(Application).IsAssignableFrom(t));
             var application = applicationType == null ? new Application()
@@ -82,6 +83,17 @@ namespace AndroidStandIn
                 activity.PerformPause();
                 activity.PerformStop();
             }
+        }
+
+        /// <summary>The user leaves the app (home) and comes back to it: the activity in front is paused and stopped, then restarted, started and resumed.</summary>
+        static void Resume()
+        {
+            var top = activities.LastOrDefault() ?? throw new InvalidOperationException("the app has no activity");
+            top.PerformPause();
+            top.PerformStop();
+            top.PerformRestart();
+            top.PerformStart();
+            top.PerformResume();
         }
 
         /// <summary>Delivers an intent: a single-top activity already in front gets it through OnNewIntent, otherwise a new activity starts.</summary>

@@ -337,7 +337,7 @@ namespace TurnUp.ViewModels.OnBoarding
             try
             {
                 var searchResult = await _search.GetSearchResult(postSearch);
-                var newItems = searchResult.result.items.Select(i => new Item
+                var newItems = searchResult.result.items.DistinctBy(i => i.companyId).Select(i => new Item
                 {
                     name = i.companyName,
                     companyCategoryName = i.categoryName,

@@ -361,7 +361,7 @@ namespace TurnUp.ViewModels.OnBoarding
             {
                 SearchResponseModel searchResult = await _search.GetSearchResult(postSearch);
                     // A null response throws here; it is caught below and shown as a toast.
-                    var newItems=searchResult.result.items.Select(i => new Item
+                    var newItems=searchResult.result.items.DistinctBy(i => i.companyId).Select(i => new Item
                     {
                         name=i.companyName,
                         companyCategoryName=i.categoryName,
