@@ -28,6 +28,21 @@ namespace TurnUp.Tests
             return phone.Tap("(tap) " + name);
         }
 
+        /// <summary>More hairdressers in Ghent, open every day, so that the category's list has pages.</summary>
+        static void AddHairdressers(Phone phone, int count)
+        {
+            lock (phone.Data.Gate)
+                for (int i = 0; i < count; i++)
+                {
+                    var company = new Company { Id = 100 + i, Name = "Salon " + (char)('A' + i), CategoryId = 1, Phone = "+32900000" + i, Email = "salon@example", Address = new Address { Street = "Kortrijksesteenweg", Number = i + 1, Zipcode = "9000", City = "Gent", Lat = 51.04 + i / 1000.0, Long = 3.71 } };
+                    var employee = new Employee { UserId = 1000 + i, CompanyEmployeeId = 2000 + i, CompanyUserId = "cu-x-" + i, Name = "Kim", LastName = "Lee", Company = company };
+                    employee.Hours.AddRange(Enumerable.Range(1, 7).Select(day => new Hours { Id = "h-x-" + i + "-" + day, Day = day, Start = TimeSpan.Zero, End = new TimeSpan(23, 55, 0) }));
+                    company.Employees.Add(employee);
+                    company.UserTreatments.Add(new UserTreatment { Id = "ut-x-" + i, Treatment = new Treatment { Id = 900 + i, Title = "Cut", Duration = 30, Seats = 1 }, Employee = employee });
+                    phone.Data.Companies.Add(company);
+                }
+        }
+
         /// <summary>The view model of the page on top of the navigation stack.</summary>
         static T Shown<T>() where T : class =>
             ((Xamarin.Forms.NavigationPage)Xamarin.Forms.Application.Current.MainPage).CurrentPage.BindingContext as T;
@@ -110,6 +125,124 @@ namespace TurnUp.Tests
             Assert.DoesNotContain("Yoga Studio Patershol", screen);
             Favourite(phone, 3);
             Assert.Contains("(tap) Yoga Studio Patershol | Sport", phone.Do("pull"));
+        }
+
+        [Fact]
+        public void CategoryListsItsOpenSlotsNearestTheStoredLocationFirst()
+        {
+            using var phone = new Phone();
+            Environment.SetEnvironmentVariable("TURNUP_LOCATION", "51.2089,3.2242");
+            phone.SignUp();
+            var screen = phone.Tap("(tap) Hairdresser");
+            var brugge = screen.IndexOf("(tap) Kapsalon Brugge | Hairdresser | Steenstraat 5, 8000 Brugge | 0.2 | Km", StringComparison.Ordinal);
+            var gent = screen.IndexOf("(tap) Kapsalon Veldstraat | Hairdresser | Veldstraat 12, 9000 Gent | 38.9 | Km", StringComparison.Ordinal);
+            Assert.True(brugge >= 0 && gent > brugge, screen);
+            Assert.DoesNotContain("Beauty Atelier", screen);
+        }
+
+        [Fact]
+        public void CategoryFiltersOnFavourites()
+        {
+            using var phone = new Phone();
+            phone.SignUp();
+            Favourite(phone, 8);
+            phone.Tap("(tap) Hairdresser");
+            var screen = phone.Tap("(button) Favourites");
+            Assert.Contains("(tap) Kapsalon Brugge", screen);
+            Assert.DoesNotContain("Kapsalon Veldstraat", screen);
+            screen = phone.Tap("(button) All");
+            Assert.Contains("(tap) Kapsalon Brugge", screen);
+            Assert.Contains("(tap) Kapsalon Veldstraat", screen);
+        }
+
+        [Fact]
+        public void CategoryLoadsMoreSlotsOnRequest()
+        {
+            using var phone = new Phone();
+            phone.SignUp();
+            AddHairdressers(phone, 10);
+            var screen = phone.Tap("(tap) Hairdresser");
+            Assert.Equal(9, screen.Split('\n').Count(line => line.Contains("| Hairdresser |")));
+            screen = phone.Tap("(tap) Load More...");
+            Assert.Equal(12, screen.Split('\n').Count(line => line.Contains("| Hairdresser |")));
+            Assert.Contains("(tap) Kapsalon Brugge", screen);
+            Assert.DoesNotContain("Load More...", phone.Tap("(tap) Load More..."));
+        }
+
+        [Fact]
+        public void CategoryOpensACompanyOrItsLastMinutes()
+        {
+            using var phone = new Phone();
+            phone.SignUp();
+            phone.Tap("(tap) Hairdresser");
+            var screen = phone.Tap("(tap) To Company");
+            Assert.Contains("== CompanyDetailPage", screen);
+            Assert.Contains("Kapsalon Veldstraat", screen);
+            phone.Do("back");
+            phone.Do("back");
+            phone.Tap("(tap) Last minute");
+            screen = phone.Tap("(tap) Last Minute Barbers");
+            Assert.Contains("== LastMinutesPage", screen);
+            Assert.Contains("Jonas Smet", screen);
+        }
+
+        [Fact]
+        public void CompanyShowsItsDetailsAndOpensMapAndDialer()
+        {
+            using var phone = new Phone();
+            phone.SignUp();
+            var screen = OpenCompany(phone, "Kapsalon Veldstraat");
+            Assert.Contains("[1] Kapsalon Veldstraat", screen);
+            Assert.Contains("(tap) Hairdresser", screen);
+            Assert.Contains("(tap) +3292000001", screen);
+            Assert.Contains("map: 12 Veldstraat Gent, 9000 (51.052, 3.7225)", phone.Tap("(tap) 12 Veldstraat Gent, 9000"));
+            Assert.Contains("dial: +3292000001", phone.Tap("(tap) +3292000001"));
+        }
+
+        [Fact]
+        public void CompanyFavouriteToggleIsStoredOnTheServer()
+        {
+            using var phone = new Phone();
+            phone.SignUp();
+            OpenCompany(phone, "Kapsalon Brugge");
+            var screen = phone.Tap("(image) heart_empty.png");
+            Assert.Contains("(image) heart.png", screen);
+            lock (phone.Data.Gate)
+                Assert.Contains(phone.Data.Favourites, f => f.CustomerId == App.Customer_ID && f.CompanyId == 8);
+            screen = phone.Tap("(image) heart.png");
+            Assert.Contains("(image) heart_empty.png", screen);
+            lock (phone.Data.Gate)
+                Assert.DoesNotContain(phone.Data.Favourites, f => f.CompanyId == 8);
+        }
+
+        [Fact]
+        public void TreatmentTilesOpenTheirBookingFlow()
+        {
+            using var phone = new Phone();
+            phone.SignUp();
+            OpenCompany(phone, "Kapsalon Veldstraat");
+            var screen = phone.Tap("(tap) * | Haircut");
+            Assert.Contains("== VariableSlotsPage", screen);
+            Assert.Equal(("1", "1"), (Shown<VariableSlotsPageViewModel>().treatmentId, Shown<VariableSlotsPageViewModel>().companyId));
+            phone.Do("back");
+            phone.Do("back");
+            OpenCompany(phone, "Yoga Studio Patershol");
+            screen = phone.Tap("(tap) Yoga class");
+            Assert.Contains("== GroupSlotsPage", screen);
+            Assert.Contains("07:30", screen);
+            Assert.DoesNotContain("21:00", screen);
+            phone.Do("back");
+            phone.Do("back");
+            OpenCompany(phone, "Mindful Coaching Gent");
+            screen = phone.Tap("(tap) Coaching session");
+            Assert.Contains("== CalendlySlotsPage", screen);
+            Assert.Contains("/api/calendlyIntegration/book/2", screen);
+            phone.Do("back");
+            phone.Do("back");
+            OpenCompany(phone, "Kinepraktijk Zuid");
+            Assert.Contains("== CalendarPage", phone.Tap("(tap) Sports massage"));
+            var calendar = Shown<CalendarPageViewModel>();
+            Assert.Equal(("5", 102), (calendar.companyId, (int)typeof(CalendarPageViewModel).GetField("serviceId", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(calendar)));
         }
     }
 }
