@@ -212,8 +212,14 @@ namespace ServerStandIn
                 var companies = s.Companies.Where(co => co.Enabled == 1 && (categoryId == null || co.CategoryId == categoryId)
                     && (!favourites || s.Favourites.Any(f => f.CompanyId == co.Id && f.CustomerId == customerId)));
                 var rows = Near(s, companies, QDbl(c, "Lat"), QDbl(c, "Long"), QInt(c, "Radius", int.MaxValue)).Where(x => s.Available(x.Company, from, to, lastMinutes)).ToList();
+                // userId and id: the company's first open last-minute, the slot the dashboard books through the treatment popup (E37, E31).
                 var items = rows.Skip(QInt(c, "SkipCount")).Take(QInt(c, "MaxResultCount", 10))
-                    .Select(x => PlaceRow(s, x.Company, x.Distance).With(new { enabled = x.Company.Enabled, website = x.Company.Website, ImageSource = (string)null, ButtonText = 0, Link = (string)null, IsPromotion = "0" })).ToList();
+                    .Select(x => (x.Company, x.Distance, First: s.OpenLastMinutes(x.Company, from, to).OrderBy(l => l.StartsAt).FirstOrDefault()))
+                    .Select(x => PlaceRow(s, x.Company, x.Distance).With(new
+                    {
+                        enabled = x.Company.Enabled, website = x.Company.Website, ImageSource = (string)null, ButtonText = 0, Link = (string)null, IsPromotion = "0",
+                        userId = x.First?.Employee.UserId ?? 0, id = x.First?.Id ?? 0
+                    })).ToList();
                 var promotions = s.Promotions.Where(p => p.StartDate <= from && from <= p.EndDate).OrderBy(p => p.Position).Select(p => new
                 {
                     id = p.Id, imageFileName = p.ImageFileName, position = p.Position, startDate = p.StartDate, endDate = p.EndDate, link = p.Link, eventName = p.EventName,
@@ -301,7 +307,7 @@ namespace ServerStandIn
             });
             #endregion
 
-            #region reservations (E26, E29, E30, E34, E35)
+            #region reservations (E26, E29, E30, E31, E34, E35)
             Get(app, s, App + "NewReservation/GetReservationsWithDetailsSP", c =>
             {
                 var customers = Q(c, "CustomerIds").Split(',', StringSplitOptions.RemoveEmptyEntries | StringSplitOptions.TrimEntries).Select(x => int.TryParse(x, out var v) ? v : -1).ToHashSet();
@@ -313,6 +319,14 @@ namespace ServerStandIn
             {
                 var r = s.TakeLastMinute(BInt(b, "lastMinuteId"), BInt(b, "customerId"));
                 return r == null ? NotFound("Open last-minute") : Abp(new { reservationId = r.Id, lastMinuteId = r.LastMinuteId });
+            });
+            Send(app, s, "POST", App + "Reservation/SetReservation", (c, b) =>
+            {
+                var r = s.TakeLastMinute(BInt(b, "slotId"), BInt(b, "customerId"));
+                if (r == null)
+                    return NotFound("Open last-minute");
+                (r.TreatmentId, r.TreatmentTitle) = (BInt(b, "treatmentId").ToString(CultureInfo.InvariantCulture), BStr(b, "title"));
+                return Abp(new { reservationId = r.Id, lastMinuteId = r.LastMinuteId });
             });
             Send(app, s, "POST", App + "NewReservation/Create", (c, b) =>
             {
@@ -350,7 +364,10 @@ namespace ServerStandIn
             });
             #endregion
 
-            #region treatments, slots, last-minutes (E39, E42, E44, E47)
+            #region treatments, slots, last-minutes (E37, E39, E42, E44, E47)
+            Get(app, s, App + "Treatment/GetTreatments", c => Abp(s.Companies.SelectMany(co => co.UserTreatments)
+                .Where(u => !u.Treatment.Grouped && u.Employee.UserId == QInt(c, "UserId"))
+                .Select(u => new { id = u.Treatment.Id, title = u.Treatment.Title, description = $"{u.Treatment.Duration} min" }).ToList()));
             Get(app, s, App + "NewTreatment/GetGroupedTreatment", c =>
             {
                 var co = s.Company(QInt(c, "companyId"));

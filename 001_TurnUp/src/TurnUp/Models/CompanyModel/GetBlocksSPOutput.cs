@@ -46,6 +46,10 @@ namespace TurnUp.Models.CompanyModel
             /// A string rather than a bool, so compare it as text.
             /// </summary>
             public string IsPromotion { get; set; }
+            // The last-minute slot the dashboard books through the treatment popup (GetTreatment).
+            public int userId { get; set; }
+            public int id { get; set; }
+            public string Timer { get; set; }
         }
 
         /// <summary>

@@ -787,7 +787,7 @@ namespace TurnUp.ViewModels.DashBoard
             await PopupNavigation.Instance.PushAsync(new TreatmentsPopUp(this));
         }
         public int SlotsId = 0;
-        public async Task GetTreatment(GetCategoryOpenSlots.Item model)
+        public async Task GetTreatment(GetBlocksSPOutput.Item model)
         {
             try
             {

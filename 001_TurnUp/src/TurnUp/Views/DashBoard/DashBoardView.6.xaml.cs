@@ -131,6 +131,9 @@ namespace TurnUp.Views.DashBoard
                     Style = CreateHiddenOnPromotionStyle()
                 };
                 moreLastMinutes.SetBinding(Label.TextProperty, TranslateBinding("MoreLastMinutes"));
+                var moreLastMinutesTap = new TapGestureRecognizer();
+                moreLastMinutesTap.Tapped += TapGestureRecognizer_Tapped_2;
+                moreLastMinutes.GestureRecognizers.Add(moreLastMinutesTap);
                 header.Children.Add(moreLastMinutes);
 
                 content.Children.Add(header);

@@ -139,7 +139,7 @@ namespace TurnUp.Views.DashBoard
 
         private async void TapGestureRecognizer_Tapped_2(object sender, EventArgs e)
         {
-            var model = (sender as BindableObject).BindingContext as GetCategoryOpenSlots.Item;
+            var model = (sender as BindableObject).BindingContext as GetBlocksSPOutput.Item;
             if (model != null)
             {
                 viewModel.IsBusy = true;

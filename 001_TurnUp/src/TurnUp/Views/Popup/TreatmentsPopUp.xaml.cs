@@ -54,5 +54,11 @@ namespace TurnUp.Views.Popup
         {
             await PopupNavigation.Instance.PopAsync(true);
         }
+
+        private async void SubmitBtn_Clicked(object sender, System.EventArgs e)
+        {
+            await PopupNavigation.Instance.PopAsync(true);
+            await mainTabPageViewModel.SetReservations();
+        }
     }
 }
