@@ -24,6 +24,14 @@ namespace TurnUp.Tests
         /// <summary>The switch two lines under a list row (row, its tap area, the switch).</summary>
         static string ToggleRow(Phone phone, string text) => phone.Do("toggle " + (Screen.NumberOf("(row) " + text) + 2));
 
+        /// <summary>The screens shown until the page's busy overlay is gone (a loaded machine may print one mid-call).</summary>
+        static string Settled(Phone phone, string screen)
+        {
+            for (var i = 0; i < 20 && screen.Contains("(busy)"); i++)
+                screen += phone.Do("wait 0.5");
+            return screen;
+        }
+
         static IEnumerable<Element> Tree(Element element)
         {
             yield return element;
@@ -117,6 +125,8 @@ namespace TurnUp.Tests
                 screen = phone.Do("tab 3");
                 Assert.Contains("Langue | Français", screen);
                 Assert.Contains("Se déconnecter", screen);
+                // The choice is stored: a restart shows French again.
+                Assert.Contains("Catégorie", phone.Start());
             }
             finally
             {
@@ -158,6 +168,8 @@ namespace TurnUp.Tests
             using var phone = new Phone();
             Profile(phone);
             phone.Tap("Notifications");
+            phone.Tap("Your notification preferences");
+            Assert.Contains("toast: Receiving last minute notifications", phone.Do("answer Ok"));
             var screen = phone.Tap("Last Minute Services");
             Assert.Contains("== NotificationsPage", screen);
             screen = ToggleRow(phone, "Hairdresser");
@@ -184,14 +196,14 @@ namespace TurnUp.Tests
             phone.Type("(entry: Search)", "Beauty");
             screen = phone.Tap("(entry: Search)");
             Assert.Contains("(tap) Beauty Atelier Kouter | Kouter Gent", screen);
-            screen = phone.Do("tap " + (Screen.NumberOf("Beauty Atelier Kouter | Kouter Gent") + 1));
+            screen = Settled(phone, phone.Do("tap " + (Screen.NumberOf("Beauty Atelier Kouter | Kouter Gent") + 1)));
             Assert.Contains("toast: Company added to your favorites.", screen);
             int favourites() { lock (phone.Data.Gate) return phone.Data.Favourites.Count; }
             Assert.Equal(1, favourites());
             // The list row's heart is full now; tapping it removes the favourite.
             var heart = Screen.NumberOf("(tap) Beauty Atelier Kouter") + 1;
             Assert.Contains($"[{heart}] (image) heart.png", screen);
-            screen = phone.Do("tap " + heart);
+            screen = Settled(phone, phone.Do("tap " + heart));
             Assert.Contains("toast: Company removed from your favorites.", screen);
             Assert.Equal(0, favourites());
             phone.Type("(entry: Search)", "Beauty");
