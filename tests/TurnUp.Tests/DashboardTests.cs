@@ -244,5 +244,19 @@ namespace TurnUp.Tests
             var calendar = Shown<CalendarPageViewModel>();
             Assert.Equal(("5", 102), (calendar.companyId, (int)typeof(CalendarPageViewModel).GetField("serviceId", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(calendar)));
         }
+
+        [Fact]
+        public void AGroupTileClosesWhenItsOwnSessionsAreFull()
+        {
+            using var phone = new Phone();
+            phone.SignUp();
+            lock (phone.Data.Gate)
+                foreach (var session in phone.Data.Company(3).UserTreatments.Where(u => u.Treatment.Title == "Pilates duo" && u.Start < DateTime.Today.AddDays(2)).ToList())
+                    for (int seat = 0; seat < session.Treatment.Seats; seat++)
+                        phone.Data.Book(App.Customer_ID, session.Id, session.Start, session.Start, session.End);
+            OpenCompany(phone, "Yoga Studio Patershol");
+            Assert.Contains("== CompanyDetailPage", phone.Tap("(tap) Pilates duo"));
+            Assert.Contains("== GroupSlotsPage", phone.Tap("(tap) Yoga class"));
+        }
     }
 }

@@ -393,7 +393,7 @@ namespace TurnUp.ViewModels.Company
                 {
                     // Deduplicated by userTreatmentId so that a grouped session listed more than
                     // once adds its seats only once.
-                    List<UserTreatment> userTreatmentList = companiesDetails.result.userTreatments.DistinctBy(tr => tr.userTreatmentId).ToList();
+                    List<UserTreatment> userTreatmentList = companiesDetails.result.userTreatments.Where(tr => tr.treatmentId == treatment.treatmentId).DistinctBy(tr => tr.userTreatmentId).ToList();
                     if (treatment.isGrouped)
                     {
                         int count = 0;
