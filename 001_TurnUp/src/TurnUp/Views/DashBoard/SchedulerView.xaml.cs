@@ -115,6 +115,7 @@ namespace TurnUp.Views.DashBoard
                 RefreshColor = (Color)FindResource("BackgroundColor")
             };
             listRefreshView.SetBinding(RefreshView.IsRefreshingProperty, "IsRefreshing");
+            listRefreshView.SetBinding(RefreshView.CommandProperty, "RefreshViewCommand");
 
             listView = new SfListView
             {
@@ -150,6 +151,7 @@ namespace TurnUp.Views.DashBoard
                 RefreshColor = (Color)FindResource("BackgroundColor")
             };
             emptyRefreshView.SetBinding(RefreshView.IsRefreshingProperty, "IsRefreshing");
+            emptyRefreshView.SetBinding(RefreshView.CommandProperty, "RefreshViewCommand");
             emptyRefreshView.SetBinding(VisualElement.IsVisibleProperty, "IsVisible");
 
             var emptyLayout = new StackLayout
