@@ -258,5 +258,18 @@ namespace TurnUp.Tests
             Assert.Contains("== CompanyDetailPage", phone.Tap("(tap) Pilates duo"));
             Assert.Contains("== GroupSlotsPage", phone.Tap("(tap) Yoga class"));
         }
+
+        [Fact]
+        public void CompanyBackButtonReturnsToItsCategory()
+        {
+            using var phone = new Phone();
+            phone.SignUp();
+            phone.Tap("(tap) Hairdresser");
+            phone.Tap("(tap) Kapsalon Veldstraat");
+            var screen = phone.Tap("(tap) Skip");
+            Assert.Contains("== CategoryDetailPage", screen);
+            Assert.Contains("(tap) Kapsalon Brugge", screen);
+            Assert.Contains("== MainTabPage", phone.Tap("(tap) Skip"));
+        }
     }
 }

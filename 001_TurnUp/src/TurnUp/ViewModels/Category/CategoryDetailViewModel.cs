@@ -484,10 +484,9 @@ namespace TurnUp.ViewModels.Category
         public void OnNavigatedTo(INavigationParameters parameters)
         {
 
-            // Any navigation with parameters reloads the data, including a return from another
-            // page that passes parameters. A parameter set without "categorydetailModels" gives a
-            // null ParamModel, and reading .name then throws.
-            if (parameters.Count != 0)
+            // A navigation that hands over a category loads the data; a return from another page
+            // (which passes other parameters) keeps what is shown.
+            if (parameters.ContainsKey("categorydetailModels"))
             {
                 ParamModel = parameters.GetValue<GetCategoriesModel.Result>("categorydetailModels");
 
