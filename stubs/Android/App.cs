@@ -138,7 +138,8 @@ namespace Android.App
     /// <summary>The status bar's notifications: posted ones show on the device screen; the newest can be opened.</summary>
     public class NotificationManager
     {
-        internal static NotificationManager Instance { get; set; } = new NotificationManager();
+        /// <summary>The device's notification service: its channels and shown notifications outlive an app's process, as on Android.</summary>
+        internal static NotificationManager Instance { get; } = new NotificationManager();
 
         public static NotificationManager FromContext(global::Android.Content.Context context) => Instance;
 

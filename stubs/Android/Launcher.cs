@@ -56,7 +56,6 @@ namespace AndroidStandIn
             Screen.AppVersion = Manifest.VersionName;
             var types = head.GetTypes();
             ResourceClass = types.FirstOrDefault(t => t.Name == "Resource" && t.GetNestedTypes().Length > 0);
-            NotificationManager.Instance = new NotificationManager();
             Screen.Commands["open-notification"] = _ => NotificationManager.Instance.OpenNewest();
             Screen.Commands["resume"] = _ => Resume();
 

@@ -36,13 +36,16 @@ namespace TurnUp.Tests
             phone.SignUp();
             Assert.Equal("1.0", Customer(phone).AppVersion);
 
+            // OnResume starts the check without awaiting it, so the device is given time for it.
             SetServerVersion(phone, "0.9");
-            var screen = phone.Do("resume");
+            phone.Do("resume");
+            var screen = phone.Do("wait 2");
             Assert.DoesNotContain("== UpdatePopUp", screen);
             Assert.Equal("0.9", Customer(phone).AppVersion);
 
             SetServerVersion(phone, "2.0");
-            Assert.Contains("== UpdatePopUp", phone.Do("resume"));
+            phone.Do("resume");
+            Assert.Contains("== UpdatePopUp", phone.Do("wait 2"));
         }
 
         [Fact]
