@@ -113,18 +113,6 @@ namespace TurnUp.Tests
         }
 
         [Fact]
-        public void PullingTheAgendaReloadsIt()
-        {
-            using var phone = new Phone();
-            phone.SignUp();
-            Assert.Contains("You don't have any reservations yet", phone.Tap("Calender"));
-            Own(phone, 1);
-            var screen = phone.Do("pull");
-            Assert.Contains(Day(1) + " | Beauty Atelier Kouter", screen);
-            Assert.DoesNotContain("You don't have any reservations yet", screen);
-        }
-
-        [Fact]
         public void TappingAReservationOpensItsCompany()
         {
             using var phone = new Phone();

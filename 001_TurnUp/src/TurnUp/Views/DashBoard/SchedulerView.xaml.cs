@@ -115,7 +115,6 @@ namespace TurnUp.Views.DashBoard
                 RefreshColor = (Color)FindResource("BackgroundColor")
             };
             listRefreshView.SetBinding(RefreshView.IsRefreshingProperty, "IsRefreshing");
-            listRefreshView.SetBinding(RefreshView.CommandProperty, "RefreshViewCommand");
 
             listView = new SfListView
             {
@@ -151,7 +150,6 @@ namespace TurnUp.Views.DashBoard
                 RefreshColor = (Color)FindResource("BackgroundColor")
             };
             emptyRefreshView.SetBinding(RefreshView.IsRefreshingProperty, "IsRefreshing");
-            emptyRefreshView.SetBinding(RefreshView.CommandProperty, "RefreshViewCommand");
             emptyRefreshView.SetBinding(VisualElement.IsVisibleProperty, "IsVisible");
 
             var emptyLayout = new StackLayout
