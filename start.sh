@@ -15,6 +15,6 @@ for _ in $(seq 1 100); do
   if (exec 3<>"/dev/tcp/127.0.0.1/$port") 2>/dev/null; then break; fi
   sleep 0.2
 done
-export TURNUP_API_BASE="http://127.0.0.1:$port/" TURNUP_PLACES_BASE="http://127.0.0.1:$port/"
+export TURNUP_API_BASE="${TURNUP_API_BASE:-http://127.0.0.1:$port/}" TURNUP_PLACES_BASE="${TURNUP_PLACES_BASE:-http://127.0.0.1:$port/}"
 export TURNUP_DATA="${TURNUP_DATA:-$HOME/.turnup-device}"
 dotnet run --no-build --project "$head"
