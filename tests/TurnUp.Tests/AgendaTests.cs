@@ -2,7 +2,6 @@ using System;
 using System.Linq;
 using ServerStandIn;
 using Xunit;
-using static TurnUp.Tests.CalendarBookingTests;
 
 namespace TurnUp.Tests
 {
@@ -55,7 +54,7 @@ namespace TurnUp.Tests
             for (int days = 1; days <= 12; days++)
                 Assert.Contains(Day(days) + " | Beauty Atelier Kouter | Facial | Lotte | 10:00", screen);
             phone.Tap("filter.png");
-            phone.Do("pick " + DeviceStandIn.Screen.NumberOf("(date)") + " " + DateTime.Today.AddDays(6).ToString("yyyy-MM-dd"));
+            phone.Pick("(date)", DateTime.Today.AddDays(6).ToString("yyyy-MM-dd"));
             screen = phone.Tap("Get Reservations");
             Assert.DoesNotContain(Day(5), screen);
             Assert.Contains(Day(6) + " | Beauty Atelier Kouter", screen);
@@ -75,7 +74,7 @@ namespace TurnUp.Tests
             var screen = phone.Tap("Calender");
 
             // Own booking: the standard cancel, then the freed slot is announced to the customers who follow its category.
-            screen = phone.Do("tap " + After(screen, "Beauty Atelier Kouter", "(tap) Cancel Reservation"));
+            screen = phone.Do("tap " + Phone.After(screen, "Beauty Atelier Kouter", "(tap) Cancel Reservation"));
             Assert.True(Cancelled(phone, own));
             Assert.Contains(Day(1) + " | Beauty Atelier Kouter | Facial | Lotte | 10:00 | Cancelled", screen);
             lock (phone.Data.Gate)
@@ -85,17 +84,17 @@ namespace TurnUp.Tests
             }
 
             // Calendly: a reason is asked; without one the event stands, with one it is cancelled.
-            screen = phone.Do("tap " + After(screen, "Mindful Coaching Gent", "(tap) Cancel Reservation"));
+            screen = phone.Do("tap " + Phone.After(screen, "Mindful Coaching Gent", "(tap) Cancel Reservation"));
             Assert.Contains("-- prompt: Cancellation reason", screen);
             screen = phone.Do("answer Cancel");
             Assert.False(Cancelled(phone, calendly));
-            screen = phone.Do("tap " + After(screen, "Mindful Coaching Gent", "(tap) Cancel Reservation"));
+            screen = phone.Do("tap " + Phone.After(screen, "Mindful Coaching Gent", "(tap) Cancel Reservation"));
             screen = phone.Do("answer I am ill");
             Assert.True(Cancelled(phone, calendly));
             Assert.Contains("Mindful Coaching Gent | Intro call | Eva | 10:00 | Cancelled", screen);
 
             // Progenda: its own cancel call with the sync id.
-            screen = phone.Do("tap " + After(screen, "Kinepraktijk Zuid", "(tap) Cancel Reservation"));
+            screen = phone.Do("tap " + Phone.After(screen, "Kinepraktijk Zuid", "(tap) Cancel Reservation"));
             Assert.True(Cancelled(phone, progenda));
             Assert.Contains("Kinepraktijk Zuid | Physiotherapy | Pieter | 10:00 | Cancelled", screen);
         }

@@ -54,11 +54,6 @@ namespace TurnUp.Tests
             return phone.Tap("(tap) To Company");
         }
 
-        static Reservation[] Reservations(Phone phone)
-        {
-            lock (phone.Data.Gate) return phone.Data.Reservations.ToArray();
-        }
-
         [Fact]
         public void VariableSlotIsBookedAndShownInTheAgenda()
         {
@@ -71,7 +66,7 @@ namespace TurnUp.Tests
             screen = phone.Do("answer Ok");
             Assert.Contains("Reservations", screen);
             Assert.Contains(day.ToString("dd/MM/yyyy") + " | Kapsalon Veldstraat | Haircut | " + employee + " | " + start.ToString(@"hh\:mm"), screen);
-            var r = Assert.Single(Reservations(phone));
+            var r = Assert.Single(phone.Reservations());
             Assert.Equal((day + start, employee, "Haircut"), (r.Start, r.Employee.Name, r.TreatmentTitle));
         }
 
@@ -88,7 +83,7 @@ namespace TurnUp.Tests
             screen = phone.Do("answer Ok");
             Assert.Contains("== VariableSlotsPage", screen);
             Assert.NotEqual((employee, start), FirstOpenSlot(screen, day));
-            Assert.Single(Reservations(phone));
+            Assert.Single(phone.Reservations());
         }
 
         [Fact]
@@ -99,7 +94,7 @@ namespace TurnUp.Tests
             var screen = phone.Tap("(tap) Reserve");
             Assert.Contains("alert: Processing Updated", screen);
             Assert.Contains("Pilates duo", phone.Do("answer Ok"));
-            Assert.StartsWith("gs-6-", Assert.Single(Reservations(phone)).UserTreatmentId);
+            Assert.StartsWith("gs-6-", Assert.Single(phone.Reservations()).UserTreatmentId);
         }
 
         [Fact]
@@ -119,7 +114,7 @@ namespace TurnUp.Tests
             screen = phone.Do("answer Ok");
             Assert.Contains("== GroupSlotsPage", screen);
             Assert.DoesNotContain(first.Start.ToString("dd/MM/yyyy HH:mm"), screen);
-            Assert.Equal(2, Reservations(phone).Length);
+            Assert.Equal(2, phone.Reservations().Length);
         }
 
         [Fact]
@@ -131,7 +126,7 @@ namespace TurnUp.Tests
             Assert.Contains("alert: Processing Updated", screen);
             Assert.Contains("Last Minute Barbers | Last minute", phone.Do("answer Ok"));
             lock (phone.Data.Gate)
-                Assert.Equal(App.Customer_ID, phone.Data.LastMinutes.Single(l => l.Id == Assert.Single(Reservations(phone)).LastMinuteId).TakenBy);
+                Assert.Equal(App.Customer_ID, phone.Data.LastMinutes.Single(l => l.Id == Assert.Single(phone.Reservations()).LastMinuteId).TakenBy);
         }
 
         [Fact]
@@ -142,14 +137,14 @@ namespace TurnUp.Tests
             lock (phone.Data.Gate)
                 foreach (var l in phone.Data.LastMinutes.ToList())
                     phone.Data.TakeLastMinute(l.Id, App.Customer_ID);
-            int taken = Reservations(phone).Length;
+            int taken = phone.Reservations().Length;
             var screen = phone.Tap("(tap) Book Session");
             Assert.Contains("alert: Alert", screen);
             Assert.Contains(SlotTaken, phone.Do("answer Ok"));
             screen = phone.Do("answer Ok");
             Assert.Contains("== LastMinutesPage", screen);
             Assert.DoesNotContain("Book Session", screen);
-            Assert.Equal(taken, Reservations(phone).Length);
+            Assert.Equal(taken, phone.Reservations().Length);
         }
 
         [Fact]
@@ -157,8 +152,7 @@ namespace TurnUp.Tests
         {
             using var phone = new Phone();
             phone.SignUp();
-            lock (phone.Data.Gate)
-                phone.Data.Favourites.Add(new Favourite { Id = Guid.NewGuid(), CustomerId = App.Customer_ID, CompanyId = 6 });
+            phone.Favourite(6);
             phone.Do("pull");
             var screen = phone.Tap("(tap) More Slots");
             Assert.Contains("Treatment Labels", screen);
@@ -167,7 +161,7 @@ namespace TurnUp.Tests
             screen = phone.Tap("Submit");
             Assert.Contains("alert: Processing Updated", screen);
             Assert.Contains("Last Minute Barbers | Beard trim", phone.Do("answer Ok"));
-            var r = Assert.Single(Reservations(phone));
+            var r = Assert.Single(phone.Reservations());
             Assert.Equal(("Beard trim", 6), (r.TreatmentTitle, r.Employee.Company.Id));
             Assert.NotEqual(0, r.LastMinuteId);
         }

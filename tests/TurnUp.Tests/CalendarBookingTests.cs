@@ -9,16 +9,6 @@ namespace TurnUp.Tests
     /// <summary>Issue 9 steps 3 and 4: the Progenda calendar (Kinepraktijk Zuid) and the Calendly web page (Mindful Coaching Gent).</summary>
     public class CalendarBookingTests
     {
-        /// <summary>The number of the line holding the last text, found after lines holding the texts before it, in order.</summary>
-        internal static string After(string screen, params string[] texts)
-        {
-            int i = 0;
-            foreach (var line in screen.Split('\n'))
-                if (line.Contains(texts[i]) && ++i == texts.Length)
-                    return Regex.Match(line, @"\[(\d+)\]").Groups[1].Value;
-            throw new InvalidOperationException("not on the screen: " + string.Join(" / ", texts));
-        }
-
         static readonly DateTime Tomorrow = DateTime.Today.AddDays(1);
 
         /// <summary>Signs up and opens a treatment tile of a Health company on its booking page.</summary>
@@ -38,7 +28,7 @@ namespace TurnUp.Tests
             var screen = Open(phone, "Kinepraktijk Zuid", "Physiotherapy", "CalendarPage");
             if (Tomorrow.Month != DateTime.Today.Month)
                 screen = phone.Tap("(tap) >");
-            return phone.Do("tap " + After(screen, "Open Slots", "(tap) " + Tomorrow.Day));
+            return phone.Do("tap " + Phone.After(screen, "Open Slots", "(tap) " + Tomorrow.Day));
         }
 
         /// <summary>Signs up and opens Mindful Coaching Gent's intro call page; returns the page's address.</summary>
@@ -52,8 +42,7 @@ namespace TurnUp.Tests
 
         static Reservation[] Mine(Phone phone)
         {
-            lock (phone.Data.Gate)
-                return phone.Data.Reservations.Where(r => r.CustomerId == phone.Data.Customers.Last().Id).ToArray();
+            return phone.Reservations().Where(r => r.CustomerId == phone.Customer().Id).ToArray();
         }
 
         [Fact]
@@ -62,7 +51,7 @@ namespace TurnUp.Tests
             using var phone = new Phone();
             var screen = OpenProgendaDay(phone);
             Assert.Contains(Tomorrow.ToString("dd/MM/yyyy"), screen);
-            screen = phone.Do("tap " + After(screen, Tomorrow.ToString("dd/MM/yyyy"), "10:00", "Reserve"));
+            screen = phone.Do("tap " + Phone.After(screen, Tomorrow.ToString("dd/MM/yyyy"), "10:00", "Reserve"));
             Assert.Contains("alert: Processing Updated", screen);
             screen = phone.Do("answer Ok");
             Assert.Contains("== MainTabPage", screen);
@@ -82,7 +71,7 @@ namespace TurnUp.Tests
                 var pieter = phone.Data.Company(5).Employees[0];
                 phone.Data.Reservations.Add(new Reservation { Id = "other", SyncId = "pg-other", PartnerId = 4, Employee = pieter, Start = Tomorrow.AddHours(10), End = Tomorrow.AddHours(10.5) });
             }
-            screen = phone.Do("tap " + After(screen, Tomorrow.ToString("dd/MM/yyyy"), "10:00", "Reserve"));
+            screen = phone.Do("tap " + Phone.After(screen, Tomorrow.ToString("dd/MM/yyyy"), "10:00", "Reserve"));
             Assert.Contains("some one else was 1 second faster", screen);
             screen = phone.Do("answer Ok");
             Assert.Contains("== CalendarPage", screen);

@@ -9,22 +9,10 @@ namespace TurnUp.Tests
     /// <summary>The main tab's dashboard and the category and company pages it opens.</summary>
     public class DashboardTests
     {
-        static void Favourite(Phone phone, int companyId)
-        {
-            lock (phone.Data.Gate)
-                phone.Data.Favourites.Add(new Favourite { Id = Guid.NewGuid(), CustomerId = App.Customer_ID, CompanyId = companyId });
-        }
-
-        static string Search(Phone phone, string keyword)
-        {
-            phone.Type("(entry: Search)", keyword);
-            return phone.Tap("(entry: Search)");
-        }
-
         /// <summary>The company page of a company found by the dashboard's search.</summary>
         static string OpenCompany(Phone phone, string name)
         {
-            Search(phone, name);
+            phone.Search(name);
             return phone.Tap("(tap) " + name);
         }
 
@@ -65,8 +53,8 @@ namespace TurnUp.Tests
         {
             using var phone = new Phone();
             phone.SignUp();
-            Favourite(phone, 1);
-            Favourite(phone, 6);
+            phone.Favourite(1);
+            phone.Favourite(6);
             var screen = phone.Do("pull");
             Assert.Contains("(tap) Kapsalon Veldstraat | Hairdresser | Veldstraat 12, 9000 Gent", screen);
             screen = phone.Tap("(tap) Kapsalon Veldstraat | Hairdresser");
@@ -81,30 +69,22 @@ namespace TurnUp.Tests
         }
 
         [Fact]
-        public void CarouselRowsAreNotRepeatedInsideThemselves()
-        {
-            using var phone = new Phone();
-            var screen = phone.SignUp();
-            Assert.Single(screen.Split('\n'), line => line.Contains("Gentse Feesten deals | Discounts in the city centre | Korenmarkt, Gent | Add to queue"));
-        }
-
-        [Fact]
         public void SearchListsCompaniesOnceAndEmployees()
         {
             using var phone = new Phone();
             phone.SignUp();
             Assert.Contains("toast: Enter a keyword", phone.Tap("(entry: Search)"));
-            var screen = Search(phone, "kap");
+            var screen = phone.Search("kap");
             Assert.Single(screen.Split('\n'), line => line.Contains("(tap) Kapsalon Veldstraat | Veldstraat Gent"));
             Assert.Contains("(tap) Kapsalon Brugge | Steenstraat Brugge", screen);
-            screen = Search(phone, "sofie");
+            screen = phone.Search("sofie");
             Assert.Contains("(tap) Sofie Peeters | Kapsalon Veldstraat", screen);
             Assert.DoesNotContain("Kapsalon Brugge", screen);
             screen = phone.Tap("(tap) Sofie Peeters");
             Assert.Contains("== CompanyDetailPage", screen);
             Assert.Contains("Kapsalon Veldstraat", screen);
             phone.Do("back");
-            Assert.Contains("Sorry, no results found", Search(phone, "nobody-by-that-name"));
+            Assert.Contains("Sorry, no results found", phone.Search("nobody-by-that-name"));
         }
 
         [Fact]
@@ -122,8 +102,10 @@ namespace TurnUp.Tests
         {
             using var phone = new Phone();
             var screen = phone.SignUp();
+            // A carousel row is not repeated inside itself.
+            Assert.Single(screen.Split('\n'), line => line.Contains("Gentse Feesten deals | Discounts in the city centre | Korenmarkt, Gent | Add to queue"));
             Assert.DoesNotContain("Yoga Studio Patershol", screen);
-            Favourite(phone, 3);
+            phone.Favourite(3);
             Assert.Contains("(tap) Yoga Studio Patershol | Sport", phone.Do("pull"));
         }
 
@@ -145,7 +127,7 @@ namespace TurnUp.Tests
         {
             using var phone = new Phone();
             phone.SignUp();
-            Favourite(phone, 8);
+            phone.Favourite(8);
             phone.Tap("(tap) Hairdresser");
             var screen = phone.Tap("(button) Favourites");
             Assert.Contains("(tap) Kapsalon Brugge", screen);

@@ -8,40 +8,6 @@ namespace TurnUp.Tests
     /// <summary>Issue 7: the first launch, from the intro cards through GDPR, the mobile number, the code and the favourites to the main tabs.</summary>
     public class OnboardingTests
     {
-        static string ToGdpr(Phone phone)
-        {
-            phone.Start();
-            return phone.Tap("Next!");
-        }
-
-        static string ToMobileNumber(Phone phone)
-        {
-            ToGdpr(phone);
-            phone.Tap("I agree to TurnUp processing");
-            return phone.Tap("Next!");
-        }
-
-        static string ToOtp(Phone phone)
-        {
-            ToMobileNumber(phone);
-            phone.Type("(entry: Mobile no)", "470123456");
-            phone.Type("(entry: Firstname)", "Jan");
-            phone.Type("(entry: Enter Your Lastname)", "Peeters");
-            return phone.Tap("Next!");
-        }
-
-        static string ToCompanyPage(Phone phone)
-        {
-            ToOtp(phone);
-            phone.Type("(entry: 1234)", phone.LastSmsCode());
-            return phone.Tap("Next!");
-        }
-
-        static ServerStandIn.Customer Customer(Phone phone)
-        {
-            lock (phone.Data.Gate) return phone.Data.Customers.Single();
-        }
-
         [Fact]
         public void FirstLaunchShowsTheIntroCardsThenGdpr()
         {
@@ -63,7 +29,7 @@ namespace TurnUp.Tests
         public void GdprNeedsTheAcceptCheckAndOpensItsTexts()
         {
             using var phone = new Phone();
-            ToGdpr(phone);
+            phone.ToGdpr();
             var screen = phone.Tap("Next!");
             Assert.Contains("== GdprPage", screen);
             Assert.Contains("You must accept the GDPR", screen);
@@ -82,13 +48,13 @@ namespace TurnUp.Tests
         public void MobileNumberRefusesAnEmptyOrMalformedNumberAndRegisters()
         {
             using var phone = new Phone();
-            ToMobileNumber(phone);
+            phone.ToMobileNumber();
             var screen = phone.Tap("Next!");
             Assert.Contains("Enter Phone No", screen);
             Assert.Contains("Enter Firstname", screen);
             Assert.Contains("Enter Lastname", screen);
 
-            Assert.Contains("(picker) +31", phone.Do("pick " + DeviceStandIn.Screen.NumberOf("(picker) +32") + " +31"));
+            Assert.Contains("(picker) +31", phone.Pick("(picker) +32", "+31"));
             phone.Type("(entry: Mobile no)", "12345");
             phone.Type("(entry: Firstname)", "Jan");
             phone.Type("(entry: Enter Your Lastname)", "Peeters");
@@ -99,7 +65,7 @@ namespace TurnUp.Tests
 
             phone.Type("(entry: Mobile no)", "612345678");
             Assert.Contains("== OtpPage", phone.Tap("Next!"));
-            Assert.Equal("+31612345678", Customer(phone).Phone);
+            Assert.Equal("+31612345678", phone.Customer().Phone);
             lock (phone.Data.Gate) Assert.StartsWith("SMS to +31612345678: ", phone.Data.Sms.Last());
         }
 
@@ -108,17 +74,17 @@ namespace TurnUp.Tests
         {
             using var phone = new Phone();
             Environment.SetEnvironmentVariable("TURNUP_LOCATION", "51.2089,3.2242");
-            ToOtp(phone);
+            phone.ToOtp();
             var code = phone.LastSmsCode();
             phone.Type("(entry: 1234)", code == "1111" ? "2222" : "1111");
             var screen = phone.Tap("Next!");
             Assert.Contains("== OtpPage", screen);
             Assert.Contains("toast: Invalid OTP", screen);
-            Assert.False(Customer(phone).Verified);
+            Assert.False(phone.Customer().Verified);
 
             phone.Type("(entry: 1234)", code);
             Assert.Contains("== CompanyPage", phone.Tap("Next!"));
-            var customer = Customer(phone);
+            var customer = phone.Customer();
             Assert.True(customer.Verified);
             Assert.Equal(51.2089, customer.Location.Lat);
             Assert.Equal(3.2242, customer.Location.Lng);
@@ -129,7 +95,7 @@ namespace TurnUp.Tests
         public void CompanyPageListsEachCompanyOnceByCategorySearchesAndKeepsFavourites()
         {
             using var phone = new Phone();
-            var screen = ToCompanyPage(phone);
+            var screen = phone.ToCompanyPage();
             Assert.Contains("Categorie: | Hairdresser", screen);
             // Kapsalon Veldstraat has two employees, so the server sends it twice.
             Assert.Single(Regex.Matches(screen, @"\(tap\) Kapsalon Veldstraat\r?\n"));
@@ -139,13 +105,12 @@ namespace TurnUp.Tests
             var heart = DeviceStandIn.Screen.NumberOf("(tap) Kapsalon Veldstraat") + 1;
             screen = phone.Do("tap " + heart);
             Assert.Contains("toast: Company added to your favorites.", screen);
-            lock (phone.Data.Gate) Assert.Contains(phone.Data.Favourites, f => f.CompanyId == veldstraat && f.CustomerId == Customer(phone).Id);
+            lock (phone.Data.Gate) Assert.Contains(phone.Data.Favourites, f => f.CompanyId == veldstraat && f.CustomerId == phone.Customer().Id);
             screen = phone.Do("tap " + heart);
             Assert.Contains("toast: Company removed from your favorites.", screen);
             lock (phone.Data.Gate) Assert.Empty(phone.Data.Favourites);
 
-            phone.Type("(entry: Search)", "brugge");
-            screen = phone.Tap("(entry: Search)");
+            screen = phone.Search("brugge");
             Assert.Contains("(tap) Kapsalon Brugge | Steenstraat Brugge", screen);
             Assert.DoesNotContain("(tap) Kapsalon Veldstraat | ", screen);
 
@@ -160,30 +125,6 @@ namespace TurnUp.Tests
             var screen = phone.Start();
             Assert.Contains("== MainTabPage", screen);
             Assert.DoesNotContain("== LastMinutePage", screen);
-        }
-
-        [Fact]
-        public void MapViewPagePicksASearchedPlaceAsTheLocation()
-        {
-            using var phone = new Phone();
-            phone.SignUp();
-            phone.Do("tab 3");
-            phone.Tap("Your Location");
-            var screen = phone.Tap("Fixed Location");
-            Assert.Contains("== MapViewPage", screen);
-            Assert.Contains("map around (51.05430, 3.71740)", screen);
-
-            phone.Type("(entry: Search)", "Markt");
-            screen = phone.Tap("Markt, 8000 Brugge, Belgium");
-            Assert.Contains("map around (51.20890, 3.22420)", screen);
-            screen = phone.Tap("(button) Select");
-            Assert.Contains("== SetLocationPage", screen);
-            Assert.Contains("Markt 8000 Brugge, Belgium", screen);
-
-            Assert.Contains("== MainTabPage", phone.Tap("Save"));
-            var location = Customer(phone).Location;
-            Assert.Equal("Markt 8000 Brugge, Belgium", location.Name);
-            Assert.Equal(51.2089, location.Lat);
         }
     }
 }

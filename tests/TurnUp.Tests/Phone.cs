@@ -1,5 +1,7 @@
 using System;
 using System.IO;
+using System.Linq;
+using System.Text.RegularExpressions;
 using AndroidStandIn;
 using DeviceStandIn;
 using Microsoft.AspNetCore.Builder;
@@ -56,19 +58,78 @@ namespace TurnUp.Tests
             lock (Data.Gate) return Data.Sms[Data.Sms.Count - 1].Split(": ")[1];
         }
 
-        /// <summary>A first launch through the intro, GDPR, mobile number, code and favourites, up to the main tabs.</summary>
-        public string SignUp(string mobile = "470123456")
+        /// <summary>Picks VALUE in the first picker or slider whose line holds the text.</summary>
+        public string Pick(string text, string value) => Do("pick " + Screen.NumberOf(text) + " " + value);
+
+        /// <summary>Searches the shown page's search entry for the keyword.</summary>
+        public string Search(string keyword)
+        {
+            Type("(entry: Search)", keyword);
+            return Tap("(entry: Search)");
+        }
+
+        /// <summary>The number of the line holding the last text, found after lines holding the texts before it, in order.</summary>
+        public static string After(string screen, params string[] texts)
+        {
+            int i = 0;
+            foreach (var line in screen.Split('\n'))
+                if (line.Contains(texts[i]) && ++i == texts.Length)
+                    return Regex.Match(line, @"\[(\d+)\]").Groups[1].Value;
+            throw new InvalidOperationException("not on the screen: " + string.Join(" / ", texts));
+        }
+
+        /// <summary>The one customer signed up on the server.</summary>
+        public Customer Customer()
+        {
+            lock (Data.Gate) return Data.Customers.Single();
+        }
+
+        public Reservation[] Reservations()
+        {
+            lock (Data.Gate) return Data.Reservations.ToArray();
+        }
+
+        /// <summary>Makes the company a favourite of the signed-up customer on the server.</summary>
+        public void Favourite(int companyId)
+        {
+            lock (Data.Gate)
+                Data.Favourites.Add(new Favourite { Id = Guid.NewGuid(), CustomerId = TurnUp.App.Customer_ID, CompanyId = companyId });
+        }
+
+        /// <summary>A first launch through the intro card to the GDPR page.</summary>
+        public string ToGdpr()
         {
             Start();
-            Tap("Next!");
+            return Tap("Next!");
+        }
+
+        public string ToMobileNumber()
+        {
+            ToGdpr();
             Tap("I agree to TurnUp processing");
-            Tap("Next!");
-            Type("(entry: Mobile no)", mobile);
+            return Tap("Next!");
+        }
+
+        public string ToOtp()
+        {
+            ToMobileNumber();
+            Type("(entry: Mobile no)", "470123456");
             Type("(entry: Firstname)", "Jan");
             Type("(entry: Enter Your Lastname)", "Peeters");
-            Tap("Next!");
+            return Tap("Next!");
+        }
+
+        public string ToCompanyPage()
+        {
+            ToOtp();
             Type("(entry: 1234)", LastSmsCode());
-            Tap("Next!");
+            return Tap("Next!");
+        }
+
+        /// <summary>A first launch through the intro, GDPR, mobile number, code and favourites, up to the main tabs.</summary>
+        public string SignUp()
+        {
+            ToCompanyPage();
             return Tap("Next!");
         }
 

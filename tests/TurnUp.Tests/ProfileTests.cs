@@ -16,11 +16,6 @@ namespace TurnUp.Tests
             return phone.Do("tab 3");
         }
 
-        static ServerStandIn.Customer Customer(Phone phone)
-        {
-            lock (phone.Data.Gate) return phone.Data.Customers.Single();
-        }
-
         /// <summary>The switch two lines under a list row (row, its tap area, the switch).</summary>
         static string ToggleRow(Phone phone, string text) => phone.Do("toggle " + (Screen.NumberOf("(row) " + text) + 2));
 
@@ -51,7 +46,7 @@ namespace TurnUp.Tests
             phone.Type("(entry: Last Name)", "Janssens");
             screen = phone.Tap("Save");
             Assert.Contains("alert: Info Updated Successfully", screen);
-            Assert.Equal(("Janneke", "Janssens"), (Customer(phone).Name, Customer(phone).Lastname));
+            Assert.Equal(("Janneke", "Janssens"), (phone.Customer().Name, phone.Customer().Lastname));
             phone.Do("answer Ok");
             // The profile tab shows the stored user row again when it reappears.
             screen = phone.Tap("Skip");
@@ -80,15 +75,18 @@ namespace TurnUp.Tests
             phone.Tap("Your Location");
             var screen = phone.Tap("Fixed Location");
             Assert.Contains("== MapViewPage", screen);
+            Assert.Contains("map around (51.05430, 3.71740)", screen);
             phone.Type("(entry: Search)", "Markt");
             screen = phone.Tap("Markt, 8000 Brugge");
             Assert.Contains("Markt 8000 Brugge, Belgium (51.20890, 3.22420)", screen);
+            Assert.Contains("map around (51.20890, 3.22420)", screen);
             screen = phone.Tap("(button) Select");
+            Assert.Contains("== SetLocationPage", screen);
             Assert.Contains("Fixed Location | Markt 8000 Brugge, Belgium", screen);
-            phone.Do("pick " + Screen.NumberOf("(slider") + " 10");
+            phone.Pick("(slider", "10");
             screen = phone.Tap("Save");
             Assert.Contains("== MainTabPage", screen);
-            var location = Customer(phone).Location;
+            var location = phone.Customer().Location;
             Assert.Equal(("Markt 8000 Brugge, Belgium", 51.2089, 10), (location.Name, location.Lat, location.Radius));
             screen = phone.Tap("(tap) Hairdresser");
             Assert.Contains("Kapsalon Brugge", screen);
@@ -103,9 +101,9 @@ namespace TurnUp.Tests
             phone.Tap("Your Location");
             var screen = phone.Tap("Your Location");
             Assert.Contains("Your Location | Gent Belgium", screen);
-            phone.Do("pick " + Screen.NumberOf("(slider") + " 25");
+            phone.Pick("(slider", "25");
             phone.Tap("Save");
-            var location = Customer(phone).Location;
+            var location = phone.Customer().Location;
             Assert.Equal(("Gent Belgium", 51.0543, 25), (location.Name.Trim(), location.Lat, location.Radius));
         }
 
@@ -121,7 +119,7 @@ namespace TurnUp.Tests
                 phone.Tap("Français");
                 var screen = phone.Tap("Save");
                 Assert.Contains("Catégorie", screen);
-                Assert.Equal(3, Customer(phone).LanguageId);
+                Assert.Equal(3, phone.Customer().LanguageId);
                 screen = phone.Do("tab 3");
                 Assert.Contains("Langue | Français", screen);
                 Assert.Contains("Se déconnecter", screen);
@@ -175,10 +173,10 @@ namespace TurnUp.Tests
             screen = ToggleRow(phone, "Hairdresser");
             Assert.Contains("(row) Hairdresser | on", screen);
             var hairdresser = phone.Data.Categories.Single(c => c.Name.Contains("Hairdresser")).Id;
-            Assert.Equal(new Dictionary<int, bool> { [hairdresser] = true }, Customer(phone).Notify);
+            Assert.Equal(new Dictionary<int, bool> { [hairdresser] = true }, phone.Customer().Notify);
             screen = phone.Do("toggle " + (Screen.NumberOf("Select All") + 1));
             Assert.DoesNotContain("| off", screen);
-            Assert.All(phone.Data.Categories, c => Assert.True(Customer(phone).Notify[c.Id]));
+            Assert.All(phone.Data.Categories, c => Assert.True(phone.Customer().Notify[c.Id]));
             // Shown again from the server.
             phone.Tap("Skip");
             screen = phone.Tap("Last Minute Services");
@@ -193,8 +191,7 @@ namespace TurnUp.Tests
             phone.Tap("Notifications");
             var screen = phone.Tap("Your Favourite Companies");
             Assert.Contains("(tap) Categorie: | Beauty", screen);
-            phone.Type("(entry: Search)", "Beauty");
-            screen = phone.Tap("(entry: Search)");
+            screen = phone.Search("Beauty");
             Assert.Contains("(tap) Beauty Atelier Kouter | Kouter Gent", screen);
             screen = Settled(phone, phone.Do("tap " + (Screen.NumberOf("Beauty Atelier Kouter | Kouter Gent") + 1)));
             Assert.Contains("toast: Company added to your favorites.", screen);
@@ -206,8 +203,7 @@ namespace TurnUp.Tests
             screen = Settled(phone, phone.Do("tap " + heart));
             Assert.Contains("toast: Company removed from your favorites.", screen);
             Assert.Equal(0, favourites());
-            phone.Type("(entry: Search)", "Beauty");
-            phone.Tap("(entry: Search)");
+            phone.Search("Beauty");
             screen = phone.Tap("Beauty Atelier Kouter | Kouter Gent");
             Assert.Contains("== CompanyDetailPage", screen);
         }

@@ -13,11 +13,6 @@ namespace TurnUp.Tests
             lock (phone.Data.Gate) phone.Data.AppVersion = version;
         }
 
-        static Customer Customer(Phone phone)
-        {
-            lock (phone.Data.Gate) return phone.Data.Customers.Single();
-        }
-
         [Fact]
         public void ANewerServerVersionShowsTheUpdatePromptAtStart()
         {
@@ -34,14 +29,14 @@ namespace TurnUp.Tests
         {
             using var phone = new Phone();
             phone.SignUp();
-            Assert.Equal("1.0", Customer(phone).AppVersion);
+            Assert.Equal("1.0", phone.Customer().AppVersion);
 
             // OnResume starts the check without awaiting it, so the device is given time for it.
             SetServerVersion(phone, "0.9");
             phone.Do("resume");
             var screen = phone.Do("wait 2");
             Assert.DoesNotContain("== UpdatePopUp", screen);
-            Assert.Equal("0.9", Customer(phone).AppVersion);
+            Assert.Equal("0.9", phone.Customer().AppVersion);
 
             SetServerVersion(phone, "2.0");
             phone.Do("resume");
@@ -56,7 +51,7 @@ namespace TurnUp.Tests
             // The token the device announced was kept and the sign-up flow sent it.
             var token = Xamarin.Essentials.SecureStorage.GetAsync("FCM_Token").Result;
             Assert.False(string.IsNullOrEmpty(token));
-            Assert.Equal(token, Customer(phone).FcmToken);
+            Assert.Equal(token, phone.Customer().FcmToken);
 
             Assert.Contains("notification: New slot - At Kapsalon Veldstraat", phone.Do("push title=New slot;body=At Kapsalon Veldstraat;companyId=1;categoryId=2"));
             var screen = phone.Do("open-notification");
@@ -89,10 +84,10 @@ namespace TurnUp.Tests
                 var employee = new Employee { UserId = 990, CompanyEmployeeId = 990, CompanyUserId = Guid.NewGuid().ToString(), Name = "Lien", LastName = "Claes", Company = company };
                 company.Employees.Add(employee);
                 phone.Data.Companies.Add(company);
-                // The dashboard's last-minute list holds the customer's favourites.
-                phone.Data.Favourites.Add(new Favourite { Id = Guid.NewGuid(), CustomerId = Customer(phone).Id, CompanyId = company.Id });
                 phone.Data.LastMinutes.Add(new LastMinute { Id = 990, Employee = employee, StartsAt = DateTime.Now.AddHours(1), Duration = 30 });
             }
+            // The dashboard's last-minute list holds the customer's favourites.
+            phone.Favourite(99);
             Assert.DoesNotContain("Pop-up Nails", phone.Do("push title=News;body=Nothing new"));
             var screen = phone.Do("push title=Last minute;body=A slot opened;Notification_Key=open_last_minute_slot_created_customer");
             Assert.Contains("Pop-up Nails", screen);
