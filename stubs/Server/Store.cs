@@ -193,7 +193,7 @@ namespace ServerStandIn
         }
 
         static IEnumerable<JsonNode> Arr(JsonNode n) => n is JsonArray a ? a : Enumerable.Empty<JsonNode>();
-        static string Str(JsonNode n) => n is JsonValue v ? (v.TryGetValue(out string s) ? s : v.ToJsonString()) : null;
+        internal static string Str(JsonNode n) => n is JsonValue v ? (v.TryGetValue(out string s) ? s : v.ToJsonString()) : null;
         static int Int(JsonNode n) => int.Parse(Str(n), CultureInfo.InvariantCulture);
         static double Dbl(JsonNode n) => double.Parse(Str(n), CultureInfo.InvariantCulture);
         static (TimeSpan, TimeSpan) Span(string s) { var p = s.Split('-'); return (TimeSpan.Parse(p[0], CultureInfo.InvariantCulture), TimeSpan.Parse(p[1], CultureInfo.InvariantCulture)); }
@@ -281,7 +281,9 @@ namespace ServerStandIn
             return c.UserTreatments.Where(u => !u.Treatment.Grouped).Select(u => new Offer(u.Treatment.Id, u.Treatment.Title, u.Treatment.Duration, u.Employee));
         }
 
-        public int Taken(UserTreatment session) => Reservations.Count(r => r.UserTreatmentId == session.Id && r.Active);
+        public IEnumerable<Reservation> BookingsOf(UserTreatment session) => Reservations.Where(r => r.UserTreatmentId == session.Id && r.Active);
+
+        public int Taken(UserTreatment session) => BookingsOf(session).Count();
 
         public IEnumerable<UserTreatment> OpenSessions(Company c, DateTime from, DateTime to) =>
             c.UserTreatments.Where(u => u.Treatment.Grouped && u.Start >= from && u.Start < to && u.Start > DateTime.Now && Taken(u) < u.Treatment.Seats);

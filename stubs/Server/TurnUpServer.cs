@@ -84,7 +84,7 @@ namespace ServerStandIn
             catch (JsonException) { return new JsonObject(); }
         }
 
-        static string BStr(JsonObject o, string key) => o[key] is JsonValue v ? (v.TryGetValue(out string s) ? s : v.ToJsonString()) : null;
+        static string BStr(JsonObject o, string key) => Store.Str(o[key]);
         static int BInt(JsonObject o, string key) => int.TryParse(BStr(o, key), NumberStyles.Integer, CultureInfo.InvariantCulture, out var v) ? v : 0;
         static double BDbl(JsonObject o, string key) => double.TryParse(BStr(o, key), NumberStyles.Float, CultureInfo.InvariantCulture, out var v) ? v : 0;
         static bool BBool(JsonObject o, string key) => o[key] is JsonValue v && v.TryGetValue(out bool b) ? b : bool.TryParse(BStr(o, key), out var p) && p;
@@ -111,7 +111,7 @@ namespace ServerStandIn
         static object UserRow(Customer c) => new { id = c.Id, name = c.Name, lastname = c.Lastname, phone = c.Phone, avatar = c.Avatar };
 
         /// <summary>The reservation columns the ABP views share (E16 reservations, E26 items).</summary>
-        static Dictionary<string, object> ReservationRow(Store s, Reservation r, bool utcLastMinute)
+        static Dictionary<string, object> ReservationRow(Reservation r, bool utcLastMinute)
         {
             var e = r.Employee;
             bool utc = utcLastMinute && r.LastMinuteId != 0;
@@ -161,7 +161,7 @@ namespace ServerStandIn
             ["number"] = c.Address?.Number ?? 0, ["zipcode"] = c.Address?.Zipcode, ["city"] = c.Address?.City, ["lat"] = c.Address?.Lat ?? 0, ["long"] = c.Address?.Long ?? 0, ["distance"] = distance
         };
 
-        static IEnumerable<(Company Company, double Distance)> Near(Store s, IEnumerable<Company> companies, double lat, double lng, int radius) =>
+        static IEnumerable<(Company Company, double Distance)> Near(IEnumerable<Company> companies, double lat, double lng, int radius) =>
             companies.Select(c => (c, DistanceOf(c, lat, lng))).Where(x => lat == 0 && lng == 0 || x.Item2 <= radius).OrderBy(x => x.Item2).ThenBy(x => x.c.Id);
         #endregion
 
@@ -211,7 +211,7 @@ namespace ServerStandIn
                 int customerId = QInt(c, "CustomerId");
                 var companies = s.Companies.Where(co => co.Enabled == 1 && (categoryId == null || co.CategoryId == categoryId)
                     && (!favourites || s.Favourites.Any(f => f.CompanyId == co.Id && f.CustomerId == customerId)));
-                var rows = Near(s, companies, QDbl(c, "Lat"), QDbl(c, "Long"), QInt(c, "Radius", int.MaxValue)).Where(x => s.Available(x.Company, from, to, lastMinutes)).ToList();
+                var rows = Near(companies, QDbl(c, "Lat"), QDbl(c, "Long"), QInt(c, "Radius", int.MaxValue)).Where(x => s.Available(x.Company, from, to, lastMinutes)).ToList();
                 // userId and id: the company's first open last-minute, the slot the dashboard books through the treatment popup (E37, E31).
                 var items = rows.Skip(QInt(c, "SkipCount")).Take(QInt(c, "MaxResultCount", 10))
                     .Select(x => (x.Company, x.Distance, First: s.OpenLastMinutes(x.Company, from, to).OrderBy(l => l.StartsAt).FirstOrDefault()))
@@ -253,18 +253,14 @@ namespace ServerStandIn
                         bHoursExpStartTime = x.From + x.Start, bHoursExpEndTime = x.From + x.End, bHoursExpIsClose = x.Close, bHoursExpIsPartialClose = x.Partial
                     })).ToList(),
                     holidays = s.Holidays.Where(h => employees.Contains(h.Employee) && h.StartAt < to && h.ExpireAt >= from).Select(h => Who(h.Employee).With(new { id = h.Employee.UserId, name = h.Description, holidaysId = h.Id, holidaysStartAt = h.StartAt, holidaysExpireAt = h.ExpireAt })).ToList(),
-                    reservations = s.Reservations.Where(r => employees.Contains(r.Employee) && r.Start >= from && r.Start < to).Select(r => ReservationRow(s, r, false)).ToList()
+                    reservations = s.Reservations.Where(r => employees.Contains(r.Employee) && r.Start >= from && r.Start < to).Select(r => ReservationRow(r, false)).ToList()
                 });
             });
-            app.MapGet("/api/Employee/GetEmployeesByCompanyId", (HttpContext c) =>
+            Get(app, s, "/api/Employee/GetEmployeesByCompanyId", c => Abp((s.Company(QInt(c, "CompanyId"))?.Employees ?? new()).Select(e => new
             {
-                lock (s.Gate)
-                    return Abp((s.Company(QInt(c, "CompanyId"))?.Employees ?? new()).Select(e => new
-                    {
-                        id = e.UserId, initials = $"{e.Name[0]}{e.LastName[0]}", name = e.Name, lastName = e.LastName, companyEmployeeId = e.CompanyEmployeeId,
-                        createdOn = DateTime.Today, createdBy = "seed", updatedOn = (DateTime?)null, updatedBy = (string)null, isDeleted = 0, deletionTime = (DateTime?)null, deletedBy = (string)null
-                    }).ToList());
-            });
+                id = e.UserId, initials = $"{e.Name[0]}{e.LastName[0]}", name = e.Name, lastName = e.LastName, companyEmployeeId = e.CompanyEmployeeId,
+                createdOn = DateTime.Today, createdBy = "seed", updatedOn = (DateTime?)null, updatedBy = (string)null, isDeleted = 0, deletionTime = (DateTime?)null, deletedBy = (string)null
+            }).ToList()));
             #endregion
 
             #region favourites (E20, E21)
@@ -290,7 +286,7 @@ namespace ServerStandIn
             {
                 var pattern = new Regex("^" + string.Concat((BStr(b, "keyword") ?? "%").Select(ch => ch == '%' ? ".*" : ch == '_' ? "." : Regex.Escape(ch.ToString()))) + "$", RegexOptions.IgnoreCase | RegexOptions.Singleline);
                 int customerId = BInt(b, "customerId");
-                var rows = Near(s, s.Companies, BDbl(b, "lat"), BDbl(b, "long"), BInt(b, "radius"))
+                var rows = Near(s.Companies, BDbl(b, "lat"), BDbl(b, "long"), BInt(b, "radius"))
                     .SelectMany(x => (x.Company.Employees.Count == 0 ? new Employee[] { null } : x.Company.Employees.ToArray()).Select(e => (x.Company, x.Distance, Employee: e)))
                     .Where(x => pattern.IsMatch(x.Company.Name) || x.Employee != null && (pattern.IsMatch(x.Employee.Name) || pattern.IsMatch(x.Employee.LastName) || pattern.IsMatch(x.Employee.Name + " " + x.Employee.LastName)))
                     .ToList();
@@ -313,7 +309,7 @@ namespace ServerStandIn
                 var customers = Q(c, "CustomerIds").Split(',', StringSplitOptions.RemoveEmptyEntries | StringSplitOptions.TrimEntries).Select(x => int.TryParse(x, out var v) ? v : -1).ToHashSet();
                 var from = QDate(c, "StartDate", DateTime.MinValue).Date;
                 var rows = s.Reservations.Where(r => customers.Contains(r.CustomerId) && r.Start.Date >= from && !r.Deleted).OrderBy(r => r.Start).ToList();
-                return Abp(new { totalCount = rows.Count, items = rows.Skip(QInt(c, "SkipCount")).Take(QInt(c, "MaxResultCount", 10)).Select(r => ReservationRow(s, r, true)).ToList() });
+                return Abp(new { totalCount = rows.Count, items = rows.Skip(QInt(c, "SkipCount")).Take(QInt(c, "MaxResultCount", 10)).Select(r => ReservationRow(r, true)).ToList() });
             });
             Send(app, s, "POST", "/api/LastMinute/TakeLastMinuteByMobile", (c, b) =>
             {
@@ -376,7 +372,7 @@ namespace ServerStandIn
                 {
                     id = u.Id, isGrouped = true, numberOfSeats = u.Treatment.Seats, date = u.Start.Date, startTime = u.Start, endTime = u.End, duration = u.Treatment.Duration,
                     isReservationNotificationEnabled = true, companyUserId = u.Employee.CompanyUserId, treatmentId = u.Treatment.Id.ToString(),
-                    reservations = s.Reservations.Where(r => r.UserTreatmentId == u.Id && r.Active).Select(r => new
+                    reservations = s.BookingsOf(u).Select(r => new
                     {
                         id = r.Id, isCancelled = false, isCancelNotificationEnabled = r.CancelNotify, date = r.Start.Date, startTime = r.Start, endTime = r.End, companyUserTreatmentId = u.Id, customerId = r.CustomerId
                     }).ToList(),
@@ -394,7 +390,7 @@ namespace ServerStandIn
                 var to = QDate(c, "ExpiresAt", from.AddDays(30));
                 var companies = s.Companies.Where(co => co.Enabled == 1 && (Q(c, "CompanyId") == "" || co.Id == QInt(c, "CompanyId")) && (Q(c, "CategoryId") == "" || co.CategoryId == QInt(c, "CategoryId")));
                 int id = 0;
-                return Near(s, companies, QDbl(c, "Lat"), QDbl(c, "Long"), QInt(c, "Radius", int.MaxValue))
+                return Near(companies, QDbl(c, "Lat"), QDbl(c, "Long"), QInt(c, "Radius", int.MaxValue))
                     .SelectMany(x => s.OpenSlots(x.Company, from, to).Where(o => Q(c, "UserId") == "" || o.Offer.Employee.UserId == QInt(c, "UserId")).Select(o => PlaceRow(s, x.Company, x.Distance).With(new
                     {
                         treatmentId = o.Offer.TreatmentId, treatmentTitle = o.Offer.Title, userId = o.Offer.Employee.UserId, userName = o.Offer.Employee.Name,
@@ -407,14 +403,10 @@ namespace ServerStandIn
                 var rows = OpenSlotRows(c);
                 return Abp(new { totalCount = rows.Count, items = rows.Skip(QInt(c, "SkipCount")).Take(QInt(c, "MaxResultCount", 10)).ToList() });
             });
-            app.MapGet("/api/LastMinute/GetLastMinutesByCustomerId", (HttpContext c) =>
+            Get(app, s, "/api/LastMinute/GetLastMinutesByCustomerId", c => Abp(s.OpenLastMinutes(s.Company(QInt(c, "companyId")), DateTime.MinValue, DateTime.MaxValue).OrderBy(l => l.StartsAt).Select(l => new
             {
-                lock (s.Gate)
-                    return Abp(s.LastMinutes.Where(l => l.Employee.Company.Id == QInt(c, "companyId") && l.TakenBy == 0 && l.StartsAt > DateTime.Now).OrderBy(l => l.StartsAt).Select(l => new
-                    {
-                        id = l.Id, companyEmployeeId = l.Employee.CompanyEmployeeId, companyId = l.Employee.Company.Id, startsAt = l.StartsAt.ToUniversalTime(), duration = l.Duration
-                    }).ToList());
-            });
+                id = l.Id, companyEmployeeId = l.Employee.CompanyEmployeeId, companyId = l.Employee.Company.Id, startsAt = l.StartsAt.ToUniversalTime(), duration = l.Duration
+            }).ToList()));
             #endregion
 
             #region Calendly (E22, E23, E24 and the scheduling pages)
