@@ -18,14 +18,12 @@ namespace Prism
         /// <summary>Builds the container, registers the navigation service and the types, then calls OnInitialized.</summary>
         protected PrismApplicationBase(IPlatformInitializer initializer = null)
         {
-            _container.RegisterFactory(typeof(INavigationService), overrides => new PageNavigationService(_container, this));
-            NavigationService = (INavigationService)_container.Resolve(typeof(INavigationService));
+            NavigationService = new PageNavigationService(_container, this);
+            _container.RegisterInstance(typeof(INavigationService), NavigationService);
             initializer?.RegisterTypes(_container);
             RegisterTypes(_container);
             OnInitialized();
         }
-
-        public IContainerProvider Container => _container;
 
         /// <summary>The application's navigation service; it navigates from the page in view.</summary>
         protected INavigationService NavigationService { get; set; }

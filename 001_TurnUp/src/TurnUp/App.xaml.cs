@@ -80,13 +80,6 @@ namespace TurnUp
             containerRegistry.RegisterForNavigation<Views.Slots.CalendarPage, ViewModels.Slots.CalendarPageViewModel>();
             containerRegistry.RegisterForNavigation<Views.Slots.VariableSlotsPage, ViewModels.Slots.VariableSlotsPageViewModel>();
 
-            // These pages take their view model in the constructor.
-            containerRegistry.Register<ViewModels.OnBoarding.MapPageViewModel>();
-            containerRegistry.Register<ViewModels.DashBoard.SetLocationPageViewModel>();
-            containerRegistry.Register<ViewModels.OnBoarding.FavouriteCompanyPageViewModel>();
-            containerRegistry.Register<ViewModels.Slots.CalendarPageViewModel>();
-            containerRegistry.Register<ViewModels.Slots.VariableSlotsPageViewModel>();
-
             containerRegistry.Register<IRequestProvider, RequestProvider>();
             containerRegistry.Register<ICategory, CategoryService>();
             containerRegistry.Register<ICompany, CompanyService>();

@@ -12,15 +12,6 @@ namespace Prism.Ioc
         public static IContainerRegistry Register<T>(this IContainerRegistry registry)
             => registry.Register(typeof(T), typeof(T));
 
-        public static IContainerRegistry RegisterSingleton<TFrom, TTo>(this IContainerRegistry registry) where TTo : TFrom
-            => registry.RegisterSingleton(typeof(TFrom), typeof(TTo));
-
-        public static IContainerRegistry RegisterSingleton<T>(this IContainerRegistry registry)
-            => registry.RegisterSingleton(typeof(T), typeof(T));
-
-        public static IContainerRegistry RegisterInstance<T>(this IContainerRegistry registry, T instance)
-            => registry.RegisterInstance(typeof(T), instance);
-
         /// <summary>Makes <typeparamref name="TPage"/> a navigation target named <paramref name="name"/> (default: the class name).</summary>
         public static void RegisterForNavigation<TPage>(this IContainerRegistry registry, string name = null) where TPage : Page
             => RegisterForNavigation(registry, typeof(TPage), null, name);
@@ -40,10 +31,5 @@ namespace Prism.Ioc
                 container.ViewModels[page] = viewModel;
             }
         }
-    }
-
-    public static class IContainerProviderExtensions
-    {
-        public static T Resolve<T>(this IContainerProvider provider) => (T)provider.Resolve(typeof(T));
     }
 }

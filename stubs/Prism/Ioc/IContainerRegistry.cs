@@ -8,7 +8,6 @@ namespace Prism.Ioc
     {
         IContainerRegistry Register(Type from, Type to);
         IContainerRegistry Register(Type from, Type to, string name);
-        IContainerRegistry RegisterSingleton(Type from, Type to);
         IContainerRegistry RegisterInstance(Type type, object instance);
     }
 

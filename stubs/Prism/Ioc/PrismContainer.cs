@@ -1,4 +1,4 @@
-// Stands in for the DryIoc container behind Prism.DryIoc: registrations, singletons and greedy constructor injection.
+// Stands in for the DryIoc container behind Prism.DryIoc: registrations, given instances and greedy constructor injection.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -12,9 +12,7 @@ namespace Prism.Ioc
         private sealed class Registration
         {
             public Type Implementation;
-            public bool Singleton;
             public object Instance;
-            public Func<IDictionary<Type, object>, object> Factory;
         }
 
         private const int MaxDepth = 32;
@@ -44,15 +42,8 @@ namespace Prism.Ioc
         public IContainerRegistry Register(Type from, Type to, string name) =>
             Add(from, name, new Registration { Implementation = to });
 
-        public IContainerRegistry RegisterSingleton(Type from, Type to) =>
-            Add(from, null, new Registration { Implementation = to, Singleton = true });
-
         public IContainerRegistry RegisterInstance(Type type, object instance) =>
-            Add(type, null, new Registration { Instance = instance, Singleton = true });
-
-        /// <summary>A registration whose instances a function makes; it sees the overrides of the resolution in progress.</summary>
-        internal void RegisterFactory(Type type, Func<IDictionary<Type, object>, object> factory) =>
-            Add(type, null, new Registration { Factory = factory });
+            Add(type, null, new Registration { Instance = instance });
 
         private Registration Find(Type type, string name)
         {
@@ -83,16 +74,7 @@ namespace Prism.Ioc
                     throw new InvalidOperationException($"{type.FullName} is not registered and cannot be constructed.");
                 return Create(type, overrides, depth);
             }
-            if (registration.Factory != null)
-                return registration.Factory(overrides);
-            if (!registration.Singleton)
-                return Create(registration.Implementation, overrides, depth);
-            lock (_gate)
-            {
-                if (registration.Instance == null)
-                    registration.Instance = Create(registration.Implementation, null, depth);
-                return registration.Instance;
-            }
+            return registration.Instance ?? Create(registration.Implementation, overrides, depth);
         }
 
         private static bool IsConstructible(Type type) =>

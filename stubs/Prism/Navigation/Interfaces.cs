@@ -27,7 +27,6 @@ namespace Prism.Navigation
         void Add(string key, object value);
         bool ContainsKey(string key);
         T GetValue<T>(string key);
-        bool TryGetValue<T>(string key, out T value);
     }
 
     /// <summary>Told when its page is navigated away from and to.</summary>

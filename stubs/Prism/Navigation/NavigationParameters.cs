@@ -44,22 +44,6 @@ namespace Prism.Navigation
             return default;
         }
 
-        public bool TryGetValue<T>(string key, out T value)
-        {
-            value = default;
-            if (!ContainsKey(key))
-                return false;
-            try
-            {
-                value = GetValue<T>(key);
-                return true;
-            }
-            catch (Exception e) when (e is InvalidCastException || e is FormatException || e is OverflowException || e is ArgumentException)
-            {
-                return false;
-            }
-        }
-
         /// <summary>Assignable values as they are; enums from a name or a number; other IConvertible values through Convert.ChangeType.</summary>
         private static T Convert<T>(object value)
         {

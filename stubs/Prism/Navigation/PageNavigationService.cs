@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
 using Prism.Ioc;
-using Prism.Mvvm;
 using Xamarin.Forms;
 
 namespace Prism.Navigation
@@ -120,7 +119,7 @@ namespace Prism.Navigation
                 ?? throw new InvalidOperationException($"No page is registered for navigation under the name '{name}'.");
             var navigation = new PageNavigationService(_container, _app);
             var overrides = new Dictionary<Type, object> { [typeof(INavigationService)] = navigation };
-            var viewModelType = _container.ViewModels.TryGetValue(pageType, out var registered) ? registered : ViewModelTypes.ByConvention(pageType);
+            _container.ViewModels.TryGetValue(pageType, out var viewModelType);
             object viewModel = null;
             if (viewModelType != null)
                 overrides[viewModelType] = viewModel = _container.Resolve(viewModelType, null, overrides);
