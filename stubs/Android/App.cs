@@ -75,9 +75,7 @@ namespace Android.App
     public class Activity : ContextWrapper
     {
         public Intent Intent { get; set; }
-        public int ThemeResId { get; private set; }
-
-        public virtual void SetTheme(int resId) => ThemeResId = resId;
+        public virtual void SetTheme(int resId) { }
 
         protected virtual void OnCreate(Bundle savedInstanceState) => Application.Dispatch(c => c.OnActivityCreated(this, savedInstanceState));
         protected virtual void OnStart() => Application.Dispatch(c => c.OnActivityStarted(this));
@@ -106,7 +104,6 @@ namespace Android.App
         internal void PerformResume() => OnResume();
         internal void PerformPause() => OnPause();
         internal void PerformStop() => OnStop();
-        internal void PerformDestroy() => OnDestroy();
         internal void PerformNewIntent(Intent intent) => OnNewIntent(intent);
     }
 
@@ -158,7 +155,7 @@ namespace Android.App
             }
             Cancel(id);
             active.Add(new KeyValuePair<int, Notification>(id, notification));
-            Screen.Note("notification: " + notification.Title + " - " + notification.Text);
+            Screen.Notification(notification.Title, notification.Text);
         }
 
         public void Cancel(int id) => active.RemoveAll(entry => entry.Key == id);
@@ -190,23 +187,18 @@ namespace Android.App
 
     public class Dialog
     {
-        public bool IsShowing { get; private set; }
-        public virtual void Show() => IsShowing = true;
-        public virtual void Dismiss() => IsShowing = false;
+        public virtual void Show() { }
+        public virtual void Dismiss() { }
     }
 
     public class AlertDialog : Dialog
     {
         protected readonly Dictionary<int, EventHandler<DialogClickEventArgs>> handlers = new Dictionary<int, EventHandler<DialogClickEventArgs>>();
-        readonly Dictionary<int, string> texts = new Dictionary<int, string>();
 
         public void SetButton(int whichButton, string text, EventHandler<DialogClickEventArgs> handler)
         {
-            texts[whichButton] = text;
             handlers[whichButton] = handler;
         }
-
-        public string ButtonText(int whichButton) => texts.TryGetValue(whichButton, out var text) ? text : null;
 
         /// <summary>The user presses one of the dialog's buttons; the dialog closes.</summary>
         public virtual void Press(int whichButton)

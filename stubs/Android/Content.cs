@@ -11,7 +11,6 @@ namespace Android.Content
     {
         Res.Resources resources;
         public virtual Res.Resources Resources => resources ?? (resources = new Res.Resources());
-        public string PackageName => AndroidLauncher.Manifest.Package;
     }
 
     public class ContextWrapper : Context
@@ -57,7 +56,6 @@ namespace Android.Content
         public Intent PutExtra(string name, string value) { Extras.PutString(name, value); return this; }
         public bool HasExtra(string name) => Extras.ContainsKey(name);
         public int GetIntExtra(string name, int defaultValue) => Extras.Get(name) is int value ? value : defaultValue;
-        public string GetStringExtra(string name) => Extras.Get(name) as string;
     }
 }
 
@@ -107,7 +105,6 @@ namespace Android.OS
         public void PutString(string key, string value) => values[key] = value;
         public bool ContainsKey(string key) => values.ContainsKey(key);
         public object Get(string key) => values.TryGetValue(key, out var value) ? value : null;
-        public ICollection<string> KeySet() => values.Keys;
     }
 
     public enum BuildVersionCodes { O = 26, P = 28, Q = 29, R = 30, S = 31, SV2 = 32, Tiramisu = 33 }

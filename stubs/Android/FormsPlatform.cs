@@ -11,7 +11,6 @@ namespace Xamarin.Forms
 {
     public static class Forms
     {
-        public static bool IsInitialized { get; private set; }
         public static Context Context { get; private set; }
 
         /// <summary>Installs the device's headless Forms platform for Android; renderers are made with this activity as their context.</summary>
@@ -27,7 +26,6 @@ namespace Xamarin.Forms
                 renderer.SetElement((VisualElement)element);
                 return renderer;
             };
-            IsInitialized = true;
         }
     }
 

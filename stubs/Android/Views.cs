@@ -231,7 +231,6 @@ namespace Java.Util
         {
             Category() { }
 
-            public static Category Display { get; } = new Category();
             public static Category Format { get; } = new Category();
         }
     }

@@ -91,9 +91,7 @@ namespace DeviceStandIn
             }
             catch (Exception ex)
             {
-                // On a phone an unhandled exception on the UI thread ends the app; here it is shown and the device goes on.
-                Console.Error.WriteLine("crash: " + ex);
-                Screen.Note("crash: " + ex.GetType().Name + ": " + ex.Message);
+                Screen.Crash(ex);
             }
         }
 

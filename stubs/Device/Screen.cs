@@ -49,6 +49,16 @@ namespace DeviceStandIn
             lock (notes) notes.Add(line);
         }
 
+        /// <summary>A notification the app posted, as the device shows it.</summary>
+        public static void Notification(string title, string text) => Note("notification: " + title + " - " + text);
+
+        /// <summary>An exception the app did not handle: on a phone the app would crash; here it is shown and the device goes on.</summary>
+        internal static void Crash(Exception ex)
+        {
+            Console.Error.WriteLine("crash: " + ex);
+            Note("crash: " + ex.GetType().Name + ": " + ex.Message);
+        }
+
         /// <summary>Takes the notes gathered since the last print.</summary>
         public static List<string> TakeNotes()
         {

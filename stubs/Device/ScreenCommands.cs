@@ -25,8 +25,6 @@ namespace DeviceStandIn
         static readonly List<string> messages = new List<string>();
         static List<Page> shown = new List<Page>();
 
-        public static bool HasQuit => quit;
-
         /// <summary>Ends Run after the current command (the app quits).</summary>
         public static void Quit() => quit = true;
 
@@ -83,9 +81,8 @@ namespace DeviceStandIn
             }
             catch (Exception ex)
             {
-                // The app's own handler failed: on a phone the app would crash; here it is shown and the device goes on.
-                Console.Error.WriteLine("crash: " + ex);
-                Note("crash: " + ex.GetType().Name + ": " + ex.Message);
+                // The app's own handler failed.
+                Crash(ex);
             }
             return Show();
         }

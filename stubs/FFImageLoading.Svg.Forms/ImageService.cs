@@ -16,12 +16,8 @@ namespace FFImageLoading
     {
         public static ImageService Instance { get; } = new ImageService();
 
-        /// <summary>The configuration the head initialised the service with.</summary>
-        internal Config.Configuration Config { get; private set; }
-
         public void Initialize(Config.Configuration configuration)
         {
-            Config = configuration;
         }
     }
 }
@@ -30,12 +26,8 @@ namespace FFImageLoading.Forms.Platform
 {
     public static class CachedImageRenderer
     {
-        /// <summary>Whether the head asked for the fast renderer.</summary>
-        internal static bool? EnableFastRenderer { get; private set; }
-
         public static void Init(bool? enableFastRenderer)
         {
-            EnableFastRenderer = enableFastRenderer;
         }
     }
 }

@@ -34,13 +34,6 @@ namespace Plugin.FirebasePushNotification
         public static string DefaultNotificationChannelName { get; set; }
         public static object DefaultNotificationChannelImportance { get; set; }
 
-        /// <summary>The application context and whether the default channel was made.</summary>
-        internal static object Context { get; private set; }
-        internal static bool DefaultNotificationChannelCreated { get; private set; }
-
-        /// <summary>The intent the last ProcessIntent looked at.</summary>
-        internal static object LastIntent { get; private set; }
-
         // The device keeps its token in its data folder, so the same device keeps its token.
         static string TokenFile => Path.Combine(Screen.DataFolder, "firebase-token");
 
@@ -50,8 +43,6 @@ namespace Plugin.FirebasePushNotification
         /// </summary>
         public static void Initialize(object context, bool resetToken, bool createDefaultNotificationChannel, bool autoRegistration)
         {
-            Context = context;
-            DefaultNotificationChannelCreated = createDefaultNotificationChannel;
             // The app's process starts here: nothing listens yet.
             Instance.tokenRefresh = null;
             Instance.OnNotificationReceived = null;
@@ -69,7 +60,6 @@ namespace Plugin.FirebasePushNotification
 
         public static void ProcessIntent(object activity, object intent, bool enableDelayedResponse)
         {
-            LastIntent = intent;
         }
 
         public event EventHandler<FirebasePushNotificationTokenEventArgs> OnTokenRefresh

@@ -43,12 +43,8 @@ namespace Rg.Plugins.Popup
 {
     public static class Popup
     {
-        /// <summary>The activity the Android head initialised popups with.</summary>
-        internal static object Activity { get; private set; }
-
         public static void Init(object activity)
         {
-            Activity = activity;
         }
     }
 }

@@ -3,14 +3,8 @@ namespace Xamarin
 {
     public static class FormsGoogleMaps
     {
-        /// <summary>The activity and saved state the head initialised the maps with.</summary>
-        internal static object Activity { get; private set; }
-        internal static object Bundle { get; private set; }
-
         public static void Init(object activity, object bundle)
         {
-            Activity = activity;
-            Bundle = bundle;
         }
     }
 }

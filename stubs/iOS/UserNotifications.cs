@@ -69,7 +69,7 @@ namespace UserNotifications
             var seconds = (request.Trigger as UNTimeIntervalNotificationTrigger)?.TimeInterval ?? 0;
             MainLoop.StartTimer(TimeSpan.FromSeconds(seconds), () =>
             {
-                if (alertsAllowed) Screen.Note("notification: " + request.Content.Title + " - " + request.Content.Body);
+                if (alertsAllowed) Screen.Notification(request.Content.Title, request.Content.Body);
                 return false;
             });
             MainLoop.Post(() => completionHandler?.Invoke(null));

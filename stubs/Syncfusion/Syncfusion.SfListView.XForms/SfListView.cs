@@ -16,9 +16,8 @@ namespace Syncfusion.ListView.XForms
     /// A Grid (the app's XAML sets Grid.RowSpacing, RowSpacing and ColumnSpacing on it) holding a
     /// ScrollView whose StackLayout has one real row view an item: the
     /// ItemTemplate's view (a ViewCell is unwrapped to its View, a DataTemplateSelector picks the
-    /// template) in a tappable host whose BindingContext is the item. A tap raises ItemTapped and
-    /// selects the item (SelectedItem is two-way; a selected row is drawn with
-    /// SelectedItemTemplate). With DataSource.GroupDescriptors the items come in groups, each
+    /// template) in a tappable host whose BindingContext is the item. A tap selects the item
+    /// (SelectedItem is two-way; a selected row is drawn with SelectedItemTemplate). With DataSource.GroupDescriptors the items come in groups, each
     /// after a header row drawn with GroupHeaderTemplate (BindingContext: the GroupResult with
     /// Key); with AllowGroupExpandCollapse a header tap folds its group. While a LoadMoreCommand
     /// can run and LoadMoreOption is not None, a "Load more" row (with LoadMoreTemplate's view)
@@ -101,9 +100,6 @@ namespace Syncfusion.ListView.XForms
             Children.Add(scroller);
             Arrange();
         }
-
-        /// <summary>Raised when a row is tapped, before the item is selected.</summary>
-        public event EventHandler<ItemTappedEventArgs> ItemTapped;
 
         /// <summary>Raised once the list has been put on a page (on the main thread, after the page is built).</summary>
         public event EventHandler<ListViewLoadedEventArgs> Loaded;
@@ -354,7 +350,6 @@ namespace Syncfusion.ListView.XForms
 
         void OnItemTapped(object item)
         {
-            ItemTapped?.Invoke(this, new ItemTappedEventArgs(item));
             if (SelectionMode != SelectionMode.Multiple)
             {
                 SelectedItem = item;
@@ -408,17 +403,6 @@ namespace Syncfusion.ListView.XForms
 
             public bool Selected { get; set; }
         }
-    }
-
-    public class ItemTappedEventArgs : EventArgs
-    {
-        public ItemTappedEventArgs(object itemData)
-        {
-            ItemData = itemData;
-        }
-
-        /// <summary>The tapped row's item.</summary>
-        public object ItemData { get; }
     }
 
     public class ListViewLoadedEventArgs : EventArgs
