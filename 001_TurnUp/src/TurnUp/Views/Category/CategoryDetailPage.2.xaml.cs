@@ -180,7 +180,7 @@ namespace TurnUp.Views.Category
             var openSlotsLayout = new StackLayout { Padding = 0 };
             openSlotsLayout.SetBinding(BindableLayout.ItemsSourceProperty, "OpenSlotsList");
             openSlotsLayout.Spacing = 0;
-            BindableLayout.SetItemTemplate(openSlotsLayout, new DataTemplate(CreateCompanyItemView));
+            BindableLayout.SetItemTemplate(openSlotsLayout, CreateCompanyItemTemplate());
             slotsStack.Children.Add(openSlotsLayout);
 
             var loadMoreLabel = new Label

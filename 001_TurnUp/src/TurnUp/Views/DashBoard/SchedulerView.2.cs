@@ -9,9 +9,6 @@ namespace TurnUp.Views.DashBoard
 		/// </summary>
 		private sealed class LoadMoreTemplate
 		{
-			internal object[] parentValues;
-			internal SchedulerView root;
-
 			internal object LoadDataTemplate ()
 			{
 				ActivityIndicator activityIndicator = new ActivityIndicator ();

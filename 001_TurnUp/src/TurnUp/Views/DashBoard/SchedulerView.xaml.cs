@@ -134,10 +134,7 @@ namespace TurnUp.Views.DashBoard
             listView.ItemTemplate = itemTemplate;
 
             var loadMoreTemplate = new DataTemplate();
-            var loadMoreTemplateLoader = new LoadMoreTemplate();
-            loadMoreTemplateLoader.parentValues = new object[] { loadMoreTemplate, listView, listRefreshView, listLayout, contentGrid, navigationDrawer, rootLayout, this };
-            loadMoreTemplateLoader.root = this;
-            ((IDataTemplate)loadMoreTemplate).LoadTemplate = loadMoreTemplateLoader.LoadDataTemplate;
+            ((IDataTemplate)loadMoreTemplate).LoadTemplate = new LoadMoreTemplate().LoadDataTemplate;
             listView.LoadMoreTemplate = loadMoreTemplate;
 
             listRefreshView.Content = listView;
