@@ -12,7 +12,7 @@ namespace DeviceStandIn
         static readonly Queue<Action> queue = new Queue<Action>();
         static readonly object gate = new object();
         static int mainThreadId = -1;
-        static int running;
+        static MainContext context;
 
         /// <summary>Runs after each step of work, before the loop waits (the screen uses it to follow the shown page).</summary>
         internal static Action AfterWork;
@@ -23,14 +23,14 @@ namespace DeviceStandIn
         public static void UseThisThread()
         {
             mainThreadId = Thread.CurrentThread.ManagedThreadId;
-            SynchronizationContext.SetSynchronizationContext(new MainContext());
+            SynchronizationContext.SetSynchronizationContext(context ??= new MainContext());
         }
 
         /// <summary>A fresh start of the app's process: nothing left queued, the calling thread is the main thread.</summary>
         public static void Restart()
         {
             lock (gate) queue.Clear();
-            running = 0;
+            context = null;
             UseThisThread();
         }
 
@@ -48,7 +48,7 @@ namespace DeviceStandIn
         public static void Settle(TimeSpan idle, TimeSpan limit)
         {
             var deadline = DateTime.UtcNow + limit;
-            while (DateTime.UtcNow < deadline && (RunNext(idle) || (running > 0 && Dialogs.Open.Count == 0))) { }
+            while (DateTime.UtcNow < deadline && (RunNext(idle) || (context?.Running > 0 && Dialogs.Open.Count == 0))) { }
         }
 
         /// <summary>Runs queued work as it comes for the given time.</summary>
@@ -124,9 +124,12 @@ namespace DeviceStandIn
 
             public override SynchronizationContext CreateCopy() => this;
 
-            public override void OperationStarted() => Interlocked.Increment(ref running);
+            /// <summary>This launch's async void handlers still running; a handler of an earlier launch that ends late counts on its own context.</summary>
+            internal int Running;
 
-            public override void OperationCompleted() => Interlocked.Decrement(ref running);
+            public override void OperationStarted() => Interlocked.Increment(ref Running);
+
+            public override void OperationCompleted() => Interlocked.Decrement(ref Running);
         }
     }
 
