@@ -70,7 +70,7 @@ namespace DeviceStandIn
         /// <summary>Runs one command on the screen as last printed, lets the app settle and returns the screen's text.</summary>
         public static string Execute(string command)
         {
-            if (last == null) { MainLoop.Settle(Idle, TimeSpan.FromSeconds(30)); Follow(); last = Build(); }
+            if (last == null) Look();
             try
             {
                 Do(command.Trim());
@@ -90,18 +90,31 @@ namespace DeviceStandIn
         /// <summary>The number [N] of the first item on the screen as last printed whose line contains the text.</summary>
         public static int NumberOf(string text)
         {
-            if (last == null) Show();
+            if (last == null) Look();
             var index = last.Items.FindIndex(item => item.Line.IndexOf(text, StringComparison.OrdinalIgnoreCase) >= 0);
             if (index < 0) throw new InvalidOperationException("nothing on the screen reads \"" + text + "\"");
             return index + 1;
         }
 
+        /// <summary>
+        /// Lets the main loop settle and builds the shown page; while it shows a busy indicator and no dialog
+        /// waits for an answer, the user waits on (the app may await work it did not start as an async handler).
+        /// </summary>
+        static void Look()
+        {
+            var deadline = DateTime.UtcNow + TimeSpan.FromSeconds(30);
+            do
+            {
+                MainLoop.Settle(Idle, deadline - DateTime.UtcNow);
+                Follow();
+                last = Build();
+            } while (last.Busy && Dialogs.Open.Count == 0 && DateTime.UtcNow < deadline);
+        }
+
         /// <summary>Lets the main loop settle and returns the shown page's text.</summary>
         public static string Show()
         {
-            MainLoop.Settle(Idle, TimeSpan.FromSeconds(30));
-            Follow();
-            last = Build();
+            Look();
             var text = new StringBuilder();
             foreach (var message in messages) text.AppendLine(message);
             messages.Clear();

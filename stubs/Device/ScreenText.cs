@@ -24,6 +24,9 @@ namespace DeviceStandIn
         public readonly List<string> Lines = new List<string>();
         public readonly List<Shown> Items = new List<Shown>();
 
+        /// <summary>A running busy indicator is shown.</summary>
+        public bool Busy;
+
         static readonly ConditionalWeakTable<ItemsView, Dictionary<object, View>> rowViews = new ConditionalWeakTable<ItemsView, Dictionary<object, View>>();
         static readonly ConditionalWeakTable<Cell, object> appeared = new ConditionalWeakTable<Cell, object>();
         static readonly CultureInfo invariant = CultureInfo.InvariantCulture;
@@ -130,7 +133,7 @@ namespace DeviceStandIn
                     Add(depth, new Shown { Element = web, Line = "(web) " + browser.Url + (browser.State == "" ? "" : " (" + browser.State + ")"), Type = url => browser.LoadUrl(url) });
                     return;
                 case ActivityIndicator busy:
-                    if (busy.IsRunning) Plain(depth, "(busy)");
+                    if (busy.IsRunning) { Busy = true; Plain(depth, "(busy)"); }
                     return;
                 case ListView list:
                     ListRows(list, depth);

@@ -19,14 +19,6 @@ namespace TurnUp.Tests
         /// <summary>The switch two lines under a list row (row, its tap area, the switch).</summary>
         static string ToggleRow(Phone phone, string text) => phone.Do("toggle " + (Screen.NumberOf("(row) " + text) + 2));
 
-        /// <summary>The screens shown until the page's busy overlay is gone (a loaded machine may print one mid-call).</summary>
-        static string Settled(Phone phone, string screen)
-        {
-            for (var i = 0; i < 20 && screen.Contains("(busy)"); i++)
-                screen += phone.Do("wait 0.5");
-            return screen;
-        }
-
         static IEnumerable<Element> Tree(Element element)
         {
             yield return element;
@@ -193,14 +185,14 @@ namespace TurnUp.Tests
             Assert.Contains("(tap) Categorie: | Beauty", screen);
             screen = phone.Search("Beauty");
             Assert.Contains("(tap) Beauty Atelier Kouter | Kouter Gent", screen);
-            screen = Settled(phone, phone.Do("tap " + (Screen.NumberOf("Beauty Atelier Kouter | Kouter Gent") + 1)));
+            screen = phone.Do("tap " + (Screen.NumberOf("Beauty Atelier Kouter | Kouter Gent") + 1));
             Assert.Contains("toast: Company added to your favorites.", screen);
             int favourites() { lock (phone.Data.Gate) return phone.Data.Favourites.Count; }
             Assert.Equal(1, favourites());
             // The list row's heart is full now; tapping it removes the favourite.
             var heart = Screen.NumberOf("(tap) Beauty Atelier Kouter") + 1;
             Assert.Contains($"[{heart}] (image) heart.png", screen);
-            screen = Settled(phone, phone.Do("tap " + heart));
+            screen = phone.Do("tap " + heart);
             Assert.Contains("toast: Company removed from your favorites.", screen);
             Assert.Equal(0, favourites());
             phone.Search("Beauty");
