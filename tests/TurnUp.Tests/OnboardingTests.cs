@@ -118,6 +118,23 @@ namespace TurnUp.Tests
         }
 
         [Fact]
+        public void SigningInAgainKeepsTheStoredPlace()
+        {
+            using var phone = new Phone();
+            phone.SignUp();
+            phone.Do("tab 3");
+            phone.Tap("Sign out");
+            phone.Type("(entry: Mobile no)", "470123456");
+            phone.Type("(entry: Firstname)", "Jan");
+            phone.Type("(entry: Enter Your Lastname)", "Peeters");
+            phone.Tap("Next!");
+            phone.Type("(entry: 1234)", phone.LastSmsCode());
+            var screen = phone.Tap("Next!");
+            Assert.Contains("== CompanyPage", screen);
+            Assert.Contains("(tap) Kapsalon Veldstraat", screen);
+        }
+
+        [Fact]
         public void SignUpReachesTheMainTabsAndTheNextStartOpensThem()
         {
             using var phone = new Phone();

@@ -196,6 +196,10 @@ namespace TurnUp.Tests
             Assert.Contains("toast: Company removed from your favorites.", screen);
             Assert.Equal(0, favourites());
             phone.Search("Beauty");
+            screen = phone.Search("nobody-by-that-name");
+            Assert.Contains("Sorry, no results found", screen);
+            Assert.DoesNotContain("Beauty Atelier Kouter | Kouter Gent", screen);
+            phone.Search("Beauty");
             screen = phone.Tap("Beauty Atelier Kouter | Kouter Gent");
             Assert.Contains("== CompanyDetailPage", screen);
         }

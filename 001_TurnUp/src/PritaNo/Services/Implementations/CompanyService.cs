@@ -32,9 +32,7 @@ namespace TurnUp.Services.Implementations
         public async Task<GetAllCompaniesResponse> GetAllCompanies(int SkipCount, int MaxResultCount, String Keyword = null)
         {
             GetAllCompaniesResponse Response = null;
-            // Keyword is not URL-escaped. Characters such as '&' or spaces reach the query string
-            // raw.
-            string Uri = Settings.BaseEndPoint + Settings.ApiEndpoint + "services/app/Company/GetAll?SkipCount=" + SkipCount + "&MaxResultCount=" + MaxResultCount +"&Keyword=" + Keyword;
+            string Uri = Settings.BaseEndPoint + Settings.ApiEndpoint + "services/app/Company/GetAll?SkipCount=" + SkipCount + "&MaxResultCount=" + MaxResultCount +"&Keyword=" + System.Uri.EscapeDataString(Keyword ?? "");
             try
             {
                 // Company lookups go through GetComapnyAsync instead of GetAsync. Keep the same

@@ -46,9 +46,7 @@ namespace TurnUp.Services.Implementations
         public async Task<GetCustomerCompany> GetAll(int companyId, int customerId)
         {
             GetCustomerCompany Response = null;
-            // The path literal holds an escape character before /Create. Editing this string
-            // changes the exact URL requested.
-            string Uri = Settings.BaseEndPoint + Settings.ApiEndpoint + "services/app/FavoriteCompany\u200B/Create?CompanyId=" + companyId + "&CustomerId="+ customerId;
+            string Uri = Settings.BaseEndPoint + Settings.ApiEndpoint + "services/app/FavoriteCompany/Create?CompanyId=" + companyId + "&CustomerId="+ customerId;
 
             try
             {

@@ -110,15 +110,23 @@ namespace TurnUp.Views.OnBoardingScreens
         }
         async void Maps_PinDragEnd(object sender, PinDragEventArgs e)
         {
-            var adddress = await Geocoding.GetPlacemarksAsync(e.Pin.Position.Latitude, e.Pin.Position.Longitude);
-            var place = adddress?.FirstOrDefault();
-            // This updates the pin kept in the field rather than e.Pin. Button_Clicked later reads
-            // this pin's Label and Position back from Maps.Pins.
-            maps.Position = new Position(e.Pin.Position.Latitude, e.Pin.Position.Longitude);
-            maps.Label = place.SubThoroughfare + " " + place.Thoroughfare + " " + place.SubLocality + " " + place.Locality + " " + place.AdminArea + " " + place.CountryName;
-            // After a drag the map zooms in to a 100 m radius, closer than the 500 m radius used
-            // for initial placement and search.
-            Maps.MoveToRegion(MapSpan.FromCenterAndRadius(maps.Position, Distance.FromMeters(100)), true);
+            try
+            {
+                var adddress = await Geocoding.GetPlacemarksAsync(e.Pin.Position.Latitude, e.Pin.Position.Longitude);
+                var place = adddress?.FirstOrDefault();
+                // This updates the pin kept in the field rather than e.Pin. Button_Clicked later reads
+                // this pin's Label and Position back from Maps.Pins.
+                maps.Position = new Position(e.Pin.Position.Latitude, e.Pin.Position.Longitude);
+                maps.Label = place.SubThoroughfare + " " + place.Thoroughfare + " " + place.SubLocality + " " + place.Locality + " " + place.AdminArea + " " + place.CountryName;
+                // After a drag the map zooms in to a 100 m radius, closer than the 500 m radius used
+                // for initial placement and search.
+                Maps.MoveToRegion(MapSpan.FromCenterAndRadius(maps.Position, Distance.FromMeters(100)), true);
+            }
+            catch (Exception ex)
+            {
+                await Prism.PrismApplicationBase.Current.MainPage.DisplayAlert("Alert", "Unable to proceed please try again later", "Ok");
+                Microsoft.AppCenter.Crashes.Crashes.TrackError(ex, new Dictionary<string, string> { { "Point", "Drag Pin" }, { "Message", ex.Message } });
+            }
         }
         async void SfAutoComplete_SelectionChanged(object sender, Syncfusion.SfAutoComplete.XForms.SelectionChangedEventArgs e)
         {
@@ -194,11 +202,10 @@ namespace TurnUp.Views.OnBoardingScreens
                         (Application.Current as App).SQLiteConnection.DeleteAll<MapLocationHelpModel>();
                         (Application.Current as App).SQLiteConnection.Insert(locationModel);
                         vm.GobackCommand.Execute(null);
-                        // With no pin present, IsBusy stays true after the try block because
-                        // nothing resets it on that path.
                         vm.IsBusy = false;
                     }
                 }
+                vm.IsBusy = false;
             }
             catch (Exception ex)
             {

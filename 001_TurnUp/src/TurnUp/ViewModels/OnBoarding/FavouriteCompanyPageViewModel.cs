@@ -244,8 +244,8 @@ namespace TurnUp.ViewModels.OnBoarding
                 SearchResponseModel searchResult = await _search.GetSearchResult(postSearch);
                 if (searchResult != null)
                 {
-                    // When the server returns no items, the list is not cleared here, so earlier
-                    // results stay and the flag below becomes false if any remain.
+                    // When the server returns no items, the list is cleared too, so earlier
+                    // results do not stay and the flag below becomes true.
                     if (searchResult.result.items.Count != 0)
                     {
                         SearchList.Clear();
@@ -274,6 +274,10 @@ namespace TurnUp.ViewModels.OnBoarding
                                 });
                             }
                         }
+                    }
+                    else
+                    {
+                        SearchList.Clear();
                     }
                 }
 

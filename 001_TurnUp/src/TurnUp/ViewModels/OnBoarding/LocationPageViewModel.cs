@@ -147,7 +147,7 @@ namespace TurnUp.ViewModels.OnBoarding
 
                     IEnumerable<Placemark> place = await Geocoding.GetPlacemarksAsync(Location.Latitude, Location.Longitude);
                     Placemark places = place?.FirstOrDefault();
-                    string data = places.CountryName;
+                    string data = places?.CountryName;
                     await Xamarin.Forms.Application.Current.MainPage.DisplayToastAsync("Your current Location is " + data, 1000);
                 }
                 IsBusy = false;

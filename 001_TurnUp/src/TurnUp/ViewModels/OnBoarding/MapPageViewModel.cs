@@ -119,6 +119,8 @@ namespace TurnUp.ViewModels.OnBoarding
             try
             {
                 var places = await googleMapsApi.GetPlaces(placeText);
+                // An answer for an older text that arrives after a newer text was typed is dropped.
+                if (placeText != searchText) return;
                 var placeResult = places.AutoCompletePlaces;
                 // An empty result keeps the previous Places list and only sets the no-result text.
                 if (placeResult != null && placeResult.Count > 0)
@@ -131,9 +133,9 @@ namespace TurnUp.ViewModels.OnBoarding
                 {
                     NoResult = Resources["SearchNoResultText"];
                 }
-                // Recent places are meant to be shown exactly when the search found nothing; this
-                // property raises no change notice.
+                // Recent places are meant to be shown exactly when the search found nothing.
                 ShowRecentPlaces = placeResult == null || placeResult.Count == 0;
+                NotifyPropertyChanged("ShowRecentPlaces");
 
 
             }

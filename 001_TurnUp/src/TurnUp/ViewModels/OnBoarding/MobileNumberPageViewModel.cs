@@ -430,6 +430,7 @@ namespace TurnUp.ViewModels.OnBoarding
 
         private async Task SelectLocationSQLite(LocationModel StoredLocation, LoginResponseModel register)
         {
+            locationModel = StoredLocation;
             if (StoredLocation.IsAutoLocation != null)
             {
                 if (!StoredLocation.IsAutoLocation.Value)

@@ -129,6 +129,10 @@ namespace TurnUp.ViewModels.OnBoarding
                                         await _navigationservice.NavigateAsync("/NavigationPage/CompanyPage", null, false, true);
                                     }
                                 }
+                                if (otp?.result == null)
+                                {
+                                    await Application.Current.MainPage.DisplayAlert("Alert", "Unable to Proceed Right Now", "Ok");
+                                }
                             }
                             catch (Exception e)
                             {
