@@ -1,6 +1,7 @@
 using System;
 using System.Linq;
 using ServerStandIn;
+using TurnUp.ViewModels.Company;
 using TurnUp.ViewModels.Slots;
 using Xunit;
 
@@ -152,6 +153,23 @@ namespace TurnUp.Tests
         }
 
         [Fact]
+        public void CategoryLoadsMoreFavouritesAndKeepsThemOnAReload()
+        {
+            using var phone = new Phone();
+            phone.SignUp();
+            AddHairdressers(phone, 32);
+            for (int i = 0; i < 32; i++)
+                phone.Favourite(100 + i);
+            phone.Tap("(tap) Hairdresser");
+            var screen = phone.Tap("(button) Favourites");
+            Assert.Equal(29, screen.Split('\n').Count(line => line.Contains("| Hairdresser |")));
+            screen = phone.Tap("(tap) Load More...");
+            Assert.Equal(32, screen.Split('\n').Count(line => line.Contains("| Hairdresser |")));
+            Assert.DoesNotContain("Kapsalon", screen);
+            Assert.DoesNotContain("Kapsalon", phone.Do("push Notification_Key=open_last_minute_slot_created_customer"));
+        }
+
+        [Fact]
         public void CategoryOpensACompanyOrItsLastMinutes()
         {
             using var phone = new Phone();
@@ -179,6 +197,21 @@ namespace TurnUp.Tests
             Assert.Contains("(tap) +3292000001", screen);
             Assert.Contains("map: 12 Veldstraat Gent, 9000 (51.052, 3.7225)", phone.Tap("(tap) 12 Veldstraat Gent, 9000"));
             Assert.Contains("dial: +3292000001", phone.Tap("(tap) +3292000001"));
+        }
+
+        [Fact]
+        public void CompanyPageReloadsWithoutCrashingWhenTheServerIsGone()
+        {
+            using var phone = new Phone();
+            phone.SignUp();
+            OpenCompany(phone, "Kapsalon Veldstraat");
+            phone.Tap("(tap) * | Haircut");
+            System.Threading.Tasks.Task.Run(() => phone.Server.StopAsync()).GetAwaiter().GetResult();
+            var screen = phone.Tap("(tap) Skip");
+            Assert.Contains("== CompanyDetailPage", screen);
+            Assert.DoesNotContain("crash:", screen);
+            Assert.DoesNotContain("crash:", phone.Do("pull"));
+            Assert.False(Shown<CompanyDetailViewModel>().IsBusy);
         }
 
         [Fact]
@@ -239,6 +272,23 @@ namespace TurnUp.Tests
             OpenCompany(phone, "Yoga Studio Patershol");
             Assert.Contains("== CompanyDetailPage", phone.Tap("(tap) Pilates duo"));
             Assert.Contains("== GroupSlotsPage", phone.Tap("(tap) Yoga class"));
+        }
+
+        [Fact]
+        public void ATileHasNoStarWhenABookingLiesInsideItsOnlyWindow()
+        {
+            using var phone = new Phone();
+            phone.SignUp();
+            AddHairdressers(phone, 1);
+            var tomorrow = DateTime.Today.AddDays(1);
+            lock (phone.Data.Gate)
+            {
+                var hours = phone.Data.Company(100).Employees[0].Hours;
+                hours.RemoveAll(h => h.Day != ((int)tomorrow.DayOfWeek + 6) % 7 + 1);
+                (hours[0].Start, hours[0].End) = (new TimeSpan(10, 0, 0), new TimeSpan(10, 30, 0));
+                phone.Data.Book(App.Customer_ID, "ut-x-0", tomorrow, tomorrow.AddHours(10.2), tomorrow.AddHours(10.3));
+            }
+            Assert.Contains("(tap) Cut", OpenCompany(phone, "Salon A"));
         }
 
         [Fact]

@@ -54,14 +54,14 @@ namespace TurnUp.ViewModels.Category
 
             OpenSlotsList = new ObservableCollection<GetBlocksSPOutput.Item>();
 
-            // Any sender posting "Reload_Slots" reloads the first page of all slots, even when the
-            // favourites filter is active. Destroy removes this subscription.
+            // Any sender posting "Reload_Slots" reloads the first page of the slots the filter
+            // shows (all or favourites). Destroy removes this subscription.
             MessagingCenter.Subscribe<object>(this, "Reload_Slots", async sender =>
             {
                 // LoadOpenSlots already sets and clears IsBusy itself, so these lines only repeat
                 // it.
                 IsBusy = true;
-                await LoadOpenSlots();
+                await (FavouriteBtnTrigger ? LoadFavouriteCompaniesOpenSlots() : LoadOpenSlots());
                 IsBusy = false;
             });
 
@@ -237,7 +237,7 @@ namespace TurnUp.ViewModels.Category
                 double longitude = locationModel == null ? 0 : locationModel.longitude;
                 int radius = locationModel == null ? 100 : locationModel.radius == 0 ? 100 : locationModel.radius;
                 var getSlots = await _company.GetBlocksSPCategoryDetailPage(skipcount, maxcount, latitude, longitude, radius,
-                    CategoryID, DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss"), App.Customer_ID, false, 180);
+                    CategoryID, DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss"), App.Customer_ID, FavouriteBtnTrigger, 180);
                 if (getSlots != null)
                 {
                     if (getSlots.result.items.Count != 0)
@@ -390,9 +390,8 @@ namespace TurnUp.ViewModels.Category
                     if (getSlots.result.items.Count != 0)
                     {
                         // Favourites request thirty and keep twenty-nine, so "Load more" shows
-                        // when totalCount is above 29. LoadMoreOpenSlots still pages in steps of
-                        // nine on the non-favourite query (false flag), so the page size and the
-                        // filter differ after a switch.
+                        // when totalCount is above 29. LoadMoreOpenSlots then pages in steps of
+                        // nine on the favourite query, so only the page size differs.
                         OpenSlotsList = new ObservableCollection<GetBlocksSPOutput.Item>(getSlots.result.items.Take(maxcount - 1));
 
                         OpenSlotsCount = OpenSlotsList.Count;

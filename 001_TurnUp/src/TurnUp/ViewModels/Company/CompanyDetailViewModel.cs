@@ -178,7 +178,14 @@ namespace TurnUp.ViewModels.Company
         {
             IsBusy = true;
 
-            await LoadTreatments();
+            try
+            {
+                await LoadTreatments();
+            }
+            catch (Exception ex)
+            {
+                Crashes.TrackError(ex);
+            }
             IsRefreshing = false;
             IsBusy = false;
         }
@@ -192,7 +199,14 @@ namespace TurnUp.ViewModels.Company
             IsBusy = true;
             await LoadCompanyDetail();
 
-            await LoadTreatments();
+            try
+            {
+                await LoadTreatments();
+            }
+            catch (Exception ex)
+            {
+                Crashes.TrackError(ex);
+            }
             IsBusy = false;
         }
 
@@ -500,7 +514,7 @@ namespace TurnUp.ViewModels.Company
             {
                 GetCalendlyEventTypesOutput eventTypes = await _calendly.CalendlyEventTypes(CompanyID);
                 List<UserTreatment> usertreatments = new List<UserTreatment>();
-                foreach (GetCalendlyEventTypesOutput.EventTypesResult eventtype in eventTypes.EventTypes)
+                foreach (GetCalendlyEventTypesOutput.EventTypesResult eventtype in eventTypes?.EventTypes ?? new List<GetCalendlyEventTypesOutput.EventTypesResult>())
                 {
                     usertreatments.Add(new UserTreatment()
                     {
@@ -612,15 +626,13 @@ namespace TurnUp.ViewModels.Company
                                 }
                                 else
                                 {
-                                    // A reservation counts as blocking when the window's end falls
-                                    // inside it or its start falls inside it. A window that fully
-                                    // encloses a shorter reservation matches neither test.
+                                    // A reservation counts as blocking when it overlaps the window,
+                                    // including a shorter one that the window fully encloses.
                                     var reservation = companiesDetails.result.reservations.Where(res =>
                                     {
                                         if (res.companyUserId == companyUserId)
                                             if (res.reservationDate.Date == date.Date && res.reservationIsCancelled == false && res.reservationIsDeleted == false)
-                                                return (slotExpireTime > res.reservationStartTime.TimeOfDay && slotExpireTime <= res.reservationEndTime.TimeOfDay) ||
-                                                  (slotStartTime >= res.reservationStartTime.TimeOfDay && slotStartTime < res.reservationEndTime.TimeOfDay);
+                                                return slotStartTime < res.reservationEndTime.TimeOfDay && res.reservationStartTime.TimeOfDay < slotExpireTime;
                                             else
                                                 return false;
                                         else
@@ -678,8 +690,7 @@ namespace TurnUp.ViewModels.Company
 
                                         if (res.companyUserId == companyUserId)
                                             if (res.reservationDate.Date == date.Date && res.reservationIsCancelled == false && res.reservationIsDeleted == false)
-                                                return (slotExpireTime > res.reservationStartTime.TimeOfDay && slotExpireTime <= res.reservationEndTime.TimeOfDay) ||
-                                                   (slotStartTime >= res.reservationStartTime.TimeOfDay && slotStartTime < res.reservationEndTime.TimeOfDay);
+                                                return slotStartTime < res.reservationEndTime.TimeOfDay && res.reservationStartTime.TimeOfDay < slotExpireTime;
                                             else
                                                 return false;
                                         else
@@ -708,9 +719,8 @@ namespace TurnUp.ViewModels.Company
 
         /// <summary>
         /// Builds today/tomorrow slot lists per company user and marks a treatment as having a
-        /// 24-hour slot when any slot was produced. Slots accumulate in LastMinuteList,
-        /// CurrentDaySlotList and NextDaySlotList across treatments, because the lists are never
-        /// cleared here.
+        /// 24-hour slot when any slot was produced. LastMinuteList, CurrentDaySlotList and
+        /// NextDaySlotList are cleared at the start of each treatment, so they hold its slots only.
         /// </summary>
         public async Task LoadTreatment()
         {
@@ -729,7 +739,7 @@ namespace TurnUp.ViewModels.Company
                 var distinctTreatments = companiesDetails.result.userTreatments.DistinctBy(tr => tr.treatmentId).ToList();
                 distinctTreatments.ForEach(treatment =>
                 {
-                    List<UserTreatment> userTreatmentList = companiesDetails.result.userTreatments.DistinctBy(tr => tr.userTreatmentId).ToList();
+                    List<UserTreatment> userTreatmentList = companiesDetails.result.userTreatments.Where(tr => tr.treatmentId == treatment.treatmentId).DistinctBy(tr => tr.userTreatmentId).ToList();
                     if (treatment.isGrouped)
                     {
                         int count = 0;
@@ -767,6 +777,9 @@ namespace TurnUp.ViewModels.Company
 
                             if (userTreatmentList.Count > 0)
                             {
+                                LastMinuteList.Clear();
+                                CurrentDaySlotList.Clear();
+                                NextDaySlotList.Clear();
                                 foreach (var companyUserTreatent in userTreatmentList)
                                 {
                                     EmployeeList.Add(new CompanyEmployeeModel());
@@ -819,18 +832,17 @@ namespace TurnUp.ViewModels.Company
                                     nextDayPartialClosedList.Clear();
                                     #endregion
 
-                                    // The next-day checks still compare against today's weekday
-                                    // (dayofWeek), while the regular hours below use
-                                    // nextDayofWeek.
-                                    var isClosed24 = companiesDetails.result.businessHourExceptions.Where(bhe => bhe.companyUserId == companyUserTreatent.companyUserId).Any(bhe => dayofWeek == bhe.bHoursExpDayOfWeek && bhe.bHoursExpStartDate.Date <= nextDay.Date && bhe.bHoursExpEndDate.Date >= nextDay.Date
+                                    // The next-day checks compare against tomorrow's weekday
+                                    // (nextDayofWeek), like the regular hours below.
+                                    var isClosed24 = companiesDetails.result.businessHourExceptions.Where(bhe => bhe.companyUserId == companyUserTreatent.companyUserId).Any(bhe => nextDayofWeek == bhe.bHoursExpDayOfWeek && bhe.bHoursExpStartDate.Date <= nextDay.Date && bhe.bHoursExpEndDate.Date >= nextDay.Date
                                     ? bhe.bHoursExpIsClose : false);
 
                                     var isHoliday24 = companiesDetails.result.holidays.Where(bhe => bhe.companyUserId == companyUserTreatent.companyUserId).Any(h => h.holidaysStartAt.Date <= nextDay.Date && h.holidaysExpireAt.Date >= nextDay.Date);
                                     if (!isClosed24 && !isHoliday24)
                                     {
-                                        nextDayExceptionList.AddRange(companiesDetails.result.businessHourExceptions.Where(bhe => bhe.companyUserId == companyUserTreatent.companyUserId).Where(bhe => dayofWeek == bhe.bHoursExpDayOfWeek && bhe.bHoursExpStartDate.Date <= nextDay.Date && bhe.bHoursExpEndDate.Date >= nextDay.Date ? bhe.bHoursExpIsPartialClose == true : false).ToList());
+                                        nextDayExceptionList.AddRange(companiesDetails.result.businessHourExceptions.Where(bhe => bhe.companyUserId == companyUserTreatent.companyUserId).Where(bhe => nextDayofWeek == bhe.bHoursExpDayOfWeek && bhe.bHoursExpStartDate.Date <= nextDay.Date && bhe.bHoursExpEndDate.Date >= nextDay.Date ? bhe.bHoursExpIsPartialClose == true : false).ToList());
 
-                                        nextDayPartialClosedList.AddRange(companiesDetails.result.businessHourExceptions.Where(bhe => bhe.companyUserId == companyUserTreatent.companyUserId).Where(bhe => dayofWeek == bhe.bHoursExpDayOfWeek && bhe.bHoursExpStartDate.Date <= nextDay.Date && bhe.bHoursExpEndDate.Date >= nextDay.Date && bhe.bHoursExpIsClose == false ? bhe.bHoursExpIsPartialClose == false : false).ToList());
+                                        nextDayPartialClosedList.AddRange(companiesDetails.result.businessHourExceptions.Where(bhe => bhe.companyUserId == companyUserTreatent.companyUserId).Where(bhe => nextDayofWeek == bhe.bHoursExpDayOfWeek && bhe.bHoursExpStartDate.Date <= nextDay.Date && bhe.bHoursExpEndDate.Date >= nextDay.Date && bhe.bHoursExpIsClose == false ? bhe.bHoursExpIsPartialClose == false : false).ToList());
 
                                         if (nextDayPartialClosedList.Count() > 0)
                                         {
@@ -847,10 +859,9 @@ namespace TurnUp.ViewModels.Company
                                         {
                                             foreach (var day in nextDayList)
                                             {
-                                                // Passes BusinessHourExceptionList, which holds
-                                                // today's partial closures, not
-                                                // nextDayExceptionList.
-                                                MakeSlotsfor24HourNextDay(day, serviceDuration, companyUserTreatent, nextDay, BusinessHourExceptionList);
+                                                // Passes nextDayExceptionList, which holds
+                                                // tomorrow's partial closures.
+                                                MakeSlotsfor24HourNextDay(day, serviceDuration, companyUserTreatent, nextDay, nextDayExceptionList);
                                             }
                                         }
                                     }
@@ -977,9 +988,9 @@ namespace TurnUp.ViewModels.Company
                             var reservations = companiesDetails.result.reservations.Where(u => u.userId == companyUserTItem.userId).ToList();
                             var reservedSlots = reservations.Where(r => r.reservationDate.Date == currentDay.Date && !r.reservationIsCancelled).ToList();
                             // Reservations are matched by userId and filtered on cancellation
-                            // only. The overlap test is the same start-inside/end-inside test used
-                            // in IsAnyUserOpenSlotOfDate.
-                            var reservation = reservedSlots.Where(res => (expireTime > res.reservationStartTime.TimeOfDay && expireTime <= res.reservationEndTime.TimeOfDay) || (slotStartTime >= res.reservationStartTime.TimeOfDay && slotStartTime < res.reservationEndTime.TimeOfDay)).FirstOrDefault();
+                            // only. The overlap test is the same interval test used in
+                            // IsAnyUserOpenSlotOfDate.
+                            var reservation = reservedSlots.Where(res => slotStartTime < res.reservationEndTime.TimeOfDay && res.reservationStartTime.TimeOfDay < expireTime).FirstOrDefault();
                             if (reservation == null)
                             {
                                 isTreatmentForCompanyUser = false;
@@ -1065,7 +1076,7 @@ namespace TurnUp.ViewModels.Company
                     {
                         var reservations = companiesDetails.result.reservations.Where(u => u.userId == companyUserTItem.userId).ToList();
                         var reservedSlots = reservations.Where(r => r.reservationDate.Date == nextDay.Date && !r.reservationIsCancelled).ToList();
-                        var reservation = reservedSlots.Where(res => (expireTime > res.reservationStartTime.TimeOfDay && expireTime <= res.reservationEndTime.TimeOfDay) || (slotStartTime >= res.reservationStartTime.TimeOfDay && slotStartTime < res.reservationEndTime.TimeOfDay)).FirstOrDefault();
+                        var reservation = reservedSlots.Where(res => slotStartTime < res.reservationEndTime.TimeOfDay && res.reservationStartTime.TimeOfDay < expireTime).FirstOrDefault();
                         if (reservation == null)
                         {
                             isTreatmentForCompanyUser = false;

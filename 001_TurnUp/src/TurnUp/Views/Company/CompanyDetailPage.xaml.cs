@@ -42,9 +42,9 @@ namespace TurnUp.Views.Company
             {
                 Geocoder geoCoder = new Geocoder();
                 IEnumerable<Position> approximateLocations = await geoCoder.GetPositionsForAddressAsync(CompanyLocation.Text);
-                // With no geocoding match, FirstOrDefault returns a default Position, so the map
-                // opens at latitude 0, longitude 0 under the address name.
-                Position position = approximateLocations.FirstOrDefault();
+                // With no geocoding match, First throws, so no map opens at latitude 0, longitude 0
+                // and the failure is tracked below.
+                Position position = approximateLocations.First();
                 MapLaunchOptions options = new MapLaunchOptions { Name = CompanyLocation.Text };
 
                 await Xamarin.Essentials.Map.OpenAsync(position.Latitude, position.Longitude, options);
