@@ -87,6 +87,24 @@ namespace TurnUp.Tests
         }
 
         [Fact]
+        public void VariableSlotsPulledReloadTheDayAndKeepItOffline()
+        {
+            using var phone = new Phone();
+            var (screen, day) = VariableSlotsOfNextWorkingDay(phone);
+            var (employee, start) = FirstOpenSlot(screen, day);
+            lock (phone.Data.Gate)
+                phone.Data.Book(App.Customer_ID, phone.Data.Company(1).UserTreatments.First(u => u.Treatment.Title == "Haircut" && u.Employee.Name == employee).Id, day, day + start.Add(TimeSpan.FromMinutes(10)), day + start.Add(TimeSpan.FromMinutes(20)));
+            screen = phone.Do("pull");
+            var first = FirstOpenSlot(screen, day);
+            Assert.NotEqual((employee, start), first);
+            System.Threading.Tasks.Task.Run(() => phone.Server.StopAsync()).GetAwaiter().GetResult();
+            screen = phone.Do("pull");
+            Assert.DoesNotContain("crash:", screen);
+            Assert.DoesNotContain("(busy)", screen);
+            Assert.Equal(first, FirstOpenSlot(screen, day));
+        }
+
+        [Fact]
         public void GroupSessionIsBookedAndShownInTheAgenda()
         {
             using var phone = new Phone();

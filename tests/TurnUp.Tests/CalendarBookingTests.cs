@@ -79,6 +79,21 @@ namespace TurnUp.Tests
         }
 
         [Fact]
+        public void ProgendaCalendarOpenedOfflineSaysSo()
+        {
+            using var phone = new Phone();
+            phone.SignUp();
+            phone.Tap("(tap) Health");
+            phone.Tap("Kinepraktijk Zuid");
+            System.Threading.Tasks.Task.Run(() => phone.Server.StopAsync()).GetAwaiter().GetResult();
+            var screen = phone.Tap("(tap) Physiotherapy");
+            Assert.Contains("alert: ", screen);
+            screen = phone.Do("answer Ok");
+            Assert.Contains("== CalendarPage", screen);
+            Assert.DoesNotContain("(busy)", screen);
+        }
+
+        [Fact]
         public void CalendlyInviteePageInsertsTheReservationAndOpensTheAgendaTab()
         {
             using var phone = new Phone();
@@ -101,6 +116,7 @@ namespace TurnUp.Tests
             phone.Do("type 1 " + Invitee(page, Tomorrow.AddHours(10)));
             var screen = phone.Do("wait 2");
             Assert.Contains("-- alert: Alert", screen);
+            Assert.DoesNotContain("crash:", phone.Do("answer Ok"));
             Assert.Empty(Mine(phone));
         }
     }

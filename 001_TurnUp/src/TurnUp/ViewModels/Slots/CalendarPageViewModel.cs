@@ -722,6 +722,8 @@ namespace TurnUp.ViewModels.Slots
                 if (serviceId != 0)
                 {
                     await LoadPage();
+                    if (openSlotsData == null)
+                        return;
                     LoadData(); 
                     LoadComapnyLastMinutesSlots();
                 }
@@ -861,7 +863,7 @@ namespace TurnUp.ViewModels.Slots
                     // Same month filter as LoadData but with the bounds passed in. The day range
                     // still comes from selectedmonthStartDate and selectedmonthEndDate, so those
                     // must already hold the new month before this is called.
-                    List<Suggestion> openSlotsMonth = openSlotsData.Where(cm => cm.Start > startTime && cm.Stop < endTime).ToList();
+                    List<Suggestion> openSlotsMonth = openSlotsData.Where(cm => cm.Start > startTime && cm.Stop < endTime.AddDays(1)).ToList();
                     List<DateTime> missingDates = Enumerable
                        .Range(0, (selectedmonthEndDate - selectedmonthStartDate).Days + 1)
                        .Select(offset => selectedmonthStartDate.AddDays(offset))
@@ -890,7 +892,7 @@ namespace TurnUp.ViewModels.Slots
             {
                 IsBusy = true;
                 // A failed or unsuccessful load leaves openSlotsData unchanged, which may still be
-                // null. An exception also skips the IsBusy reset.
+                // null.
                 InitCalendarPageOutput loadPageResult = await _progenda.InitCalendarPage(int.Parse(companyId), serviceId);
                 if (loadPageResult != null)
                 {
@@ -906,6 +908,8 @@ namespace TurnUp.ViewModels.Slots
             }
             catch (Exception)
             {
+                IsBusy = false;
+                await ((App)PrismApplicationBase.Current).MainPage.DisplayAlert(Resources["AlertTxt"], Resources["ErrorAlert_Text"], "Ok");
             }
 
         }
@@ -919,10 +923,11 @@ namespace TurnUp.ViewModels.Slots
         public async Task LoadData()
         {
             IsBusy = true;
-            // Only slots lying entirely inside the month window count. The comparisons are strict,
-            // so a slot starting exactly at selectedDate or ending exactly at endSelectedDate is
-            // left out. A null openSlotsData throws here.
-            var currentMonthSlots = openSlotsData.Where(cm => cm.Start > selectedDate && cm.Stop < endSelectedDate).ToList();
+            // Only slots lying entirely inside the month window count; the window ends at the
+            // midnight after endSelectedDate, so the month's last day counts too. The comparisons
+            // are strict, so a slot starting exactly at selectedDate is left out. A null
+            // openSlotsData throws here.
+            var currentMonthSlots = openSlotsData.Where(cm => cm.Start > selectedDate && cm.Stop < endSelectedDate.AddDays(1)).ToList();
             // Every day from selectedmonthStartDate to selectedmonthEndDate inclusive with no slot
             // starting on it is blacked out. For June 1 to June 30 that is 30 candidate days. If
             // the end date is before the start date the range count goes negative and
@@ -1072,7 +1077,7 @@ namespace TurnUp.ViewModels.Slots
             {
                 isFlag = true;
             }
-            
+            if (!isMonthChanged) IsBusy = false;
 
         }
 

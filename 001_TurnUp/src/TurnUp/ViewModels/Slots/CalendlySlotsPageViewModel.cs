@@ -104,34 +104,40 @@ namespace TurnUp.ViewModels.Slots
         public async Task AddReservation(string htmlString)
         {
             IsBusy = true;
-           string enteredEmail = GetEmail(htmlString);
-            // A null result skips both branches, so no alert is shown and IsBusy is simply
-            // cleared.
-            var result =await  _calendly.InsertCalendlyReservation(enteredEmail, CompanyId, CustomerId);
-            if (result != null)
+            try
             {
-                if (result.IsSuccess)
+               string enteredEmail = GetEmail(htmlString);
+                // A null result skips both branches, so no alert is shown and IsBusy is simply
+                // cleared.
+                var result =await  _calendly.InsertCalendlyReservation(enteredEmail, CompanyId, CustomerId);
+                if (result != null)
                 {
-                    NavigationParameters param = new NavigationParameters();
-                    param.Add("SetFlagReservationTab", true);
-                    // The flag asks the main tab page to open on the reservations tab; the message
-                    // and alert follow the navigation so they reach the new page.
-                    await _navigation.NavigateAsync("MainTabPage",param);
-                    MessagingCenter.Send(this, "CalendlyReservationSuccessful");
-                    await Application.Current.MainPage.DisplayAlert(Resources["CalendlyAlertSuccessHeading"],
-                             Resources["CalendlyAlertSuccessText"], "Ok");
-                }
-                else
-                {
-                    await Application.Current.MainPage.DisplayAlert("Alert", Resources["ErrorAlert_Text"], "Ok");
-                    // The exception is thrown after the alert and before IsBusy is reset, so the
-                    // busy state stays set and the caller receives the failure.
-                    throw new System.Exception("Something went wrong in the api");
+                    if (result.IsSuccess)
+                    {
+                        NavigationParameters param = new NavigationParameters();
+                        param.Add("SetFlagReservationTab", true);
+                        // The flag asks the main tab page to open on the reservations tab; the message
+                        // and alert follow the navigation so they reach the new page.
+                        await _navigation.NavigateAsync("MainTabPage",param);
+                        MessagingCenter.Send(this, "CalendlyReservationSuccessful");
+                        await Application.Current.MainPage.DisplayAlert(Resources["CalendlyAlertSuccessHeading"],
+                                 Resources["CalendlyAlertSuccessText"], "Ok");
+                    }
+                    else
+                    {
+                        await Application.Current.MainPage.DisplayAlert("Alert", Resources["ErrorAlert_Text"], "Ok");
+                        // The exception is thrown after the alert; IsBusy is reset on the way out and
+                        // the caller receives the failure.
+                        throw new System.Exception("Something went wrong in the api");
+
+                    }
 
                 }
-
             }
-            IsBusy = false;
+            finally
+            {
+                IsBusy = false;
+            }
         }
     }
 }

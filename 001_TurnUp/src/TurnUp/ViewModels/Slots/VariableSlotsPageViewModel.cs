@@ -689,12 +689,12 @@ namespace TurnUp.ViewModels.Slots
                     foreach (var openException in partialClosedBHEs)
                     {
                         TimeSpan slotStartTime = openException.bHoursExpStartTime.TimeOfDay;
-                        // For today, slots start at the current time instead of the opening time,
-                        // so no slot lies in the past. The start is then not rounded and can carry
-                        // seconds.
+                        // For today, slots start at the current time rounded up to the next quarter
+                        // hour instead of the opening time, so no slot lies in the past and the
+                        // rounded slots are checked against closing time and reservations below.
                         if (DateTime.Now.Date == date.Date && DateTime.Now.TimeOfDay > slotStartTime)
                         {
-                            slotStartTime = DateTime.Now.TimeOfDay;
+                            slotStartTime = TimeSpan.FromMinutes(Math.Ceiling(DateTime.Now.TimeOfDay.TotalMinutes / 15.0) * 15);
                         }
                         // Worked example: hours 09:00–12:00 with a 45-minute treatment give slots
                         // at 09:00, 09:45, 10:30 and 11:15. The next try, 12:00 to 12:45, would
@@ -726,18 +726,17 @@ namespace TurnUp.ViewModels.Slots
                                 }
                                 else
                                 {
-                                    // A reservation blocks the slot when the slot's end falls
-                                    // inside (start, end] of the reservation or its start falls
-                                    // inside [start, end). Cancelled and deleted reservations are
-                                    // ignored. The latest-ending match comes first.
+                                    // A reservation blocks the slot when the two overlap: each
+                                    // starts before the other ends. Cancelled and deleted
+                                    // reservations are ignored. The latest-ending match comes
+                                    // first.
                                     List<Reservation> reservationsDuringSlot = variableSlotResponse.reservations.Where(res =>
                                     res.companyUserId == user.companyUserId
                                     && res.reservationDate.Date == date.Date
                                     && res.reservationIsCancelled == false
                                     && res.reservationIsDeleted == false
                                     && (
-                                        (slotExpireTime > res.reservationStartTime.TimeOfDay && slotExpireTime <= res.reservationEndTime.TimeOfDay) ||
-                                        (slotStartTime >= res.reservationStartTime.TimeOfDay && slotStartTime < res.reservationEndTime.TimeOfDay)
+                                        slotExpireTime > res.reservationStartTime.TimeOfDay && slotStartTime < res.reservationEndTime.TimeOfDay
                                         )).OrderByDescending(res => res.reservationEndTime).ToList();
 
                                     if (reservationsDuringSlot.Count > 0)
@@ -790,7 +789,7 @@ namespace TurnUp.ViewModels.Slots
                         TimeSpan slotStartTime = bh.bHoursStartTime.TimeOfDay;
                         if (DateTime.Now.Date == date.Date && DateTime.Now.TimeOfDay > slotStartTime)
                         {
-                            slotStartTime = DateTime.Now.TimeOfDay;
+                            slotStartTime = TimeSpan.FromMinutes(Math.Ceiling(DateTime.Now.TimeOfDay.TotalMinutes / 15.0) * 15);
                         }
                         while (slotStartTime < bh.bHoursEndTime.TimeOfDay)
                         {
@@ -822,8 +821,7 @@ namespace TurnUp.ViewModels.Slots
                                                        && res.reservationIsCancelled == false
                                                        && res.reservationIsDeleted == false
                                                        && (
-                                                            (slotExpireTime > res.reservationStartTime.TimeOfDay && slotExpireTime <= res.reservationEndTime.TimeOfDay) ||
-                                                            (slotStartTime >= res.reservationStartTime.TimeOfDay && slotStartTime < res.reservationEndTime.TimeOfDay)
+                                                            slotExpireTime > res.reservationStartTime.TimeOfDay && slotStartTime < res.reservationEndTime.TimeOfDay
                                                            )).OrderByDescending(res => res.reservationEndTime).ToList();
 
                                     if (reservationsDuringSlot.Count > 0)
@@ -885,7 +883,7 @@ namespace TurnUp.ViewModels.Slots
             var FilerLatestRecords = latestRecords?.Where(x => x.date.Date + x.startsAt >= startDate && x.date.Date + x.startsAt <= endDate).OrderBy(x => x.date).ToList();
             // If AllOpenCompanyOpenSlots is null, FilerLatestRecords is null here as well. With no
             // slots in the window, the list stays cleared and TextVisible stays true.
-            if (FilerLatestRecords.Count > 0)
+            if (FilerLatestRecords?.Count > 0)
             {
                 var durationObj = variableSlotResponse.userTreatments.Where(utret => utret.userTreatmentId == FilerLatestRecords.First().companyUserTreatmentId).FirstOrDefault();
                 // One duration, taken from the earliest slot's treatment, is used for every row in
@@ -916,8 +914,8 @@ namespace TurnUp.ViewModels.Slots
                         DateTime newStartTime = slotStartTime.AddMinutes(minutesUntilNextSlot);
 
                         TimeSpan slotStartsAt = TimeSpan.FromMinutes(Math.Floor(newStartTime.TimeOfDay.TotalMinutes / 15.0) * 15);
+                        slot.expiresAt = slotStartsAt.Add(slot.expiresAt - slot.startsAt);
                         slot.startsAt = slotStartsAt;
-                        slot.expiresAt = slotStartsAt.Add(TimeSpan.FromMinutes(durationInMinutes));
                     }
                 }
 
@@ -1004,22 +1002,30 @@ namespace TurnUp.ViewModels.Slots
             // month.
             if (isFlag)
             {
-                var respon = await _company.GetCompanyDetail(selectedmonthStartDate.ToString("yyyy-MM-dd"), selectedmonthEndDate.ToString("yyyy-MM-dd"), companyId);
-
-                variableSlotResponse = respon.result;
-                // Both lists are rebuilt from the fresh response before LoadData, because the slot
-                // calculation reads users. EmployeeList itself is not rebuilt.
-                if (variableSlotResponse != null && treatmentId != null)
+                try
                 {
-                    distinctTreatments = variableSlotResponse.userTreatments.DistinctBy(tr => tr.treatmentId).ToList();
-                    users = variableSlotResponse.userTreatments.Where(tr => tr.treatmentId == treatmentId).DistinctBy(utret => utret.companyUserId).ToList();
+                    var respon = await _company.GetCompanyDetail(selectedmonthStartDate.ToString("yyyy-MM-dd"), selectedmonthEndDate.ToString("yyyy-MM-dd"), companyId);
 
-                   await LoadData();
+                    variableSlotResponse = respon.result;
+                    // Both lists are rebuilt from the fresh response before LoadData, because the slot
+                    // calculation reads users. EmployeeList itself is not rebuilt.
+                    if (variableSlotResponse != null && treatmentId != null)
+                    {
+                        distinctTreatments = variableSlotResponse.userTreatments.DistinctBy(tr => tr.treatmentId).ToList();
+                        users = variableSlotResponse.userTreatments.Where(tr => tr.treatmentId == treatmentId).DistinctBy(utret => utret.companyUserId).ToList();
 
-                    // After a month change IsBusy is left set, and this method does not clear it
-                    // again.
-                    if (isMonthChanged)
-                        IsBusy = true;
+                       await LoadData();
+
+                        // After a month change IsBusy is left set, and this method does not clear it
+                        // again.
+                        if (isMonthChanged)
+                            IsBusy = true;
+                    }
+                }
+                catch (Exception ex)
+                {
+                    Microsoft.AppCenter.Crashes.Crashes.TrackError(ex);
+                    IsBusy = false;
                 }
             }
             else

@@ -46,8 +46,9 @@ namespace TurnUp.Views.Slots
                 // Evaluate JavaScript to get the current URL
                 string currentUrl = await webView.EvaluateJavaScriptAsync("window.location.href;");
 
-                // Check if the URL contains the specific string
-                if (currentUrl.Contains("/invitees/"))
+                // Check if the URL contains the specific string; a tick queued before the timer
+                // stopped finds it stopped and leaves the reservation to the first one
+                if (currentUrl != null && currentUrl.Contains("/invitees/") && _urlCheckTimer.Enabled)
                 {
                     // Stop the timer after detecting the desired URL
                     _urlCheckTimer.Stop();
@@ -58,8 +59,15 @@ namespace TurnUp.Views.Slots
                     // Get the full HTML content of the page
                     string html = await webView.EvaluateJavaScriptAsync("document.documentElement.outerHTML");
 
-                    // Create reservation
-                    await vm.AddReservation(html);
+                    // Create reservation; a refused one has been shown to the user already
+                    try
+                    {
+                        await vm.AddReservation(html);
+                    }
+                    catch (Exception ex)
+                    {
+                        Microsoft.AppCenter.Crashes.Crashes.TrackError(ex);
+                    }
 }
             });
         }

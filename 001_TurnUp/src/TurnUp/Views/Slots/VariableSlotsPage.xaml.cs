@@ -2,6 +2,7 @@ using Microsoft.AppCenter.Crashes;
 using Prism;
 using Prism.Common;
 using Prism.Events;
+using Prism.Navigation;
 using Prism.Services;
 using Syncfusion.SfCalendar.XForms;
 using Syncfusion.XForms.Buttons;
@@ -18,7 +19,7 @@ using Xamarin.Forms.Xaml;
 namespace TurnUp.Views.Slots
 {
     [XamlCompilation(XamlCompilationOptions.Compile)]
-    public partial class VariableSlotsPage : ContentPage
+    public partial class VariableSlotsPage : ContentPage, IDestructible
     {
         VariableSlotsPageViewModel ViewModel;
         SfCalendar calendar = new SfCalendar();
@@ -108,8 +109,9 @@ namespace TurnUp.Views.Slots
             var list = mon.VisibleDates;
             // VisibleDates spans the whole month grid, including leading and trailing days of
             // adjacent months, so the requested range can start before the 1st and end after the
-            // last day.
-            ViewModel.selectedmonthStartDate = list.FirstOrDefault();
+            // last day. It starts no later than today, so the last-minute list (the next 24 hours)
+            // still has its slots when another month is shown.
+            ViewModel.selectedmonthStartDate = list.FirstOrDefault() > DateTime.Today ? DateTime.Today : list.FirstOrDefault();
             ViewModel.selectedmonthEndDate = list.LastOrDefault();
             await ViewModel.monthChangedAsync();
             // Assigned only after the await, so the calendar shows blackouts for the range just
@@ -121,11 +123,11 @@ namespace TurnUp.Views.Slots
 
         /// <summary>
         /// Lets other parts of the app push a blackout refresh through the "RefreshCalander"
-        /// message; the subscription is tied to Application.Current and is never removed here.
+        /// message; the subscription is this page's and is removed when the page is destroyed.
         /// </summary>
         private void LoadCalanderBlackOutDates()
         {
-            MessagingCenter.Subscribe<Xamarin.Forms.Application>(Xamarin.Forms.Application.Current, "RefreshCalander", (sender) =>
+            MessagingCenter.Subscribe<Xamarin.Forms.Application>(this, "RefreshCalander", (sender) =>
             {
                 if (ViewModel != null)
                 {
@@ -162,6 +164,11 @@ namespace TurnUp.Views.Slots
         {
             base.OnDisappearing();
             (Xamarin.Forms.Application.Current as App).SQLiteConnection.DeleteAll<GetAllOpenSlotsModel.Result>();
+        }
+
+        public void Destroy()
+        {
+            MessagingCenter.Unsubscribe<Xamarin.Forms.Application>(this, "RefreshCalander");
         }
 
         protected override void OnBindingContextChanged()
