@@ -59,6 +59,10 @@ namespace TurnUp.Tests
             Assert.DoesNotContain(Day(5), screen);
             Assert.Contains(Day(6) + " | Beauty Atelier Kouter", screen);
             Assert.Contains(Day(12) + " | Beauty Atelier Kouter", screen);
+            // A date after every reservation: none is listed any more.
+            phone.Tap("filter.png");
+            phone.Pick("(date)", DateTime.Today.AddDays(13).ToString("yyyy-MM-dd"));
+            Assert.DoesNotContain("Beauty Atelier Kouter", phone.Tap("Get Reservations"));
         }
 
         [Fact]

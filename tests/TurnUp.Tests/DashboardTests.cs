@@ -170,6 +170,26 @@ namespace TurnUp.Tests
         }
 
         [Fact]
+        public void TheLastMinuteListLoadsTheSlotsAfterItsPromotions()
+        {
+            using var phone = new Phone();
+            phone.SignUp();
+            // Only the added salons have slots, all of them favourites: ten on the first page, then the promotion.
+            AddHairdressers(phone, 14);
+            lock (phone.Data.Gate)
+                foreach (var company in phone.Data.Companies)
+                    if (company.Id < 100)
+                        company.Enabled = 0;
+                    else
+                        phone.Favourite(company.Id);
+            var screen = phone.Do("pull");
+            Assert.Contains("Gentse Feesten deals", screen);
+            screen = phone.Tap("Load more");
+            for (int i = 0; i < 14; i++)
+                Assert.Contains("(tap) Salon " + (char)('A' + i), screen);
+        }
+
+        [Fact]
         public void CategoryOpensACompanyOrItsLastMinutes()
         {
             using var phone = new Phone();

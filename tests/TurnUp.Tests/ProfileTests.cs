@@ -43,6 +43,21 @@ namespace TurnUp.Tests
             // The profile tab shows the stored user row again when it reappears.
             screen = phone.Tap("Skip");
             Assert.Contains("Your Details | Janneke Janssens +32470123456", screen);
+            // A customer the server no longer knows: the save is refused and the user is told.
+            lock (phone.Data.Gate) phone.Data.Customers.Clear();
+            phone.Tap("Your Details");
+            Assert.Contains("alert: Alert\n  Are you sure you want to delete your ticket?", phone.Tap("Save"));
+        }
+
+        [Fact]
+        public void OfflineTheProfileTabShowsTheStoredUser()
+        {
+            using var phone = new Phone();
+            phone.SignUp();
+            System.Threading.Tasks.Task.Run(() => phone.Server.StopAsync()).GetAwaiter().GetResult();
+            var screen = phone.Do("tab 3");
+            Assert.Contains("Jan Peeters, +32470123456", screen);
+            Assert.DoesNotContain("Sam Example", screen);
         }
 
         [Fact]
@@ -97,6 +112,13 @@ namespace TurnUp.Tests
             phone.Tap("Save");
             var location = phone.Customer().Location;
             Assert.Equal(("Gent Belgium", 51.0543, 25), (location.Name.Trim(), location.Lat, location.Radius));
+            // A customer the server no longer knows: nothing is saved, the user is told and stays on the page.
+            lock (phone.Data.Gate) phone.Data.Customers.Clear();
+            phone.Do("tab 3");
+            phone.Tap("Your Location");
+            phone.Tap("Your Location");
+            Assert.Contains("alert: Alert\n  Are you sure you want to delete your ticket?", phone.Tap("Save"));
+            Assert.Contains("== SetLocationPage", phone.Do("answer Ok"));
         }
 
         [Fact]
@@ -173,6 +195,15 @@ namespace TurnUp.Tests
             phone.Tap("Skip");
             screen = phone.Tap("Last Minute Services");
             Assert.Contains("Select All | on", screen);
+            // One category turned off again: the others stay on.
+            screen = ToggleRow(phone, "Hairdresser");
+            Assert.Contains("Select All | off", screen);
+            Assert.All(phone.Data.Categories, c => Assert.Equal(c.Id != hairdresser, phone.Customer().Notify[c.Id]));
+            // Offline, select-all tells the user instead of crashing.
+            System.Threading.Tasks.Task.Run(() => phone.Server.StopAsync()).GetAwaiter().GetResult();
+            screen = phone.Do("toggle " + (Screen.NumberOf("Select All") + 1));
+            Assert.Contains("alert: Alert\n  Are you sure you want to delete your ticket?", screen);
+            Assert.DoesNotContain("crash:", screen);
         }
 
         [Fact]

@@ -560,10 +560,10 @@ namespace TurnUp.ViewModels.DashBoard
         {
             if (LastMinuteList == null)
                 return;
-            // Loads more only while Count + 1 is below the server total. For example, with 9 items
-            // shown and a total of 10, the check is 10 < 10, which is false, so nothing more is
-            // fetched.
-            if (!(LastMinuteList.Count + 1 < DashBoardLastMinuteTotalCount))
+            // Loads more only while the slot count (promotion rows left out) + 1 is below the server
+            // total. For example, with 9 slots shown and a total of 10, the check is 10 < 10, which
+            // is false, so nothing more is fetched.
+            if (!(LastMinuteList.Count(x => x.IsPromotion != "1") + 1 < DashBoardLastMinuteTotalCount))
             {
                 return; //No more items to bring        
             }
@@ -577,10 +577,9 @@ namespace TurnUp.ViewModels.DashBoard
             DashBoardlastMinuteLoadMore = true;
             try
             {
-                // The skip count is the number of rows already shown. That number includes any
-                // promotion rows appended by LoadLastMinuteComapnies, so promotions move the
-                // paging offset.
-                int skipcount = LastMinuteList.Count;
+                // The skip count is the number of slots already shown. The promotion rows appended
+                // by LoadLastMinuteComapnies are left out, so they do not move the paging offset.
+                int skipcount = LastMinuteList.Count(x => x.IsPromotion != "1");
                 int maxcount = 10;
                 double latitude = locationModel == null ? 0 : locationModel.latitude;
                 double longitude = locationModel == null ? 0 : locationModel.longitude;
@@ -1042,6 +1041,7 @@ namespace TurnUp.ViewModels.DashBoard
             {
                 // After a failure, the name and phone come from the cached user row when it has a
                 // phone number.
+                Details = "Sam Example, 0400 00 00.00";
                 UserModel userModel = (Application.Current as App).SQLiteConnection.Table<UserModel>().FirstOrDefault();
                 if (userModel != null)
                 {
@@ -1052,7 +1052,6 @@ namespace TurnUp.ViewModels.DashBoard
                 }
                 IsBusy = false;
                 LoadUserWhiteScreen = false;
-                Details = "Sam Example, 0400 00 00.00";
                 Microsoft.AppCenter.Crashes.Crashes.TrackError(ex,
              new Dictionary<string, string>() { { "Message:", ex.Message } });
             }
@@ -1122,13 +1121,12 @@ namespace TurnUp.ViewModels.DashBoard
                 AbpRoot<GetReservationsWithDetailsDtoSPItem> reservationResponse = await _reservations.GetReservationsWithDetails(App.Customer_ID, startTime, skipcount, maxcount);
                 if (reservationResponse != null)
                 {
+                    // ScheduleList is cleared whenever the server answers, so an empty response
+                    // leaves no earlier rows beside the empty-state view.
+                    ScheduleList.Clear();
                     if (reservationResponse.Result.Items.Count != 0)
                     {
                         List<ScheduleListModel> groupedList = new List<ScheduleListModel>();
-                        // ScheduleList is cleared only when the server returns items. After an
-                        // empty response, the earlier rows stay in the collection and only
-                        // IsVisible changes.
-                        ScheduleList.Clear();
                         foreach (var reservationData in reservationResponse.Result.Items)
                         {
                             ScheduleListModel model = new ScheduleListModel();

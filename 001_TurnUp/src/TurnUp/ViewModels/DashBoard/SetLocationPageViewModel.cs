@@ -92,9 +92,9 @@ namespace TurnUp.ViewModels.DashBoard
             set
             {
                 sliderValue = value;
-                // The fraction is cut, not rounded, so 10.9 shows as "10 km", while
-                // Convert.ToInt32 in the save path rounds it to 11.
-                int val = (int)sliderValue;
+                // Rounded with Convert.ToInt32 like the save path, so 10.9 shows as "11 km" and is
+                // saved as 11.
+                int val = Convert.ToInt32(sliderValue);
                 SliderText = val.ToString() + " km";
                 NotifyPropertyChanged(nameof(SliderValue));
             }
@@ -278,11 +278,14 @@ namespace TurnUp.ViewModels.DashBoard
                         (Application.Current as App).SQLiteConnection.DeleteAll<MapLocationHelpModel>();
                         (Application.Current as App).SQLiteConnection.DeleteAll<LocationModel>();
                         (Application.Current as App).SQLiteConnection.Insert(locationModel);
+                        // Navigation to the main tabs happens only once the server accepted the
+                        // update; otherwise the user is told and stays on this page.
+                        await _navigation.NavigateAsync("/NavigationPage/MainTabPage");
+                        IsBusy = false;
+                        return;
                     }
                 }
-                // Navigation to the main tabs happens whether or not the server accepted the
-                // update. Only a thrown exception keeps the user on this page.
-                await _navigation.NavigateAsync("/NavigationPage/MainTabPage");
+                await Application.Current.MainPage.DisplayAlert("Alert", Resources["ErrorAlert_Text"], "Ok");
             }
             catch (Exception ex)
             {

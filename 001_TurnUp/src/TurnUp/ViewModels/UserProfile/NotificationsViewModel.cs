@@ -266,10 +266,9 @@ namespace TurnUp.ViewModels.UserProfile
             IsBusy=true;
             try
             {
-                // The async lambda passed to ForEach is not awaited, so the toast below and IsBusy
-                // = false run before the calls finish, and their exceptions are not caught by this
-                // try block.
-                modelL.ForEach(async model => {
+                // The calls run side by side and are all awaited, so the toast below and IsBusy =
+                // false run after they finish, and their exceptions are caught by this try block.
+                await Task.WhenAll(modelL.Select(async model => {
                     var categoryModel = new CreateCustomerCategorySPModel()
                     {
                         categoryId = model.categoryId,
@@ -283,9 +282,11 @@ namespace TurnUp.ViewModels.UserProfile
                             if (update_status.success)
                             {
                                 CategoryList.ForEach(item => {
-                                    // On any single success every item in CategoryList is set, not
-                                    // only the one just sent.
-                                    item.isNoticationEnabled = state;
+                                    // On a success only the item just sent is set.
+                                    if (model.categoryId == item.categoryId)
+                                    {
+                                        item.isNoticationEnabled = state;
+                                    }
                                 });
                             }
                             else
@@ -293,7 +294,7 @@ namespace TurnUp.ViewModels.UserProfile
                                 await (Application.Current as Prism.PrismApplicationBase).MainPage.DisplayAlert("Alert", this.Resources["ErrorAlert_Text"], "Ok");
                             }
                         }
-               });
+               }));
                 if(state)
                 {
                     await Application.Current.MainPage.DisplayToastAsync(this.Resources["NotificationStatusEnable_Text"], 1000);

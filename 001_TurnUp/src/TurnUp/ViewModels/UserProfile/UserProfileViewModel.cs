@@ -115,8 +115,8 @@ namespace TurnUp.ViewModels.UserProfile
                     lastname = this.LastName,
                     id = App.Customer_ID
                 };
-                // A null response throws into the catch below, which only clears the busy flag
-                // without any message.
+                // A null response throws into the catch below, which clears the busy flag and shows
+                // the error alert.
                 var update = await _user.UpdateUserProfile(UserModel);
                 if (update.success)
                 {
@@ -154,6 +154,7 @@ namespace TurnUp.ViewModels.UserProfile
             catch (Exception)
             {
                 IsBusy = false;
+                await (Application.Current as Prism.PrismApplicationBase).MainPage.DisplayAlert("Alert", this.Resources["ErrorAlert_Text"], "Ok");
             }
         }
         async void GoBack(object obj)

@@ -46,7 +46,9 @@ namespace TurnUp.Views.DashBoard.User
 
         async void SfSwitch_StateChanged(object sender, SwitchStateChangedEventArgs e)
         {
-            if (this.IsBusy)
+            // While the view model is busy, a switch changes because its binding did (a load or an
+            // update), not because the user flipped it.
+            if (this.viewModel == null || this.viewModel.IsBusy)
                 return;
 
             var data = (sender as BindableObject).BindingContext as GetCustomerCategorySP.Result;
@@ -71,7 +73,7 @@ namespace TurnUp.Views.DashBoard.User
 
         async void SelectAllSwitch_StateChanged(object sender, SwitchStateChangedEventArgs e)
         {
-            if (this.IsBusy)
+            if (this.viewModel?.CategoryList == null || this.viewModel.IsBusy)
                 return;
 
             // Passes a snapshot of the category list, so the update does not enumerate the bound
