@@ -62,6 +62,20 @@ namespace TurnUp.Tests
         }
 
         [Fact]
+        public void ProgendaCalendarBlacksOutADayWithoutFreeTimes()
+        {
+            using var phone = new Phone();
+            var day = DateTime.Today.AddDays(2);
+            lock (phone.Data.Gate)
+                phone.Data.Holidays.Add(new Holiday { Id = "hol-test", Employee = phone.Data.Companies.First(c => c.Name == "Kinepraktijk Zuid").Employees[0], StartAt = day, ExpireAt = day.AddDays(1).AddSeconds(-1) });
+            var screen = Open(phone, "Kinepraktijk Zuid", "Physiotherapy", "CalendarPage");
+            if (day.Month != DateTime.Today.Month)
+                screen = phone.Tap("(tap) >");
+            Assert.Matches(new Regex(@"\] \(" + day.Day + @"\)$", RegexOptions.Multiline), screen);
+            Assert.Contains("(tap) " + day.AddDays(1).Day, screen);
+        }
+
+        [Fact]
         public void ProgendaTimeTakenMeanwhileIsRefusedOnThePage()
         {
             using var phone = new Phone();

@@ -938,9 +938,10 @@ namespace TurnUp.ViewModels.Slots
                .Where(date => !currentMonthSlots.Any(slot => slot.Start.Date == date))
                .ToList();
             BlackoutDates.Clear();
-            // Replacing the collection, not just clearing it, raises the BlackoutDates property
-            // change the calendar binds to.
+            // The calendar is built in code and binds nothing, so RefreshCalander hands it the new
+            // collection.
             BlackoutDates = missingDates.ToObservableCollection();
+            Xamarin.Forms.MessagingCenter.Send(Application.Current, "RefreshCalander");
             // Toggling visibility off and on makes the calendar redraw with the new blackout
             // dates.
             CalendarVisibility = false;
