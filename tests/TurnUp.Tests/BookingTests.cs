@@ -166,6 +166,21 @@ namespace TurnUp.Tests
         }
 
         [Fact]
+        public void LastMinutesThatFailToLoadShowTheErrorNotATakenSlot()
+        {
+            using var phone = new Phone();
+            LastMinutes(phone);
+            System.Threading.Tasks.Task.Run(() => phone.Server.StopAsync()).Wait();
+            var screen = phone.Do("pull");
+            Assert.Contains("alert: Alert", screen);
+            Assert.Contains("== LastMinutesPage", phone.Do("answer Ok"));
+            phone.Do("push title=Last minute;body=Take it;companyId=6;categoryId=3");
+            screen = phone.Do("open-notification");
+            Assert.Contains("alert: Alert", screen);
+            Assert.DoesNotContain("already been taken", screen);
+        }
+
+        [Fact]
         public void DashboardLastMinuteIsBookedWithATreatmentFromThePopup()
         {
             using var phone = new Phone();

@@ -307,7 +307,8 @@ namespace TurnUp.ViewModels.Slots
                 var result = await _reservations.SetNewReservations(_input);
                 if (result != null)
                 {
-                    // When the call returns a result whose success is false, no alert is shown.
+                    // When the call returns a result whose success is false, the error alert is
+                    // shown.
                     if (result.success)
                     {
                         await _navigation.NavigateAsync("MainTabPage");
@@ -315,6 +316,10 @@ namespace TurnUp.ViewModels.Slots
                         await Application.Current.MainPage.DisplayAlert(Resources["ReservationAlert_Heading"],
                                  Resources["ReservationAlert_Text"], "Ok");
 
+                    }
+                    else
+                    {
+                        await Application.Current.MainPage.DisplayAlert("Alert", Resources["ErrorAlert_Text"], "Ok");
                     }
                 }
                 else
@@ -471,7 +476,8 @@ namespace TurnUp.ViewModels.Slots
             }
             catch (Exception ex)
             {
-
+                await Application.Current.MainPage.DisplayAlert("Alert", Resources["ErrorAlert_Text"], "Ok");
+                Crashes.TrackError(ex, new Dictionary<string, string> { { "Message:", ex.Message } });
             }
             IsBusy = false;
         }

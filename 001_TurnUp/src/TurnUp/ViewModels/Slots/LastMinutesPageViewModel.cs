@@ -228,9 +228,10 @@ namespace TurnUp.ViewModels.Slots
                     bool fromSetInitial = parameters.GetValue<bool>("notificationClick");
                     if (fromSetInitial == true)
                     {
-                        // When the page was opened from a notification and no openings came back,
-                        // the opening the user was told about is treated as already taken.
-                        if (AllLastMinutes.Count() == 0)
+                        // When the page was opened from a notification and the load found no
+                        // openings, the opening the user was told about is treated as already taken.
+                        // A failed load does not set the empty-state text and shows its own alert.
+                        if (NoLastMinutesTextVisible)
                         {
                             await Application.Current.MainPage.DisplayAlert("Alert", Resources["LastMinuteAlreadyTaken"], "Ok");
                         }
@@ -267,6 +268,9 @@ namespace TurnUp.ViewModels.Slots
                         // The employee is matched by companyEmployeeId. The same employee appears
                         // once for every opening they have.
                         var employee = employees.result.FirstOrDefault(e => e.companyEmployeeId == lastMinute.companyEmployeeId);
+                        // An opening of an employee the company no longer lists is left out.
+                        if (employee == null)
+                            continue;
 
                         CompanyEmployeeModel employeeModel = new CompanyEmployeeModel();
                         employeeModel.id = employee.id;
@@ -303,11 +307,12 @@ namespace TurnUp.ViewModels.Slots
                 // An empty result shows the "no openings" text instead of an empty list.
                 NoLastMinutesTextVisible = LastMinutesList.Count() > 0 ? false : true;
             }
-            catch (Exception)
+            catch (Exception ex)
             {
-
+                await Application.Current.MainPage.DisplayAlert("Alert", Resources["ErrorAlert_Text"], "Ok");
+                Microsoft.AppCenter.Crashes.Crashes.TrackError(ex, new Dictionary<string, string> { { "Message:", ex.Message } });
             }
-            // Runs even after an exception is swallowed above, so the busy indicator never stays
+            // Runs even after an exception is caught above, so the busy indicator never stays
             // on after a load.
             IsBusy = false;
 
@@ -362,8 +367,8 @@ namespace TurnUp.ViewModels.Slots
                 // below is caught in this method and mapped to the slot-reserved alert.
                 if (setReservations != null)
                 {
-                    // A non-null response with success false shows no alert and falls through to
-                    // the refresh.
+                    // A non-null response with success false shows the error alert and falls
+                    // through to the refresh.
                     if (setReservations.success)
                     {
                         //Go to appointments
@@ -372,6 +377,10 @@ namespace TurnUp.ViewModels.Slots
                         //Send to list of all appoinments (completed)
                         MessagingCenter.Send<LastMinutesPageViewModel>(this, "ReservationSuccessful");
                         await Application.Current.MainPage.DisplayAlert(Resources["ReservationAlert_Heading"], Resources["ReservationAlert_Text"], "Ok");
+                    }
+                    else
+                    {
+                        await Application.Current.MainPage.DisplayAlert("Alert", Resources["ErrorAlert_Text"], "Ok");
                     }
                 }
                 else

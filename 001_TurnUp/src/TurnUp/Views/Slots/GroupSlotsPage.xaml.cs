@@ -47,6 +47,7 @@ namespace TurnUp.Views.Slots
                     };
                     (Application.Current as App).SQLiteConnection.DeleteAll<EmployeeCompanyModel>();
                     (Application.Current as App).SQLiteConnection.Insert(model);
+                    vm.IsBusy = false;
                 }
             }
         }

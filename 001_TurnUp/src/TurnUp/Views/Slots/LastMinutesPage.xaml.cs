@@ -45,7 +45,7 @@ namespace TurnUp.Views.Slots
             {
                 if (data != null)
                 {
-                    // IsBusy is set to true here and never set back to false in this handler.
+                    // IsBusy is set to true here and back to false once the company is stored.
                     vm.IsBusy = true;
                     var emodel = new Models.LocalModels.EmployeeCompanyModel
                     {
@@ -54,6 +54,7 @@ namespace TurnUp.Views.Slots
                     };
                     (Xamarin.Forms.Application.Current as App).SQLiteConnection.DeleteAll<Models.LocalModels.EmployeeCompanyModel>();
                     (Xamarin.Forms.Application.Current as App).SQLiteConnection.Insert(emodel);
+                    vm.IsBusy = false;
                 }
             }
         }
