@@ -97,7 +97,7 @@ namespace TurnUp.Tests
             screen = phone.Do("pull");
             var first = FirstOpenSlot(screen, day);
             Assert.NotEqual((employee, start), first);
-            System.Threading.Tasks.Task.Run(() => phone.Server.StopAsync()).GetAwaiter().GetResult();
+            phone.GoOffline();
             screen = phone.Do("pull");
             Assert.DoesNotContain("crash:", screen);
             Assert.DoesNotContain("(busy)", screen);
@@ -170,7 +170,7 @@ namespace TurnUp.Tests
         {
             using var phone = new Phone();
             LastMinutes(phone);
-            System.Threading.Tasks.Task.Run(() => phone.Server.StopAsync()).Wait();
+            phone.GoOffline();
             var screen = phone.Do("pull");
             Assert.Contains("alert: Alert", screen);
             Assert.Contains("== LastMinutesPage", phone.Do("answer Ok"));

@@ -99,7 +99,7 @@ namespace TurnUp.Tests
             phone.SignUp();
             phone.Tap("(tap) Health");
             phone.Tap("Kinepraktijk Zuid");
-            System.Threading.Tasks.Task.Run(() => phone.Server.StopAsync()).GetAwaiter().GetResult();
+            phone.GoOffline();
             var screen = phone.Tap("(tap) Physiotherapy");
             Assert.Contains("alert: ", screen);
             screen = phone.Do("answer Ok");

@@ -226,7 +226,7 @@ namespace TurnUp.Tests
             phone.SignUp();
             OpenCompany(phone, "Kapsalon Veldstraat");
             phone.Tap("(tap) * | Haircut");
-            System.Threading.Tasks.Task.Run(() => phone.Server.StopAsync()).GetAwaiter().GetResult();
+            phone.GoOffline();
             var screen = phone.Tap("(tap) Skip");
             Assert.Contains("== CompanyDetailPage", screen);
             Assert.DoesNotContain("crash:", screen);

@@ -124,10 +124,7 @@ namespace TurnUp.Tests
             phone.SignUp();
             phone.Do("tab 3");
             phone.Tap("Sign out");
-            phone.Type("(entry: Mobile no)", "470123456");
-            phone.Type("(entry: Firstname)", "Jan");
-            phone.Type("(entry: Enter Your Lastname)", "Peeters");
-            phone.Tap("Next!");
+            phone.EnterNumber();
             phone.Type("(entry: 1234)", phone.LastSmsCode());
             var screen = phone.Tap("Next!");
             Assert.Contains("== CompanyPage", screen);

@@ -113,6 +113,12 @@ namespace TurnUp.Tests
         public string ToOtp()
         {
             ToMobileNumber();
+            return EnterNumber();
+        }
+
+        /// <summary>On the mobile number page: Jan Peeters' number and names, then Next.</summary>
+        public string EnterNumber()
+        {
             Type("(entry: Mobile no)", "470123456");
             Type("(entry: Firstname)", "Jan");
             Type("(entry: Enter Your Lastname)", "Peeters");
@@ -132,6 +138,9 @@ namespace TurnUp.Tests
             ToCompanyPage();
             return Tap("Next!");
         }
+
+        /// <summary>Stops the server, off the device's main thread (its loop is not pumped meanwhile): the phone is offline.</summary>
+        public void GoOffline() => System.Threading.Tasks.Task.Run(() => Server.StopAsync()).GetAwaiter().GetResult();
 
         public void Dispose()
         {

@@ -54,7 +54,7 @@ namespace TurnUp.Tests
         {
             using var phone = new Phone();
             phone.SignUp();
-            System.Threading.Tasks.Task.Run(() => phone.Server.StopAsync()).GetAwaiter().GetResult();
+            phone.GoOffline();
             var screen = phone.Do("tab 3");
             Assert.Contains("Jan Peeters, +32470123456", screen);
             Assert.DoesNotContain("Sam Example", screen);
@@ -200,7 +200,7 @@ namespace TurnUp.Tests
             Assert.Contains("Select All | off", screen);
             Assert.All(phone.Data.Categories, c => Assert.Equal(c.Id != hairdresser, phone.Customer().Notify[c.Id]));
             // Offline, select-all tells the user instead of crashing.
-            System.Threading.Tasks.Task.Run(() => phone.Server.StopAsync()).GetAwaiter().GetResult();
+            phone.GoOffline();
             screen = phone.Do("toggle " + (Screen.NumberOf("Select All") + 1));
             Assert.Contains("alert: Alert\n  Are you sure you want to delete your ticket?", screen);
             Assert.DoesNotContain("crash:", screen);
