@@ -25,7 +25,7 @@ namespace TurnUp.Droid
 		/// Read once when the renderer is created, so a later language change affects only new
 		/// renderers.
 		/// </summary>
-		private string langauge = App.CurrentLanguage.ToLower();
+		private string language = App.CurrentLanguage.ToLower();
 		public Xamarin.Forms.DatePicker datePicker;
 		TextView headerTextView;
 		bool headerChangeFlag = true;
@@ -45,11 +45,11 @@ namespace TurnUp.Droid
 			base.OnElementChanged(e);
 			if (Control != null)
 			{
-				if (langauge.Contains("en"))
+				if (language.Contains("en"))
 				{
 					culture = new Java.Util.Locale("en");
 				}
-				else if (langauge.Contains("fr"))
+				else if (language.Contains("fr"))
 				{
 					culture = new Java.Util.Locale("fr");
 				}
@@ -83,12 +83,12 @@ namespace TurnUp.Droid
                         ((IElementController)datePicker).SetValueFromRenderer(VisualElement.IsFocusedPropertyKey, false);
                     }, year, month, day);
 			// Only the negative button text varies by language; the positive one is always "Ok".
-			if(langauge.Contains("en"))
+			if(language.Contains("en"))
 			{
 				pickerDialog.SetButton((int)DialogButtonType.Positive, "Ok", OnDone);
 				pickerDialog.SetButton((int)DialogButtonType.Negative, "Cancel", OnCancel);
 			}
-            else if (langauge.Contains("fr"))
+            else if (language.Contains("fr"))
             {
 				pickerDialog.SetButton((int)DialogButtonType.Positive, "Ok", OnDone);
 				pickerDialog.SetButton((int)DialogButtonType.Negative, "Annuler", OnCancel);
