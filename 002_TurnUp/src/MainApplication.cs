@@ -50,14 +50,14 @@ namespace TurnUp
             FirebasePushNotificationManager.Initialize(this, false, true, true);
 
             //Handle notification when app is closed here
-            CrossFirebasePushNotification.Current.OnNotificationReceived += NotificationRecevied;
+            CrossFirebasePushNotification.Current.OnNotificationReceived += NotificationReceived;
         }
 
         /// <summary>
         /// Shows each received push as a local notification and asks open slot lists to reload for
         /// last-minute slot messages.
         /// </summary>
-        private void NotificationRecevied(object source, FirebasePushNotificationDataEventArgs e)
+        private void NotificationReceived(object source, FirebasePushNotificationDataEventArgs e)
         {
             try
             {
@@ -70,18 +70,18 @@ namespace TurnUp
 
                 // companyId and categoryId are cast to string, so a payload with a non-string
                 // value throws and ends up in the catch.
-                KeyValuePair<string, object> vcompanyId = e.Data.Where(item => item.Key == "companyId").FirstOrDefault();
-                KeyValuePair<string, object> categoryId = e.Data.Where(item => item.Key == "categoryId").FirstOrDefault();
+                KeyValuePair<string, object> companyIdEntry = e.Data.Where(item => item.Key == "companyId").FirstOrDefault();
+                KeyValuePair<string, object> categoryIdEntry = e.Data.Where(item => item.Key == "categoryId").FirstOrDefault();
 
-                string companyId = vcompanyId.Value == null ? "" : (string)vcompanyId.Value;
-                string categoryID = categoryId.Value == null ? "" : (string)categoryId.Value;
+                string companyId = companyIdEntry.Value == null ? "" : (string)companyIdEntry.Value;
+                string categoryId = categoryIdEntry.Value == null ? "" : (string)categoryIdEntry.Value;
 
                 // NotificationService.Instance is null until the service has been created, so
                 // pushes arriving before that are neither shown nor used to reload slots.
                 if (TurnUp.Droid.Notifications.NotificationService.Instance == null)
                     return;
 
-                TurnUp.Droid.Notifications.NotificationService.Instance.SendNotification(strTitle, strBody, companyId, categoryID);
+                TurnUp.Droid.Notifications.NotificationService.Instance.SendNotification(strTitle, strBody, companyId, categoryId);
 
                 foreach (var data in e.Data)
                 {
