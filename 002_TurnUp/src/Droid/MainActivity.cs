@@ -47,13 +47,13 @@ namespace TurnUp.Droid
 
             FormsPinView.Droid.PinItemViewRenderer.Init();
             CachedImageRenderer.Init(true);
-            var assemblies = typeof(SvgCachedImage);
+            var ignore = typeof(SvgCachedImage);
             // Image downloads go through this handler; a certificate is accepted only when the
             // platform reports no policy errors.
             var httpClientHandler = new HttpClientHandler
             {
                 ClientCertificateOptions = ClientCertificateOption.Manual,
-                ServerCertificateCustomValidationCallback = (httpRequestMessage, cert, cetChain, policyErrors) =>
+                ServerCertificateCustomValidationCallback = (httpRequestMessage, cert, certChain, policyErrors) =>
                 {
                    return policyErrors == SslPolicyErrors.None;
                 }
