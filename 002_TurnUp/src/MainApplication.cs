@@ -33,7 +33,7 @@ namespace TurnUp
 
             // Channel settings are applied only on API 26 and above; earlier versions have no
             // notification channels.
-            if ((int)Android.OS.Build.VERSION.SdkInt >= 26) //Android 26 required notification channel
+            if (Android.OS.Build.VERSION.SdkInt >= Android.OS.BuildVersionCodes.O) //Android 26 required notification channel
             {
                 //Set the default notification channel for your app when running Android Oreo
                 FirebasePushNotificationManager.DefaultNotificationChannelId = "TurnUpAndroid";

@@ -121,7 +121,7 @@ namespace TurnUp.Droid
             string[] requestedPermissions = new string[] { "android.permission.POST_NOTIFICATIONS" };
             // POST_NOTIFICATIONS is requested only at runtime on API 33 and above; below that the
             // request is skipped.
-            if ((int)Android.OS.Build.VERSION.SdkInt < 33) { return; }
+            if (Android.OS.Build.VERSION.SdkInt < BuildVersionCodes.Tiramisu) { return; }
             if (CheckSelfPermission("android.permission.POST_NOTIFICATIONS") != Permission.Granted)
                 RequestPermissions(requestedPermissions, 0);
         }
