@@ -74,7 +74,7 @@ namespace TurnUp.Droid
 		/// </summary>
 		protected override DatePickerDialog CreateDatePickerDialog(int year, int month, int day)
 		{
-			datePicker = Element as Xamarin.Forms.DatePicker;
+			datePicker = Element;
 
 			pickerDialog = new DatePickerDialog(Context, 
                     delegate (object o, DatePickerDialog.DateSetEventArgs e)
