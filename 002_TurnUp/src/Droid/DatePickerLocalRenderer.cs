@@ -146,8 +146,7 @@ namespace TurnUp.Droid
 			}
 			// Converts the picked date to milliseconds since the Unix epoch in UTC, the form a
 			// Java Date expects.
-			String datetime =  monthDayFormatLocale.Format(new Java.Util.Date((long)(dialog.DatePicker.DateTime).ToUniversalTime().Subtract(new DateTime(1970, 1, 1,0,0,0,DateTimeKind.Utc)).TotalMilliseconds));             
-			headerTextView.Text = datetime;
+			headerTextView.Text = monthDayFormatLocale.Format(new Java.Util.Date((long)(dialog.DatePicker.DateTime).ToUniversalTime().Subtract(new DateTime(1970, 1, 1,0,0,0,DateTimeKind.Utc)).TotalMilliseconds));
 		}
 
 	}
