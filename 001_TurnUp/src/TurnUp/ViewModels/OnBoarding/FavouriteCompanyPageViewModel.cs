@@ -204,7 +204,7 @@ namespace TurnUp.ViewModels.OnBoarding
                         ObservableCollection<TurnUp.Models.OpenSlotsModel.GetAllOpenSlotsModel.Result> tempList =
                         new ObservableCollection<TurnUp.Models.OpenSlotsModel.GetAllOpenSlotsModel.Result>(getSlotsMonthly.result);
                         (Application.Current as App).SQLiteConnection.DeleteAll<TurnUp.Models.OpenSlotsModel.GetAllOpenSlotsModel.Result>();
-                        (Application.Current as App).SQLiteConnection.InsertAll((System.Collections.IEnumerable)tempList,true);
+                        (Application.Current as App).SQLiteConnection.InsertAll(tempList,true);
                     }
                     else
                     {
