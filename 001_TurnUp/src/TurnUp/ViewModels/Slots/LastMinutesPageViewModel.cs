@@ -64,7 +64,7 @@ namespace TurnUp.ViewModels.Slots
 
             // Reloads on the "Reload_Slots" message only toggle IsBusy on and off; the list itself
             // is not fetched again here.
-            Xamarin.Forms.MessagingCenter.Subscribe<object>((object)this, "Reload_Slots", async (sender) =>
+            Xamarin.Forms.MessagingCenter.Subscribe<object>(this, "Reload_Slots", async (sender) =>
             {
                 IsBusy = true;
                 IsBusy = false;
