@@ -484,21 +484,21 @@ namespace TurnUp.ViewModels.Slots
 
         private void MakeGroupSlots(GetTreatmentDetails.Result row)
         {
-            GroupSlotsListData _ollection = new GroupSlotsListData();
-            _ollection.companyUserId = row.companyUserId;
-            _ollection.userName = row.companyUser.user.name;
+            GroupSlotsListData slot = new GroupSlotsListData();
+            slot.companyUserId = row.companyUserId;
+            slot.userName = row.companyUser.user.name;
             // Both labels are text built from numbers, e.g. 10 seats with 3 reservations gives "7
             // " followed by the localized remaining word.
-            _ollection.availableSeats = (row.numberOfSeats - row.reservations.Count()).ToString() + " " + Local.Local.remaining;
-            _ollection.totalNoOfSeats = Local.Local.group + " " + row.numberOfSeats.ToString();
-            _ollection.CompanyName = row.companyUser.company.name;
+            slot.availableSeats = (row.numberOfSeats - row.reservations.Count()).ToString() + " " + Local.Local.remaining;
+            slot.totalNoOfSeats = Local.Local.group + " " + row.numberOfSeats.ToString();
+            slot.CompanyName = row.companyUser.company.name;
             // Street and city are joined with no separator.
-            _ollection.CompanyLocation = row.companyUser.company.address.street + row.companyUser.company.address.city;
-            _ollection.date = row.date;
-            _ollection.startTime = row.startTime;
-            _ollection.endTime = row.endTime;
-            _ollection.companyUserTreatmentId = row.id;
-            GroupSlotsList.Add(_ollection);
+            slot.CompanyLocation = row.companyUser.company.address.street + row.companyUser.company.address.city;
+            slot.date = row.date;
+            slot.startTime = row.startTime;
+            slot.endTime = row.endTime;
+            slot.companyUserTreatmentId = row.id;
+            GroupSlotsList.Add(slot);
         }
 
         /// <summary>
@@ -514,7 +514,7 @@ namespace TurnUp.ViewModels.Slots
                 DateTime date = SelectedDate.Date;
 
                 List<GroupSlotsListData> tempGroupSlots = AllGroupSlots.ToList(); 
-                List<GroupSlotsListData> tempList2 = new List<GroupSlotsListData>();
+                List<GroupSlotsListData> matchingSlots = new List<GroupSlotsListData>();
                 // The visible list is emptied first, so with no stored slots the result is an
                 // empty list and the no-slots text is shown.
                 GroupSlotsList.Clear();
@@ -526,18 +526,18 @@ namespace TurnUp.ViewModels.Slots
                         SelectedEmployeeList.ForEach((employeeModel) => {
                             // Slots are collected per staff member and then ordered by date and
                             // time, so the order of the selection does not affect the result.
-                            tempList2.AddRange(tempGroupSlots.Where(slot => slot.companyUserId == employeeModel.companyUserId && slot.date.Date >= date));
+                            matchingSlots.AddRange(tempGroupSlots.Where(slot => slot.companyUserId == employeeModel.companyUserId && slot.date.Date >= date));
                         });
                     }
                     else if (SelectedEmployeeList.Count == 0)
                     {
                         EmployeeList.ForEach((employeeModel) => {
-                            tempList2.AddRange(tempGroupSlots.Where(slot => slot.companyUserId == employeeModel.companyUserId && slot.date.Date >= date));
+                            matchingSlots.AddRange(tempGroupSlots.Where(slot => slot.companyUserId == employeeModel.companyUserId && slot.date.Date >= date));
                         });
                     }
                 }
 
-                GroupSlotsList = new ObservableCollection<GroupSlotsListData>(tempList2.OrderBy(x => x.date.Date + x.startTime.TimeOfDay));
+                GroupSlotsList = new ObservableCollection<GroupSlotsListData>(matchingSlots.OrderBy(x => x.date.Date + x.startTime.TimeOfDay));
                 NoGroupSlotsTextVisible = GroupSlotsList.Count() > 0 ? false : true;
             }
             catch (Exception ex)
