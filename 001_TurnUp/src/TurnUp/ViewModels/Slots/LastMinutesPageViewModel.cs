@@ -225,8 +225,8 @@ namespace TurnUp.ViewModels.Slots
 
                 if (parameters.ContainsKey("notificationClick"))
                 {
-                    bool fromSetInitial = parameters.GetValue<bool>("notificationClick");
-                    if (fromSetInitial == true)
+                    bool fromNotification = parameters.GetValue<bool>("notificationClick");
+                    if (fromNotification == true)
                     {
                         // When the page was opened from a notification and the load found no
                         // openings, the opening the user was told about is treated as already taken.
@@ -325,20 +325,20 @@ namespace TurnUp.ViewModels.Slots
         void MakeLastMinutes(GetLastMinutesModel.Result lastMinute, GetEmployeesModel.Result employee, GetCompanyByIdOutput company)
         {
 
-            LastMinutesListData list = new LastMinutesListData();
+            LastMinutesListData row = new LastMinutesListData();
             {
 
-                list.lastminuteId = lastMinute.id;
-                list.companyEmployeeId = employee.companyEmployeeId;
-                list.userName = employee.name + ' ' + employee.lastName;
-                list.CompanyName = company.result.name;
-                list.CompanyLocation = company.result.address.street + ' ' + company.result.address.city;
+                row.lastminuteId = lastMinute.id;
+                row.companyEmployeeId = employee.companyEmployeeId;
+                row.userName = employee.name + ' ' + employee.lastName;
+                row.CompanyName = company.result.name;
+                row.CompanyLocation = company.result.address.street + ' ' + company.result.address.city;
                 // date and startTime hold the same instant. Ordering combines the day from date
                 // with the time of day from startTime, so both must stay set.
-                list.date = lastMinute.startsAt;
-                list.startTime = lastMinute.startsAt;
+                row.date = lastMinute.startsAt;
+                row.startTime = lastMinute.startsAt;
 
-                LastMinutesList.Add(list);
+                LastMinutesList.Add(row);
             }
 
         }
@@ -361,15 +361,15 @@ namespace TurnUp.ViewModels.Slots
                     createLastMinuteInput.customerId = App.Customer_ID;
                     createLastMinuteInput.lastMinuteId = lastMinuteId;
                 }
-                var setReservations = await _reservations.SetLastMinuteReservation(createLastMinuteInput);
+                var reservationResult = await _reservations.SetLastMinuteReservation(createLastMinuteInput);
 
                 // A null response counts as the opening already being taken. The exception thrown
                 // below is caught in this method and mapped to the slot-reserved alert.
-                if (setReservations != null)
+                if (reservationResult != null)
                 {
                     // A non-null response with success false shows the error alert and falls
                     // through to the refresh.
-                    if (setReservations.success)
+                    if (reservationResult.success)
                     {
                         //Go to appointments
                         await _navigation.NavigateAsync("MainTabPage");
@@ -442,12 +442,12 @@ namespace TurnUp.ViewModels.Slots
                 // Works on a copy, so the AllLastMinutes snapshot is never changed by filtering.
                 var tempLastMinutes = AllLastMinutes.ToList();
 
-                List<LastMinutesListData> tempList2 = new List<LastMinutesListData>();
+                List<LastMinutesListData> matchingLastMinutes = new List<LastMinutesListData>();
 
                 //Clear Lastminutes List
                 LastMinutesList.Clear();
 
-                // With no openings loaded, tempList2 stays empty and the "no openings" text is
+                // With no openings loaded, matchingLastMinutes stays empty and the "no openings" text is
                 // shown.
                 if (tempLastMinutes.Count > 0)
                 {
@@ -458,7 +458,7 @@ namespace TurnUp.ViewModels.Slots
                         SelectedEmployeeList.ForEach(employeeModel =>
                         {
                             // Search slot with selected employee
-                            tempList2.AddRange(tempLastMinutes.Where(slot => slot.companyEmployeeId.ToString() == employeeModel.companyUserId && slot.date.Date >= date));
+                            matchingLastMinutes.AddRange(tempLastMinutes.Where(slot => slot.companyEmployeeId.ToString() == employeeModel.companyUserId && slot.date.Date >= date));
                         });
                     }
                     else if (SelectedEmployeeList.Count == 0)
@@ -468,13 +468,13 @@ namespace TurnUp.ViewModels.Slots
                         EmployeeList.ForEach(employeeModel =>
                         {
                             // Search slot with selected employee
-                            tempList2.AddRange(tempLastMinutes.Where(slot => slot.companyEmployeeId.ToString() == employeeModel.companyUserId && slot.date.Date >= date));
+                            matchingLastMinutes.AddRange(tempLastMinutes.Where(slot => slot.companyEmployeeId.ToString() == employeeModel.companyUserId && slot.date.Date >= date));
                         });
                     }
                 }
 
                 //After serching last minutes, order it to start now
-                LastMinutesList = new ObservableCollection<LastMinutesListData>(tempList2.OrderBy(x => x.date.Date + x.startTime.TimeOfDay));
+                LastMinutesList = new ObservableCollection<LastMinutesListData>(matchingLastMinutes.OrderBy(x => x.date.Date + x.startTime.TimeOfDay));
 
                 // Same empty-list rule as after loading. An empty filter result shows the text.
                 NoLastMinutesTextVisible = LastMinutesList.Count() > 0 ? false : true;
