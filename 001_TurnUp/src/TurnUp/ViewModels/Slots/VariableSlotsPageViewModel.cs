@@ -71,7 +71,7 @@ namespace TurnUp.ViewModels.Slots
         private int CompanyID;
         private CompaniesWithDetails variableSlotResponse;
         private List<DateTime> closeDates;
-        private bool isFlag;
+        private bool firstCallSkipped;
         public DateTime selectedmonthStartDate;
         public DateTime selectedmonthEndDate;
         private INavigationService _navigation;
@@ -99,7 +99,7 @@ namespace TurnUp.ViewModels.Slots
         public Command LoadMoreCommand { get; set; }
         public ObservableCollection<CompanyEmployeeModel> EmployeeList { get => employeeList; set { employeeList = value; NotifyPropertyChanged("EmployeeList"); } }
         public ObservableCollection<CompanyEmployeeModel> SelectedEmployeeList { get => selectedEmployeeList; set { selectedEmployeeList = value; NotifyPropertyChanged("SelectedEmployeeList"); } }
-        private bool flag = false;
+        private bool openReservationTab = false;
 
         #region CreateSlotDetalPage
         private bool submitBtnEnabled = false;
@@ -133,7 +133,7 @@ namespace TurnUp.ViewModels.Slots
 
         #region Calendar and Slots
         public int Current_month = DateTime.Now.Month;
-        private bool LoadMorelastMinutesFlag = false;
+        private bool isLoadingMoreLastMinutes = false;
         private bool calenderIsBusy = false;
         public bool CalenderIsBusy { get => calenderIsBusy; set { calenderIsBusy = value; NotifyPropertyChanged("CalenderIsBusy"); } }
         public CompanyEmployeeModel SelectedItem { get => selectedItem; set { selectedItem = value; NotifyPropertyChanged("SelectedItem"); } }
@@ -173,7 +173,7 @@ namespace TurnUp.ViewModels.Slots
 
         #region === Services ===
         private ICompany _company { get; }
-        private IOpenSlots _open { get; }
+        private IOpenSlots _openSlots { get; }
         private IReservations _reservations { get; }
         #endregion
 
@@ -195,7 +195,7 @@ namespace TurnUp.ViewModels.Slots
             SelectedEmployeeList = new ObservableCollection<CompanyEmployeeModel>();
             _navigation = navigationService;
             _company = company;
-            _open = openSlots;
+            _openSlots = openSlots;
             _reservations = reservations;
             Appointments = new CalendarEventCollection();
             GoBackCommand = new Command(goBack);
@@ -317,11 +317,11 @@ namespace TurnUp.ViewModels.Slots
             }
             // This flag stops a second load-more from starting while one is still awaiting the
             // service.
-            if (LoadMorelastMinutesFlag)
+            if (isLoadingMoreLastMinutes)
             {
                 return;
             }
-            LoadMorelastMinutesFlag = true;
+            isLoadingMoreLastMinutes = true;
             LoadMoreIsBusy = true;
             try
             {
@@ -335,13 +335,13 @@ namespace TurnUp.ViewModels.Slots
                 // The search radius falls back to 10 when there is no location or the stored
                 // radius is 0. Latitude and longitude fall back to 0.
                 int radius = locationModel == null ? 10 : locationModel.radius == 0 ? 10 : locationModel.radius;
-                var getlastMinutes = await _open.GetSlotsCompany(today, next24hours, skipcount, maxcount, CompanyID, latitude, longitude, radius);
-                LoadMorelastMinutesFlag = false;
+                var getlastMinutes = await _openSlots.GetSlotsCompany(today, next24hours, skipcount, maxcount, CompanyID, latitude, longitude, radius);
+                isLoadingMoreLastMinutes = false;
                 LoadMoreIsBusy = false;
             }
             catch (Exception ex)
             {
-                LoadMorelastMinutesFlag = false;
+                isLoadingMoreLastMinutes = false;
                 LoadMoreIsBusy = false;
                 Microsoft.AppCenter.Crashes.Crashes.TrackError(ex, new Dictionary<string, string> { { "Message:", ex.Message } });
             }
@@ -353,7 +353,7 @@ namespace TurnUp.ViewModels.Slots
             (Xamarin.Forms.Application.Current as App).SQLiteConnection.DeleteAll<GetAllOpenSlotsModel.Result>();
             NavigationParameters param = new NavigationParameters();
             // Tells the previous page whether to switch to its reservation tab.
-            param.Add("SetFlagReservationTab", flag);
+            param.Add("SetFlagReservationTab", openReservationTab);
             await _navigation.GoBackAsync(param);
 
         }
@@ -412,11 +412,11 @@ namespace TurnUp.ViewModels.Slots
                 // The reservation is always made for the customer id held on App.
                 reservationInput.customerId = App.Customer_ID;
 
-                CreateReservationOutput setReservationsResponce = await _reservations.SetNewReservations(reservationInput);
+                CreateReservationOutput reservationResponse = await _reservations.SetNewReservations(reservationInput);
 
-                if (setReservationsResponce != null)
+                if (reservationResponse != null)
                 {
-                    if (setReservationsResponce.success)
+                    if (reservationResponse.success)
                     {
                         // Slots are recalculated before the alert, so the booked slot has
                         // disappeared by the time the user returns to this page.
@@ -628,24 +628,24 @@ namespace TurnUp.ViewModels.Slots
             int dateDayOfWeek = date.GetDayOfWeekAsInt();
             // A holiday closes the day when the date falls inside the start and expiry times, with
             // both ends included. The full DateTime is compared, not just the date part.
-            var int_bIsHolidayForUser = variableSlotResponse.holidays.Any(group =>
+            var isHolidayForUser = variableSlotResponse.holidays.Any(group =>
                group.companyUserId == user.companyUserId &&
                date >= group.holidaysStartAt && date <= group.holidaysExpireAt);
-            if (int_bIsHolidayForUser)
+            if (isHolidayForUser)
             {
                 return true;
             }
 
             // A full-closure exception closes the day only when both its date range and its day of
             // week match the date.
-            var int_bIsBusinessHourException = variableSlotResponse.businessHourExceptions.Any(bhe =>
+            var isClosedByException = variableSlotResponse.businessHourExceptions.Any(bhe =>
                         bhe.companyUserId == user.companyUserId &&
                         bhe.bHoursExpIsClose == true &&
                         bhe.bHoursExpStartDate <= date &&
                         bhe.bHoursExpEndDate >= date &&
                         bhe.bHoursExpDayOfWeek == dateDayOfWeek);
 
-            if (int_bIsBusinessHourException)
+            if (isClosedByException)
             {
                 return true;
             }
@@ -672,7 +672,7 @@ namespace TurnUp.ViewModels.Slots
                 // These are "open" exceptions, neither closed nor partially closed, for this
                 // weekday and date range. When any exist, their hours replace the regular business
                 // hours for that day instead of adding to them.
-                List<BusinessHourException> partialClosedBHEs = variableSlotResponse.businessHourExceptions.Where(bhe =>
+                List<BusinessHourException> openExceptions = variableSlotResponse.businessHourExceptions.Where(bhe =>
                 bhe.companyUserId == user.companyUserId &&
                         date.Date <= bhe.bHoursExpEndDate.Date &&
                         date.Date >= bhe.bHoursExpStartDate.Date &&
@@ -684,9 +684,9 @@ namespace TurnUp.ViewModels.Slots
                             bh.companyUserId == user.companyUserId
                             && bh.bHoursDayOfWeek == dateDayOfWeek).ToList();
 
-                if (partialClosedBHEs.Count > 0)
+                if (openExceptions.Count > 0)
                 {
-                    foreach (var openException in partialClosedBHEs)
+                    foreach (var openException in openExceptions)
                     {
                         TimeSpan slotStartTime = openException.bHoursExpStartTime.TimeOfDay;
                         // For today, slots start at the current time rounded up to the next quarter
@@ -748,7 +748,7 @@ namespace TurnUp.ViewModels.Slots
                                     }
                                     else
                                     {
-                                        VariableSlotsListData availabeSlot = new VariableSlotsListData()
+                                        VariableSlotsListData availableSlot = new VariableSlotsListData()
                                         {
                                             city = userTreatment.CompanyAddressCity,
                                             companyUserId = userTreatment.companyUserId,
@@ -769,7 +769,7 @@ namespace TurnUp.ViewModels.Slots
                                             companyId = userTreatment.companyId,
                                             treatmentId = userTreatment.treatmentId
                                         };
-                                        openSlotsOfUser.Add(availabeSlot);
+                                        openSlotsOfUser.Add(availableSlot);
 
                                         slotStartTime = slotStartTime.Add(userTreatmentDuration);
                                     }
@@ -830,7 +830,7 @@ namespace TurnUp.ViewModels.Slots
                                     }
                                     else
                                     {
-                                        VariableSlotsListData availabeSlot = new VariableSlotsListData()
+                                        VariableSlotsListData availableSlot = new VariableSlotsListData()
                                         {
                                             city = userTreatment.CompanyAddressCity,
                                             companyUserId = userTreatment.companyUserId,
@@ -851,7 +851,7 @@ namespace TurnUp.ViewModels.Slots
                                             companyId = userTreatment.companyId,
                                             treatmentId = userTreatment.treatmentId
                                         };
-                                        openSlotsOfUser.Add(availabeSlot);
+                                        openSlotsOfUser.Add(availableSlot);
                                         slotStartTime = slotStartTime.Add(userTreatmentDuration);
                                     }
                                 }
@@ -880,27 +880,27 @@ namespace TurnUp.ViewModels.Slots
             var startDate = DateTime.Now.AddSeconds(-2);
             var endDate = startDate.AddHours(24);
             var latestRecords = AllOpenCompanyOpenSlots;
-            var FilerLatestRecords = latestRecords?.Where(x => x.date.Date + x.startsAt >= startDate && x.date.Date + x.startsAt <= endDate).OrderBy(x => x.date).ToList();
-            // If AllOpenCompanyOpenSlots is null, FilerLatestRecords is null here as well. With no
+            var filteredRecords = latestRecords?.Where(x => x.date.Date + x.startsAt >= startDate && x.date.Date + x.startsAt <= endDate).OrderBy(x => x.date).ToList();
+            // If AllOpenCompanyOpenSlots is null, filteredRecords is null here as well. With no
             // slots in the window, the list stays cleared and TextVisible stays true.
-            if (FilerLatestRecords?.Count > 0)
+            if (filteredRecords?.Count > 0)
             {
-                var durationObj = variableSlotResponse.userTreatments.Where(utret => utret.userTreatmentId == FilerLatestRecords.First().companyUserTreatmentId).FirstOrDefault();
+                var firstSlotTreatment = variableSlotResponse.userTreatments.Where(utret => utret.userTreatmentId == filteredRecords.First().companyUserTreatmentId).FirstOrDefault();
                 // One duration, taken from the earliest slot's treatment, is used for every row in
                 // the list.
-                int durationInMinutes = int.Parse(durationObj?.userTreatmentDuration.ToString());
+                int durationInMinutes = int.Parse(firstSlotTreatment?.userTreatmentDuration.ToString());
 
 
                 // TotalSeconds is compared with durationInMinutes × 0.2. For a 30-minute treatment
                 // this is 6, so the rounding below runs only when the first slot starts within 6
                 // seconds of the window start.
-                if (((FilerLatestRecords.First().date.Date + FilerLatestRecords.First().startsAt) - startDate).TotalSeconds <= (durationInMinutes * 0.2))
+                if (((filteredRecords.First().date.Date + filteredRecords.First().startsAt) - startDate).TotalSeconds <= (durationInMinutes * 0.2))
                 {
-                    TimeSpan originalStartsAt = new TimeSpan(FilerLatestRecords.First().startsAt.Ticks);
+                    TimeSpan originalStartsAt = new TimeSpan(filteredRecords.First().startsAt.Ticks);
                     // Only slots on the same grid as the first one are moved, meaning their start
                     // is a whole number of durations from it. Slots that were shifted by a closure
                     // or a reservation are left as they are.
-                    var slotsToUpdate = FilerLatestRecords.Where(x => (x.startsAt - originalStartsAt).TotalMinutes % durationInMinutes == 0).ToList();
+                    var slotsToUpdate = filteredRecords.Where(x => (x.startsAt - originalStartsAt).TotalMinutes % durationInMinutes == 0).ToList();
                     foreach (var slot in slotsToUpdate)
                     {
                         // Calculate the time until the end of the 15-minute slot
@@ -921,17 +921,17 @@ namespace TurnUp.ViewModels.Slots
 
                 // When two rows have the same employee name and start time, only the first one is
                 // kept.
-                var res = FilerLatestRecords.GroupBy(x => new { x.userName, x.startsAt }).Select(g => g.First()).ToList();
-                var LastMinutesResponse = new ObservableCollection<TurnUp.Models.Slots.VariableSlotsListData>(res.OrderBy(x => x.date).ThenBy(x => x.startsAt).Select(lstmnt => new TurnUp.Models.Slots.VariableSlotsListData()
+                var uniqueSlots = filteredRecords.GroupBy(x => new { x.userName, x.startsAt }).Select(g => g.First()).ToList();
+                var LastMinutesResponse = new ObservableCollection<TurnUp.Models.Slots.VariableSlotsListData>(uniqueSlots.OrderBy(x => x.date).ThenBy(x => x.startsAt).Select(slot => new TurnUp.Models.Slots.VariableSlotsListData()
                 {
-                    companyId = lstmnt.companyId,
-                    CompanyName = lstmnt.companyName,
-                    companyUserTreatmentId = lstmnt.companyUserTreatmentId,
-                    date = lstmnt.date,
-                    endTime = lstmnt.expiresAt,
-                    startTime = lstmnt.startsAt,
-                    treatmentId = lstmnt.treatmentId,
-                    userName = lstmnt.userName,
+                    companyId = slot.companyId,
+                    CompanyName = slot.companyName,
+                    companyUserTreatmentId = slot.companyUserTreatmentId,
+                    date = slot.date,
+                    endTime = slot.expiresAt,
+                    startTime = slot.startsAt,
+                    treatmentId = slot.treatmentId,
+                    userName = slot.userName,
                     treatmentduration = durationInMinutes
                 }));
                 LastMinuteList = LastMinutesResponse;
@@ -1000,13 +1000,13 @@ namespace TurnUp.ViewModels.Slots
             // The first call only sets the flag and fetches nothing, so data passed in through
             // navigation is used as it is. Every later call queries the service for the selected
             // month.
-            if (isFlag)
+            if (firstCallSkipped)
             {
                 try
                 {
-                    var respon = await _company.GetCompanyDetail(selectedmonthStartDate.ToString("yyyy-MM-dd"), selectedmonthEndDate.ToString("yyyy-MM-dd"), companyId);
+                    var response = await _company.GetCompanyDetail(selectedmonthStartDate.ToString("yyyy-MM-dd"), selectedmonthEndDate.ToString("yyyy-MM-dd"), companyId);
 
-                    variableSlotResponse = respon.result;
+                    variableSlotResponse = response.result;
                     // Both lists are rebuilt from the fresh response before LoadData, because the slot
                     // calculation reads users. EmployeeList itself is not rebuilt.
                     if (variableSlotResponse != null && treatmentId != null)
@@ -1030,7 +1030,7 @@ namespace TurnUp.ViewModels.Slots
             }
             else
             {
-                isFlag = true;
+                firstCallSkipped = true;
             }
         }
 
