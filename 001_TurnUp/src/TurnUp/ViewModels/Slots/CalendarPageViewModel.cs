@@ -101,7 +101,7 @@ namespace TurnUp.ViewModels.Slots
         ObservableCollection<CompanyEmployeeModel> selectedEmployeeList;
         LocationModel locationModel;
         int TotalCount;
-        bool flag = false;
+        bool openReservationTab = false;
         ObservableCollection<Models.Slots.VariableSlotsListData> nextDaySlotList;
         ObservableCollection<Models.Slots.VariableSlotsListData> currentDaySlotList;
 
@@ -116,7 +116,7 @@ namespace TurnUp.ViewModels.Slots
         int CompanyID;
         CompaniesWithDetails variableSlotResponse;
         List<DateTime> closeDates;
-        private bool isFlag = false;
+        private bool firstCallSkipped = false;
         public DateTime selectedmonthStartDate;
         public DateTime selectedmonthEndDate;
         private INavigationService _navigation;
@@ -474,7 +474,7 @@ namespace TurnUp.ViewModels.Slots
         #region Private Properties
 
         private ICompany _company { get; }
-        private IOpenSlots _open { get; }
+        private IOpenSlots _openSlots { get; }
         private IReservations _reservations { get; }
         private int serviceId = 0;
         #endregion
@@ -503,7 +503,7 @@ namespace TurnUp.ViewModels.Slots
             SelectedEmployeeList = new ObservableCollection<CompanyEmployeeModel>();
             _navigation = navigationService;
             _company = company;
-            _open = openSlots;
+            _openSlots = openSlots;
             _reservations = reservations;
             Appointments = new CalendarEventCollection();
             GoBackCommand = new Xamarin.Forms.Command(goBack);
@@ -532,7 +532,7 @@ namespace TurnUp.ViewModels.Slots
         string companyLocation = "";
         string companyPhone = "";
         bool loadMoreIsBusy = false;
-        bool LoadMorelastMinutesFlag = false;
+        bool isLoadingMoreLastMinutes = false;
         bool submitBtnEnabled = false;
         bool calenderIsBusy = false;
         bool allCompanyEmployeeDatesVisible = true;
@@ -619,10 +619,10 @@ namespace TurnUp.ViewModels.Slots
                     return false;
                 foreach (var item in LastMinuteList)
                 {
-                    DateTime sTime = item.date;
+                    DateTime slotDate = item.date;
                     // Start instant is the slot date plus its time of day; a slot at or past that
                     // instant shows 00:00:00 rather than a negative span.
-                    var compare = sTime.Add(item.startTime).CompareTo(DateTime.Now);
+                    var compare = slotDate.Add(item.startTime).CompareTo(DateTime.Now);
                     if (compare <= 0)
                         item.Timer = "00:00:00";
                     else if (compare > 0)
@@ -646,7 +646,7 @@ namespace TurnUp.ViewModels.Slots
         /// <param name="obj"></param>
         private async void LoadMoreLastMinutes(object obj)
         {
-            // Load-more stops once the list reaches TotalCount, and LoadMorelastMinutesFlag blocks
+            // Load-more stops once the list reaches TotalCount, and isLoadingMoreLastMinutes blocks
             // overlapping requests while one is in flight.
             if (LastMinuteList == null)
                 return;
@@ -654,11 +654,11 @@ namespace TurnUp.ViewModels.Slots
             {
                 return;
             }
-            if (LoadMorelastMinutesFlag)
+            if (isLoadingMoreLastMinutes)
             {
                 return;
             }
-            LoadMorelastMinutesFlag = true;
+            isLoadingMoreLastMinutes = true;
             LoadMoreIsBusy = true;
             try
             {
@@ -674,13 +674,13 @@ namespace TurnUp.ViewModels.Slots
                 var longitude = locationModel == null ? 0 : locationModel.longitude;
                 var radius = locationModel == null ? 10 : locationModel.radius == 0 ? 10 : locationModel.radius;
 
-                var getlastMinutes = await _open.GetSlotsCompany(today, next24hours, skipcount, maxcount, CompanyID, latitude, longitude, radius);
-                LoadMorelastMinutesFlag = false;
+                var getlastMinutes = await _openSlots.GetSlotsCompany(today, next24hours, skipcount, maxcount, CompanyID, latitude, longitude, radius);
+                isLoadingMoreLastMinutes = false;
                 LoadMoreIsBusy = false;
             }
             catch (Exception ex)
             {
-                LoadMorelastMinutesFlag = false;
+                isLoadingMoreLastMinutes = false;
                 LoadMoreIsBusy = false;
                 Crashes.TrackError(ex, new Dictionary<string, string>
                 {
@@ -701,7 +701,7 @@ namespace TurnUp.ViewModels.Slots
             (Application.Current as App).SQLiteConnection.DeleteAll<Models.OpenSlotsModel.GetAllOpenSlotsModel.Result>();
             NavigationParameters param = new NavigationParameters();
             // Tells the previous page whether to switch to its reservation tab.
-            param.Add("SetFlagReservationTab", flag);
+            param.Add("SetFlagReservationTab", openReservationTab);
             await _navigation.GoBackAsync(param);
         }
         #endregion
@@ -753,11 +753,11 @@ namespace TurnUp.ViewModels.Slots
                     StartTime = startTime,
                     ServiceId = serviceId
                 };
-                CreateProgendaReservationOutput setReservations = await _progenda.CreateReservation(createReservationInput);
+                CreateProgendaReservationOutput reservationResult = await _progenda.CreateReservation(createReservationInput);
                 // A non-null result that is not IsSuccess shows no alert and stays on the page.
-                if (setReservations != null)
+                if (reservationResult != null)
                 {
-                    if (setReservations.IsSuccess)
+                    if (reservationResult.IsSuccess)
                     {
                         await ((App)PrismApplicationBase.Current).MainPage.DisplayAlert(Resources["ReservationAlert_Heading"], Resources["ReservationAlert_Text"], "Ok");
                         // After booking, if the open-slot list is showing but empty, the calendar
@@ -979,16 +979,16 @@ namespace TurnUp.ViewModels.Slots
                 // day, startTime 14:00, endTime 14:45 and treatmentduration 45.
                 LastMinuteList = new ObservableCollection<Models.Slots.VariableSlotsListData>(latestRecords
                      .OrderBy(x => x.Start)
-                     .Select(lstmnt => new Models.Slots.VariableSlotsListData
+                     .Select(suggestion => new Models.Slots.VariableSlotsListData
                      {
                          companyId = int.Parse(companyId),
                          CompanyName = companyName,
-                         date = lstmnt.Start.Date,
-                         endTime = lstmnt.Stop.TimeOfDay,
-                         startTime = lstmnt.Start.TimeOfDay,
-                         treatmentId = lstmnt.ServiceId.ToString(),
+                         date = suggestion.Start.Date,
+                         endTime = suggestion.Stop.TimeOfDay,
+                         startTime = suggestion.Start.TimeOfDay,
+                         treatmentId = suggestion.ServiceId.ToString(),
                          userName = userName,
-                         treatmentduration = (int)(lstmnt.Stop - lstmnt.Start).TotalMinutes,
+                         treatmentduration = (int)(suggestion.Stop - suggestion.Start).TotalMinutes,
 
                      }));
                 // Restarted each time last-minute slots load; the timer stops by itself once
@@ -1057,9 +1057,9 @@ namespace TurnUp.ViewModels.Slots
             IsBusy = true;
             await System.Threading.Tasks.Task.Delay(1);
 
-            // The first call only sets isFlag and fetches nothing. Only later calls, such as a
+            // The first call only sets firstCallSkipped and fetches nothing. Only later calls, such as a
             // refresh, reload company details.
-            if(isFlag)
+            if(firstCallSkipped)
             {
                 var response = await _company.GetCompanyDetail(selectedmonthStartDate.ToString("yyyy-MM-dd"), selectedmonthEndDate.ToString("yyyy-MM-dd"), companyId, null, null, null);
                 variableSlotResponse = response.result;
@@ -1076,7 +1076,7 @@ namespace TurnUp.ViewModels.Slots
             }
             else
             {
-                isFlag = true;
+                firstCallSkipped = true;
             }
             if (!isMonthChanged) IsBusy = false;
 
