@@ -879,8 +879,7 @@ namespace TurnUp.ViewModels.Slots
             // that started at "now" (today's slots begin at the current time) inside the window.
             var startDate = DateTime.Now.AddSeconds(-2);
             var endDate = startDate.AddHours(24);
-            var latestRecords = AllOpenCompanyOpenSlots;
-            var filteredRecords = latestRecords?.Where(x => x.date.Date + x.startsAt >= startDate && x.date.Date + x.startsAt <= endDate).OrderBy(x => x.date).ToList();
+            var filteredRecords = AllOpenCompanyOpenSlots?.Where(x => x.date.Date + x.startsAt >= startDate && x.date.Date + x.startsAt <= endDate).OrderBy(x => x.date).ToList();
             // If AllOpenCompanyOpenSlots is null, filteredRecords is null here as well. With no
             // slots in the window, the list stays cleared and TextVisible stays true.
             if (filteredRecords?.Count > 0)
@@ -922,7 +921,7 @@ namespace TurnUp.ViewModels.Slots
                 // When two rows have the same employee name and start time, only the first one is
                 // kept.
                 var uniqueSlots = filteredRecords.GroupBy(x => new { x.userName, x.startsAt }).Select(g => g.First()).ToList();
-                var LastMinutesResponse = new ObservableCollection<TurnUp.Models.Slots.VariableSlotsListData>(uniqueSlots.OrderBy(x => x.date).ThenBy(x => x.startsAt).Select(slot => new TurnUp.Models.Slots.VariableSlotsListData()
+                LastMinuteList = new ObservableCollection<TurnUp.Models.Slots.VariableSlotsListData>(uniqueSlots.OrderBy(x => x.date).ThenBy(x => x.startsAt).Select(slot => new TurnUp.Models.Slots.VariableSlotsListData()
                 {
                     companyId = slot.companyId,
                     CompanyName = slot.companyName,
@@ -934,7 +933,6 @@ namespace TurnUp.ViewModels.Slots
                     userName = slot.userName,
                     treatmentduration = durationInMinutes
                 }));
-                LastMinuteList = LastMinutesResponse;
                 // Restarts the countdown for the new list. The previous timer stops only when its
                 // list becomes null or empty.
                 StartTimer();
