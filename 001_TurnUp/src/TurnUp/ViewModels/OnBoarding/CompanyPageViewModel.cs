@@ -84,8 +84,8 @@ namespace TurnUp.ViewModels.OnBoarding
                 favouriteCompanyInput.companyId = companyId;
                 favouriteCompanyInput.customerId = App.Customer_ID;
 
-                FavouriteCompanyOutput searchResult = await _favouriteCompany.Create(favouriteCompanyInput);
-                if (searchResult.success)
+                FavouriteCompanyOutput createResult = await _favouriteCompany.Create(favouriteCompanyInput);
+                if (createResult.success)
                 {
                     await Xamarin.Forms.Application.Current.MainPage.DisplayToastAsync(Resources["CreateFavouriteCompany_Toast"], 1000);
                     await getAllCompaniesAsync();
@@ -109,8 +109,8 @@ namespace TurnUp.ViewModels.OnBoarding
             IsBusy = true;
             try
             {
-                DeleteOutput searchResult = await _favouriteCompany.Delete(favouriteCompanyId);
-                if (searchResult.success)
+                DeleteOutput deleteResult = await _favouriteCompany.Delete(favouriteCompanyId);
+                if (deleteResult.success)
                 {
                     await Xamarin.Forms.Application.Current.MainPage.DisplayToastAsync(Resources["RemoveFavouriteCompany_Toast"], 1000);
                     await getAllCompaniesAsync();
@@ -193,14 +193,14 @@ namespace TurnUp.ViewModels.OnBoarding
                         SearchList.Clear();
                         // The server results are filtered again on the client, keeping only items
                         // whose company name or user name contains the text, ignoring case.
-                        List<SearchResponseModel.Item> tempList = searchResult.result.items.Where(x => x.companyName.ToLower().Contains(SearchText.ToLower()) || x.userName.ToLower().Contains(SearchText.ToLower())).ToList();
+                        List<SearchResponseModel.Item> matchingItems = searchResult.result.items.Where(x => x.companyName.ToLower().Contains(SearchText.ToLower()) || x.userName.ToLower().Contains(SearchText.ToLower())).ToList();
                         // Each company appears once: items are sorted by name and only the first
                         // item for each company name is kept, so a company with three matching
                         // employees yields one row.
-                        List<SearchResponseModel.Item> tempCompanyList = tempList.OrderBy(item => item.companyName).DistinctBy(item => item.companyName).ToList();
-                        if (tempCompanyList.Count > 0)
+                        List<SearchResponseModel.Item> companyItems = matchingItems.OrderBy(item => item.companyName).DistinctBy(item => item.companyName).ToList();
+                        if (companyItems.Count > 0)
                         {
-                            foreach (var item in tempCompanyList)
+                            foreach (var item in companyItems)
                             {
                                 SearchList.Add(new SearchTestModel
                                 {
@@ -286,9 +286,9 @@ namespace TurnUp.ViewModels.OnBoarding
                     {
                         // The cached slots are replaced, not merged, so the table holds only slots
                         // from this request.
-                        ObservableCollection<GetAllOpenSlotsModel.Result> tempList = new ObservableCollection<GetAllOpenSlotsModel.Result>(getSlotsMonthly.result);
+                        ObservableCollection<GetAllOpenSlotsModel.Result> slots = new ObservableCollection<GetAllOpenSlotsModel.Result>(getSlotsMonthly.result);
                         (Xamarin.Forms.Application.Current as App).SQLiteConnection.DeleteAll<GetAllOpenSlotsModel.Result>();
-                        (Xamarin.Forms.Application.Current as App).SQLiteConnection.InsertAll(tempList, true);
+                        (Xamarin.Forms.Application.Current as App).SQLiteConnection.InsertAll(slots, true);
                     }
                     else
                     {

@@ -152,8 +152,8 @@ namespace TurnUp.ViewModels.OnBoarding
             IsBusy = true;
             try
             {
-                DeleteOutput searchResult = await _favouriteCompany.Delete(favouriteCompanyId);
-                if (searchResult.success == true)
+                DeleteOutput deleteResult = await _favouriteCompany.Delete(favouriteCompanyId);
+                if (deleteResult.success == true)
                 {
                     await Application.Current.MainPage.DisplayToastAsync(Resources["RemoveFavouriteCompany_Toast"], 1000);
                     // Empties the bound list at once; getAllCompaniesAsync then swaps in a new
@@ -201,10 +201,10 @@ namespace TurnUp.ViewModels.OnBoarding
                     // earlier company never remain for this one.
                     if (getSlotsMonthly.result.Count != 0)
                     {
-                        ObservableCollection<TurnUp.Models.OpenSlotsModel.GetAllOpenSlotsModel.Result> tempList =
+                        ObservableCollection<TurnUp.Models.OpenSlotsModel.GetAllOpenSlotsModel.Result> slots =
                         new ObservableCollection<TurnUp.Models.OpenSlotsModel.GetAllOpenSlotsModel.Result>(getSlotsMonthly.result);
                         (Application.Current as App).SQLiteConnection.DeleteAll<TurnUp.Models.OpenSlotsModel.GetAllOpenSlotsModel.Result>();
-                        (Application.Current as App).SQLiteConnection.InsertAll(tempList,true);
+                        (Application.Current as App).SQLiteConnection.InsertAll(slots,true);
                     }
                     else
                     {
@@ -249,13 +249,13 @@ namespace TurnUp.ViewModels.OnBoarding
                     if (searchResult.result.items.Count != 0)
                     {
                         SearchList.Clear();
-                        List<TurnUp.Models.SearchModel.SearchResponseModel.Item> tempList = searchResult.result.items.Where(x => x.companyName.ToLower().Contains(SearchText.Trim().ToLower()) || x.userName.ToLower().Contains(SearchText.Trim().ToLower())).ToList();
+                        List<TurnUp.Models.SearchModel.SearchResponseModel.Item> matchingItems = searchResult.result.items.Where(x => x.companyName.ToLower().Contains(SearchText.Trim().ToLower()) || x.userName.ToLower().Contains(SearchText.Trim().ToLower())).ToList();
                         // One row per company name: the first matching item is kept, and different
                         // companies that share a name collapse into one row.
-                        List<TurnUp.Models.SearchModel.SearchResponseModel.Item> tempCompanyList = tempList.DistinctBy(item => item.companyName).ToList();
-                        if (tempCompanyList.Count != 0)
+                        List<TurnUp.Models.SearchModel.SearchResponseModel.Item> companyItems = matchingItems.DistinctBy(item => item.companyName).ToList();
+                        if (companyItems.Count != 0)
                         {
-                            foreach (TurnUp.Models.SearchModel.SearchResponseModel.Item item in tempCompanyList)
+                            foreach (TurnUp.Models.SearchModel.SearchResponseModel.Item item in companyItems)
                             {
 
                                 SearchList.Add(new SearchTestModel
@@ -319,8 +319,8 @@ namespace TurnUp.ViewModels.OnBoarding
                 FavouriteCompanyInput favouriteCompanyInput = new FavouriteCompanyInput();
                 favouriteCompanyInput.companyId = companyId;
                 favouriteCompanyInput.customerId = App.Customer_ID;
-                FavouriteCompanyOutput searchResult = await _favouriteCompany.Create(favouriteCompanyInput);
-                if (searchResult.success == true)
+                FavouriteCompanyOutput createResult = await _favouriteCompany.Create(favouriteCompanyInput);
+                if (createResult.success == true)
                 {
                     await Application.Current.MainPage.DisplayToastAsync(Resources["CreateFavouriteCompany_Toast"], 1000);
                     CompaniesList.Clear();
