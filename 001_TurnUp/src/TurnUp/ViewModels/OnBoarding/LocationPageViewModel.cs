@@ -48,7 +48,7 @@ namespace TurnUp.ViewModels.OnBoarding
                 // current-location choice so only one option stays selected.
                 if (MapLocationCheck)
                 {
-                    Locationcheck2(null);
+                    OpenMapPage(null);
                 }
             }
         }
@@ -95,8 +95,8 @@ namespace TurnUp.ViewModels.OnBoarding
             {
                 BtnText = Resources["OnBoardingNextButton"];
             }
-            LocationCheckCommand = new Command(Locationcheck);
-            LocationCheckCommand2 = new Command(Locationcheck2);
+            LocationCheckCommand = new Command(ShowCurrentLocation);
+            LocationCheckCommand2 = new Command(OpenMapPage);
             MainPageCommand = new Command(NavigationtonMainPage);
         }
 
@@ -125,7 +125,7 @@ namespace TurnUp.ViewModels.OnBoarding
         /// This method will navigate to the map to pick a location
         /// </summary>
         /// <param name="obj"></param>
-        private async void Locationcheck2(object obj)
+        private async void OpenMapPage(object obj)
         {
             IsBusy = true;
             CurrentLocationCheck = false;
@@ -133,7 +133,7 @@ namespace TurnUp.ViewModels.OnBoarding
             IsBusy = false;
         }
 
-        private async void Locationcheck(object obj)
+        private async void ShowCurrentLocation(object obj)
         {
             IsBusy = true;
             MapLocationCheck = false;
@@ -145,10 +145,10 @@ namespace TurnUp.ViewModels.OnBoarding
                 if (Location != null)
                 {
 
-                    IEnumerable<Placemark> place = await Geocoding.GetPlacemarksAsync(Location.Latitude, Location.Longitude);
-                    Placemark places = place?.FirstOrDefault();
-                    string data = places?.CountryName;
-                    await Xamarin.Forms.Application.Current.MainPage.DisplayToastAsync("Your current Location is " + data, 1000);
+                    IEnumerable<Placemark> placemarks = await Geocoding.GetPlacemarksAsync(Location.Latitude, Location.Longitude);
+                    Placemark placemark = placemarks?.FirstOrDefault();
+                    string countryName = placemark?.CountryName;
+                    await Xamarin.Forms.Application.Current.MainPage.DisplayToastAsync("Your current Location is " + countryName, 1000);
                 }
                 IsBusy = false;
             }
