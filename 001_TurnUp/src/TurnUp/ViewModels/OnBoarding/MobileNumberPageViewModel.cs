@@ -202,14 +202,14 @@ namespace TurnUp.ViewModels.OnBoarding
         {
             try
             {
-                RegisterUserModel responseModel = new RegisterUserModel()
+                RegisterUserModel registerModel = new RegisterUserModel()
                 {
                     name = NameEntry,
                     lastname = LastNameEnrty,
                     phone = MobileNumber
                 };
 
-                var result = await _user.PostRegisterUser(responseModel);
+                var result = await _user.PostRegisterUser(registerModel);
                 if (result != null)
                 {
                     if (result.result != null)
@@ -273,9 +273,9 @@ namespace TurnUp.ViewModels.OnBoarding
                     Location Location = await Geolocation.GetLocationAsync();
                     if (Location != null)
                     {
-                        IEnumerable<Placemark> place = await Geocoding.GetPlacemarksAsync(Location.Latitude, Location.Longitude);
-                        Placemark places = place?.FirstOrDefault();
-                        string location_address = places.SubThoroughfare + " " + places.Thoroughfare + " " + places.SubLocality + " " + places.Locality + " " + places.AdminArea + " " + places.CountryName;
+                        IEnumerable<Placemark> placemarks = await Geocoding.GetPlacemarksAsync(Location.Latitude, Location.Longitude);
+                        Placemark placemark = placemarks?.FirstOrDefault();
+                        string location_address = placemark.SubThoroughfare + " " + placemark.Thoroughfare + " " + placemark.SubLocality + " " + placemark.Locality + " " + placemark.AdminArea + " " + placemark.CountryName;
                         await Application.Current.MainPage.DisplayToastAsync(Resources["CurrentLocationText"] + location_address, 1000);
 
                         if (!string.IsNullOrEmpty(location_address))
@@ -325,7 +325,7 @@ namespace TurnUp.ViewModels.OnBoarding
             if (isValid())
             {
 
-                if (ChechCorrectNumber())
+                if (CheckCorrectNumber())
                 {
                     await GetRegistered();
 
@@ -375,7 +375,7 @@ namespace TurnUp.ViewModels.OnBoarding
             return isValid;
         }
 
-        bool ChechCorrectNumber()
+        bool CheckCorrectNumber()
         {
             if(SelectedMobileNo.number == "+31")
             {
