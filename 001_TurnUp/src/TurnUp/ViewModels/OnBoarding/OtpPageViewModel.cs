@@ -109,18 +109,18 @@ namespace TurnUp.ViewModels.OnBoarding
                             try
                             {
 
-                                var otp = await _user.VerifyOTP(postOTPModel);
-                                if (otp != null)
+                                var verifyResult = await _user.VerifyOTP(postOTPModel);
+                                if (verifyResult != null)
                                 {
-                                    if (otp.result != null)
+                                    if (verifyResult.result != null)
                                     {
                                         UserModel userModel = new UserModel()
                                         {
-                                            name = otp.result.name,
-                                            id = otp.result.id,
-                                            lastname = otp.result.lastname,
-                                            phone = otp.result.phone,
-                                            avatar = otp.result.avatar
+                                            name = verifyResult.result.name,
+                                            id = verifyResult.result.id,
+                                            lastname = verifyResult.result.lastname,
+                                            phone = verifyResult.result.phone,
+                                            avatar = verifyResult.result.avatar
                                         };
                                         (App.Current as App).SQLiteConnection.DeleteAll<UserModel>();
                                         (App.Current as App).SQLiteConnection.Insert(userModel);
@@ -129,7 +129,7 @@ namespace TurnUp.ViewModels.OnBoarding
                                         await _navigationservice.NavigateAsync("/NavigationPage/CompanyPage", null, false, true);
                                     }
                                 }
-                                if (otp?.result == null)
+                                if (verifyResult?.result == null)
                                 {
                                     await Application.Current.MainPage.DisplayAlert("Alert", "Unable to Proceed Right Now", "Ok");
                                 }
