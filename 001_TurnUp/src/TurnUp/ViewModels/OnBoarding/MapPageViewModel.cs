@@ -153,9 +153,9 @@ namespace TurnUp.ViewModels.OnBoarding
         {
 
             // Returns the service result as is, null when nothing was found.
-            var places = await googleMapsApi.GetPlaceDetails(PlaceId);
-            if (places != null)
-                return places;
+            var place = await googleMapsApi.GetPlaceDetails(PlaceId);
+            if (place != null)
+                return place;
             return null;
         }
     }
