@@ -96,7 +96,7 @@ namespace TurnUp.ViewModels.OnBoarding
                 BtnText = Resources["OnBoardingNextButton"];
             }
             LocationCheckCommand = new Command(ShowCurrentLocation);
-            LocationCheckCommand2 = new Command(OpenMapPage);
+            MapLocationCheckCommand = new Command(OpenMapPage);
             MainPageCommand = new Command(NavigationtonMainPage);
         }
 
@@ -112,7 +112,7 @@ namespace TurnUp.ViewModels.OnBoarding
             get;
             set;
         }
-        public Command LocationCheckCommand2
+        public Command MapLocationCheckCommand
         {
             get;
             set;
