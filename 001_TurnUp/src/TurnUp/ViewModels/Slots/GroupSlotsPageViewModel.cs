@@ -296,15 +296,15 @@ namespace TurnUp.ViewModels.Slots
             IsBusy = true;
             try
             {
-                CreateReservationInput _input = new CreateReservationInput();
-                _input.isCancelled = false;
-                _input.isCancelNotificationEnabled = true;
-                _input.date = date;
-                _input.startTime = startTime;
-                _input.endTime = endTime;
-                _input.companyUserTreatmentId = companyUserTreatmentId;
-                _input.customerId = App.Customer_ID;
-                var result = await _reservations.SetNewReservations(_input);
+                CreateReservationInput reservationInput = new CreateReservationInput();
+                reservationInput.isCancelled = false;
+                reservationInput.isCancelNotificationEnabled = true;
+                reservationInput.date = date;
+                reservationInput.startTime = startTime;
+                reservationInput.endTime = endTime;
+                reservationInput.companyUserTreatmentId = companyUserTreatmentId;
+                reservationInput.customerId = App.Customer_ID;
+                var result = await _reservations.SetNewReservations(reservationInput);
                 if (result != null)
                 {
                     // When the call returns a result whose success is false, the error alert is
@@ -448,14 +448,14 @@ namespace TurnUp.ViewModels.Slots
                 {
                     foreach (var row in getTreatmentsDetail)
                     {
-                        CompanyEmployeeModel _model = new CompanyEmployeeModel();
-                        _model.id = row.companyUser.user.id;
-                        _model.companyUserId = row.companyUserId;
-                        _model.guid = row.companyUser.user.guid;
-                        _model.name = row.companyUser.user.name;
+                        CompanyEmployeeModel employee = new CompanyEmployeeModel();
+                        employee.id = row.companyUser.user.id;
+                        employee.companyUserId = row.companyUserId;
+                        employee.guid = row.companyUser.user.guid;
+                        employee.name = row.companyUser.user.name;
                         // Each staff member is added once per row, so duplicates are removed after
                         // the loop.
-                        EmployeeList.Add(_model);
+                        EmployeeList.Add(employee);
 
                         // A session is offered only while reserved seats differ from the seat
                         // count, so full sessions are left out.
