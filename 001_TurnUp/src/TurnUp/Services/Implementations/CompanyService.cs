@@ -152,10 +152,10 @@ namespace TurnUp.Services.Implementations
             // double.ToString() follows the current culture. On a device using a comma decimal
             // separator, 52.37 becomes "52,37", and the Replace turns it back into "52.37" for the
             // query string.
-            string temp = latitude1.ToString();
-            string temp_long = longitude1.ToString();
-            string latitude = temp.Replace(",",".");
-            string longitude = temp_long.Replace(",",".");
+            string latitudeText = latitude1.ToString();
+            string longitudeText = longitude1.ToString();
+            string latitude = latitudeText.Replace(",",".");
+            string longitude = longitudeText.Replace(",",".");
 
             // Records the search in App Center analytics before the request. The event is logged
             // even when the request later fails or returns 404.
@@ -190,10 +190,10 @@ namespace TurnUp.Services.Implementations
             GetBlocksSPOutput Response = null;
             string Uri = null;
 
-            string temp = latitude1.ToString();
-            string temp_long = longitude1.ToString();
-            string latitude = temp.Replace(",", ".");
-            string longitude = temp_long.Replace(",", ".");
+            string latitudeText = latitude1.ToString();
+            string longitudeText = longitude1.ToString();
+            string latitude = latitudeText.Replace(",", ".");
+            string longitude = longitudeText.Replace(",", ".");
 
             Analytics.TrackEvent("GetBlocksSP", new Dictionary<string, string>()
             {
@@ -232,10 +232,10 @@ namespace TurnUp.Services.Implementations
         {
             GetBlocksSPOutput Response = null;
 
-            String temp = latitude1.ToString();
-            String temp_long = longitude1.ToString();
-            String latitude = temp.Replace(",", ".");
-            String longitude = temp_long.Replace(",", ".");
+            String latitudeText = latitude1.ToString();
+            String longitudeText = longitude1.ToString();
+            String latitude = latitudeText.Replace(",", ".");
+            String longitude = longitudeText.Replace(",", ".");
 
             Analytics.TrackEvent("GetBlocksSP", new Dictionary<string, string>()
             {
@@ -276,10 +276,10 @@ namespace TurnUp.Services.Implementations
         {
             GetBlocksSPOutput Response = null;
 
-            String temp = latitude1.ToString();
-            String temp_long = longitude1.ToString();
-            String latitude = temp.Replace(",", ".");
-            String longitude = temp_long.Replace(",", ".");
+            String latitudeText = latitude1.ToString();
+            String longitudeText = longitude1.ToString();
+            String latitude = latitudeText.Replace(",", ".");
+            String longitude = longitudeText.Replace(",", ".");
 
             // The analytics event name is "GetBlocksSP" here too, so this call is not told apart
             // from the other block searches in analytics.

@@ -31,14 +31,14 @@ namespace TurnUp.Services.Implementations
 
             // double.ToString() follows the current culture, so on a comma-decimal device 52.37
             // becomes "52,37".
-            var temp = latitude1.ToString();
-            var temp_long = longitude1.ToString();
+            var latitudeText = latitude1.ToString();
+            var longitudeText = longitude1.ToString();
 
             // Replacing the comma gives "52.37" again, so the query always carries a dot decimal.
             // Default double formatting adds no group separators, so this only touches the decimal
             // mark.
-            var latitude = temp.Replace(",", ".");
-            var longitude = temp_long.Replace(",", ".");
+            var latitude = latitudeText.Replace(",", ".");
+            var longitude = longitudeText.Replace(",", ".");
 
 
             // Dates are inserted raw without escaping, so callers must pass them in a query-safe
@@ -77,11 +77,11 @@ namespace TurnUp.Services.Implementations
         {
             GetCategoryOpenSlots Response = null;
 
-            var temp = latitude1.ToString();
-            var temp_long = longitude1.ToString();
+            var latitudeText = latitude1.ToString();
+            var longitudeText = longitude1.ToString();
 
-            var latitude = temp.Replace(",", ".");
-            var longitude = temp_long.Replace(",", ".");
+            var latitude = latitudeText.Replace(",", ".");
+            var longitude = longitudeText.Replace(",", ".");
 
             Analytics.TrackEvent("GetSlotsCompany", new Dictionary<string, string>
                    {
@@ -113,11 +113,11 @@ namespace TurnUp.Services.Implementations
         {
             GetCategoryOpenSlots Response = null;
 
-            var temp = latitude1.ToString();
-            var temp_long = longitude1.ToString();
+            var latitudeText = latitude1.ToString();
+            var longitudeText = longitude1.ToString();
 
-            var latitude = temp.Replace(",", ".");
-            var longitude = temp_long.Replace(",", ".");
+            var latitude = latitudeText.Replace(",", ".");
+            var longitude = longitudeText.Replace(",", ".");
 
             Analytics.TrackEvent("GetSlotsWithOutFiler", new Dictionary<string, string>
                    {
@@ -149,11 +149,11 @@ namespace TurnUp.Services.Implementations
         {
             GetAllOpenSlotsModel Response = null;
 
-            var temp = latitude1.ToString();
-            var temp_long = longitude1.ToString();
+            var latitudeText = latitude1.ToString();
+            var longitudeText = longitude1.ToString();
 
-            var latitude = temp.Replace(",", ".");
-            var longitude = temp_long.Replace(",", ".");
+            var latitude = latitudeText.Replace(",", ".");
+            var longitude = longitudeText.Replace(",", ".");
 
             var api = "";
             // A userID of 0 means no user filter, and UserId is left out of the query. CompanyId
