@@ -89,10 +89,8 @@ namespace TurnUp.Services.Implementations
 
             // Deserialization runs on a worker thread so that large payloads do not block the
             // caller's thread.
-            TResult result = await Task.Run(() =>
+            return await Task.Run(() =>
                 JsonConvert.DeserializeObject<TResult>(serialized, _serializerSettings));
-
-            return result;
         }
 
         /// <summary>
@@ -114,10 +112,8 @@ namespace TurnUp.Services.Implementations
 
             string serialized = await response.Content.ReadAsStringAsync();
 
-            TResult result = await Task.Run(() =>
+            return await Task.Run(() =>
                 JsonConvert.DeserializeObject<TResult>(serialized, _serializerSettings));
-
-            return result;
         }
 
         /// <summary>
@@ -154,10 +150,8 @@ namespace TurnUp.Services.Implementations
 
             string serialized = await response.Content.ReadAsStringAsync();
 
-            TResult result = await Task.Run(() =>
+            return await Task.Run(() =>
                 JsonConvert.DeserializeObject<TResult>(serialized, _serializerSettings));
-
-            return result;
         }
 
         /// <summary>
@@ -185,10 +179,8 @@ namespace TurnUp.Services.Implementations
 
             string serialized = await response.Content.ReadAsStringAsync();
 
-            TResult result = await Task.Run(() =>
+            return await Task.Run(() =>
                 JsonConvert.DeserializeObject<TResult>(serialized, _serializerSettings));
-
-            return result;
         }
 
         /// <summary>
@@ -225,10 +217,8 @@ namespace TurnUp.Services.Implementations
 
             string serialized = await response.Content.ReadAsStringAsync();
 
-            TResult result = await Task.Run(() =>
+            return await Task.Run(() =>
                 JsonConvert.DeserializeObject<TResult>(serialized, _serializerSettings));
-
-            return result;
         }
 
         /// <summary>
@@ -259,10 +249,8 @@ namespace TurnUp.Services.Implementations
 
             string serialized = await response.Content.ReadAsStringAsync();
 
-            TResult result = await Task.Run(() =>
+            return await Task.Run(() =>
                 JsonConvert.DeserializeObject<TResult>(serialized, _serializerSettings));
-
-            return result;
         }
 
 
@@ -293,10 +281,8 @@ namespace TurnUp.Services.Implementations
 
             string serialized = await response.Content.ReadAsStringAsync();
 
-            TResult result = await Task.Run(() =>
+            return await Task.Run(() =>
                 JsonConvert.DeserializeObject<TResult>(serialized, _serializerSettings));
-
-            return result;
         }
         /// <summary>
         /// Deletes the asynchronous.
@@ -324,10 +310,8 @@ namespace TurnUp.Services.Implementations
 
             string serialized = await response.Content.ReadAsStringAsync();
 
-            TResult result = await Task.Run(() =>
+            return await Task.Run(() =>
                 JsonConvert.DeserializeObject<TResult>(serialized, _serializerSettings));
-
-            return result;
         }
 
         /// <summary>
