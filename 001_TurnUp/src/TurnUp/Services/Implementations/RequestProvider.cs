@@ -399,7 +399,7 @@ namespace TurnUp.Services.Implementations
             var content = await response.Content.ReadAsStringAsync();
             // This throws if RequestMessage or RequestUri is null, even though they are
             // null-checked further down.
-            var lent = response.RequestMessage.RequestUri.Query.Length;
+            var queryLength = response.RequestMessage.RequestUri.Query.Length;
             var URI = "";
             var input = "";
             var QueryURI = "";
@@ -447,18 +447,18 @@ namespace TurnUp.Services.Implementations
                 var returnError = content;
                 try
                 {
-                    var ErrorModel = JsonConvert.DeserializeObject<ErrorModel>(content);
-                    if (ErrorModel != null)
+                    var errorModel = JsonConvert.DeserializeObject<ErrorModel>(content);
+                    if (errorModel != null)
                     {
                         // A reservation conflict is turned into a fixed message, and callers may
                         // compare against this exact text.
-                        if (ErrorModel.error.details.ToString().Contains("Reservation already Reserved"))
+                        if (errorModel.error.details.ToString().Contains("Reservation already Reserved"))
                         {
                             returnError = "Reservation already Reserved";
                         }
                         else
                         {
-                            returnError = ErrorModel.error.message;
+                            returnError = errorModel.error.message;
                         }
                     }
                 }
