@@ -75,8 +75,7 @@ namespace TurnUp.Services.Implementations
             UpdateCustomerCategoryResponseModel Response;
             try
             {
-                var json = JsonConvert.SerializeObject(updateUser);
-                var content = new StringContent(json);
+                var content = new StringContent(JsonConvert.SerializeObject(updateUser));
 
                 Response = await _requestProvider.PutAsync<UpdateCustomerCategoryResponseModel>(Uri, content);
             }
@@ -97,8 +96,7 @@ namespace TurnUp.Services.Implementations
             Models.CustomerCategoryModel.CreateCustomerCategorySPResponseModel response;
             try
             {
-                var json = JsonConvert.SerializeObject(updateModel);
-                var content = new StringContent(json);
+                var content = new StringContent(JsonConvert.SerializeObject(updateModel));
 
                 response = await _requestProvider.PostAsync<Models.CustomerCategoryModel.CreateCustomerCategorySPResponseModel>(Uri, content);
             }

@@ -170,9 +170,7 @@ namespace TurnUp.Services.Implementations
             {
                 // The model is serialized with default settings, so the property names must
                 // already match what the server expects.
-                var json = JsonConvert.SerializeObject(setLastMinuteReservationsModel);
-
-                var content = new StringContent(json);
+                var content = new StringContent(JsonConvert.SerializeObject(setLastMinuteReservationsModel));
                 // The StringContent overload is used, so no extra header is added.
                 Response = await _requestProvider.PostAsync<CreateLastMinuteReservationResponseModel>(uri, content);
             }
@@ -194,9 +192,7 @@ namespace TurnUp.Services.Implementations
             string uri = $"{Settings.BaseEndPoint}{Settings.ApiEndpoint}services/app/NewReservation/Create";
             try
             {
-                var json = JsonConvert.SerializeObject(setReservationsModel);
-
-                var content = new StringContent(json);
+                var content = new StringContent(JsonConvert.SerializeObject(setReservationsModel));
                 Response = await _requestProvider.PostAsync<CreateReservationOutput>(uri, content);
             }
             catch (HttpRequestExceptionEx exception) when (exception.HttpCode == HttpStatusCode.NotFound)
@@ -217,9 +213,7 @@ namespace TurnUp.Services.Implementations
             string uri = $"{Settings.BaseEndPoint}{Settings.ApiEndpoint}services/app/Reservation/SetReservation";
             try
             {
-                var json = JsonConvert.SerializeObject(setReservationsModel);
-
-                var content = new StringContent(json);
+                var content = new StringContent(JsonConvert.SerializeObject(setReservationsModel));
                 Response = await _requestProvider.PostAsync<SetReservationsResponseModel>(uri, content);
             }
             catch (HttpRequestExceptionEx exception) when (exception.HttpCode == HttpStatusCode.NotFound)
@@ -240,9 +234,7 @@ namespace TurnUp.Services.Implementations
             string uri = $"{Settings.BaseEndPoint}{Settings.ApiEndpoint}services/app/Reservation/UpdateReservation";
             try
             {
-                var json = JsonConvert.SerializeObject(updateReservation);
-
-                var content = new StringContent(json);
+                var content = new StringContent(JsonConvert.SerializeObject(updateReservation));
                 // This is sent as a PUT; RequestProvider sets the content type to JSON.
                 Response = await _requestProvider.PutAsync<PostSetReservationsResponseModel>(uri, content);
             }

@@ -60,8 +60,7 @@ namespace TurnUp.Services.Implementations
 
                 // Default serialization keeps the model's own member names, so lat and long stay
                 // lowercase.
-                var data = JsonConvert.SerializeObject(postSearch);
-                var content = new StringContent(data);
+                var content = new StringContent(JsonConvert.SerializeObject(postSearch));
 
                 // Only a 404 is mapped to null; every other error reaches the caller.
                 Response = await request.PostAsync<SearchResponseModel>(uri, content);
