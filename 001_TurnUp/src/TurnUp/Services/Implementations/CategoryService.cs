@@ -67,7 +67,7 @@ namespace TurnUp.Services.Implementations
         /// Sends the whole model as JSON with PUT. All its serialisable properties go to the server
         /// as they are.
         /// </summary>
-        public async Task<UpdateCustomerCategoryResponseModel> UpdateCustomerCategory(UpdateCustomerCategoryModel updateUser)
+        public async Task<UpdateCustomerCategoryResponseModel> UpdateCustomerCategory(UpdateCustomerCategoryModel customerCategory)
         {
             string Uri = Settings.BaseEndPoint + Settings.ApiEndpoint + "services/app/CustomerCategories/UpdateCustomerCategory";
             // The local is left unassigned on purpose. Each path through try or catch sets it, and
@@ -75,7 +75,7 @@ namespace TurnUp.Services.Implementations
             UpdateCustomerCategoryResponseModel Response;
             try
             {
-                var content = new StringContent(JsonConvert.SerializeObject(updateUser));
+                var content = new StringContent(JsonConvert.SerializeObject(customerCategory));
 
                 Response = await _requestProvider.PutAsync<UpdateCustomerCategoryResponseModel>(Uri, content);
             }
@@ -90,13 +90,13 @@ namespace TurnUp.Services.Implementations
         /// Creates customer category links through a POST. A null result means the server returned
         /// 404.
         /// </summary>
-        public async Task<Models.CustomerCategoryModel.CreateCustomerCategorySPResponseModel> CreateCustomerCategorySP(Models.CustomerCategoryModel.CreateCustomerCategorySPModel updateModel)
+        public async Task<Models.CustomerCategoryModel.CreateCustomerCategorySPResponseModel> CreateCustomerCategorySP(Models.CustomerCategoryModel.CreateCustomerCategorySPModel customerCategory)
         {
             string Uri = Settings.BaseEndPoint + Settings.ApiEndpoint + "services/app/CustomerCategories/CreateCustomerCategorySP";
             Models.CustomerCategoryModel.CreateCustomerCategorySPResponseModel response;
             try
             {
-                var content = new StringContent(JsonConvert.SerializeObject(updateModel));
+                var content = new StringContent(JsonConvert.SerializeObject(customerCategory));
 
                 response = await _requestProvider.PostAsync<Models.CustomerCategoryModel.CreateCustomerCategorySPResponseModel>(Uri, content);
             }

@@ -83,10 +83,10 @@ namespace TurnUp.Services.Implementations
          /// The favourite id is a string appended unescaped as Id. It identifies the favourite
          /// record itself, not the company.
          /// </summary>
-         public async Task<DeleteOutput> Delete(string favouritecompanyId)
+         public async Task<DeleteOutput> Delete(string favouriteCompanyId)
         {
             DeleteOutput Response = null;
-            string Uri = Settings.BaseEndPoint + Settings.ApiEndpoint + "services/app/FavoriteCompany/Delete?Id="+favouritecompanyId;
+            string Uri = Settings.BaseEndPoint + Settings.ApiEndpoint + "services/app/FavoriteCompany/Delete?Id="+favouriteCompanyId;
 
             try
             {

@@ -14,7 +14,7 @@ namespace TurnUp.Services.Interfaces
         /// Like CreateCustomerCategorySP below, this takes a customer id, not a model.
         /// </summary>
         Task<GetCustomerCategorySP> GetCustomerCategoriesSP(int customerid);
-        Task<UpdateCustomerCategoryResponseModel> UpdateCustomerCategory(UpdateCustomerCategoryModel updateUser);
-        Task<CreateCustomerCategorySPResponseModel> CreateCustomerCategorySP(CreateCustomerCategorySPModel updateUser);
+        Task<UpdateCustomerCategoryResponseModel> UpdateCustomerCategory(UpdateCustomerCategoryModel customerCategory);
+        Task<CreateCustomerCategorySPResponseModel> CreateCustomerCategorySP(CreateCustomerCategorySPModel customerCategory);
     }
 }

@@ -9,8 +9,8 @@ namespace TurnUp.Services.Interfaces
         Task<GetByCustomerIdOutput> GetByCustomerId(int id);
         Task<GetCustomerCompany> GetAll(int companyId, int customerId);
         /// <summary>
-        /// Delete takes the company id as a string, while the other calls take ints.
+        /// Delete takes the favourite's id as a string, while the other calls take ints.
         /// </summary>
-        Task<DeleteOutput> Delete(string companyId);
+        Task<DeleteOutput> Delete(string favouriteCompanyId);
     }
 }

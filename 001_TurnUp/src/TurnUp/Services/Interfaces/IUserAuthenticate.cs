@@ -8,8 +8,8 @@ namespace TurnUp.Services.Interfaces
         /// <summary>
         /// Registration returns a LoginResponseModel, not a registration-specific result.
         /// </summary>
-        Task<LoginResponseModel> PostRegisterUser(RegisterUserModel responseModel);
-        Task<OTPResponseModel> VerifyOTP(PostOTPModel responseModel);
+        Task<LoginResponseModel> PostRegisterUser(RegisterUserModel registerUser);
+        Task<OTPResponseModel> VerifyOTP(PostOTPModel postOTP);
         Task<AppVersionResponseModel> GetAppVersion();
         Task<CustomerAppVersionResponseModel> GetAppVersionByCustomerId(CustomerAppVersionModel customerAppVersion);
         Task<CustomerAppVersionResponseModel> LinkCustomerToAppVersion(CustomerAppVersionModel customerAppVersion);
