@@ -13,7 +13,7 @@ namespace TurnUp.Models.GoogleMapModel
         private string id;
         private string placeid;
         private string reference;
-        private StructuredFormatting sf;
+        private StructuredFormatting structuredFormatting;
 
         [JsonProperty("description")]
         public string Description
@@ -81,11 +81,11 @@ namespace TurnUp.Models.GoogleMapModel
         {
             get
             {
-                return sf;
+                return structuredFormatting;
             }
             set
             {
-                sf = value;
+                structuredFormatting = value;
                 NotifyPropertyChanged(nameof(StructuredFormatting));
             }
         }
