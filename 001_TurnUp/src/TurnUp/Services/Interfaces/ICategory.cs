@@ -11,7 +11,7 @@ namespace TurnUp.Services.Interfaces
         /// </summary>
         Task<GetCategoriesModel> GetCategories(int customerid=0);
         /// <summary>
-        /// Like CreateCustomerCategorySP below, this takes a customer id, not a model.
+        /// Unlike the update and create calls below, this takes a customer id, not a model.
         /// </summary>
         Task<GetCustomerCategorySP> GetCustomerCategoriesSP(int customerid);
         Task<UpdateCustomerCategoryResponseModel> UpdateCustomerCategory(UpdateCustomerCategoryModel customerCategory);
