@@ -23,12 +23,12 @@ namespace TurnUp.Views.DashBoard
         {
             List<T> ret = new List<T>();
             Type type = obj.GetType();
-            PropertyInfo[] fieldInfos = type.GetProperties();
-            foreach (var fieldInfo in fieldInfos)
+            PropertyInfo[] propertyInfos = type.GetProperties();
+            foreach (var propertyInfo in propertyInfos)
             {
                 // Indexed properties are not skipped, so GetValue without index arguments throws
                 // for them.
-                object prop = fieldInfo.GetValue(obj);
+                object prop = propertyInfo.GetValue(obj);
                 if (prop is IEnumerable<object>)
                 {
                     // Recursion has no cycle check; a sequence whose items lead back to an earlier
@@ -37,7 +37,7 @@ namespace TurnUp.Views.DashBoard
                     {
                         if (subProperty is T t)
                             ret.Add(t);
-                        else if (fieldInfo.CustomAttributes is T tt)
+                        else if (propertyInfo.CustomAttributes is T tt)
                             ret.Add(tt);
                         else ret.AddRange(GetPropertiesOfType<T>(subProperty));
                     }

@@ -6,7 +6,7 @@ namespace TurnUp.Views.DashBoard
 {
     public partial class DashBoardView : ContentView
     {
-        private DataTemplate CreateSearchResultTemplate()
+        private DataTemplate CreateCompanySearchResultTemplate()
         {
             // The factory runs once per realized item, so every row gets its own views and its own
             // tap recognizer. Nothing here is shared between rows.

@@ -26,7 +26,7 @@ namespace TurnUp.Views.DashBoard
             Resources = resources;
             resources.MergedDictionaries.Add(new GlobalStyle());
 
-            var companyTemplate = CreateSearchResultTemplate();
+            var companyTemplate = CreateCompanySearchResultTemplate();
             var employeeTemplate = CreateEmployeeSearchResultTemplate();
             resources.Add("CompanyTemplate", companyTemplate);
             resources.Add("EmployeeTemplate", employeeTemplate);

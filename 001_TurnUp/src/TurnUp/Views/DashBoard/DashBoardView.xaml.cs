@@ -47,7 +47,7 @@ namespace TurnUp.Views.DashBoard
         private async void TapGestureRecognizer_Tapped(object sender, EventArgs e)
         {
             viewModel.IsBusy = true;
-            string tempname = "";
+            string categoryName = "";
             // Sender's binding context is expected to be a category row; if it is not, nothing
             // happens and IsBusy stays true.
             var data = (sender as BindableObject).BindingContext as GetCategoriesModel.Result;
@@ -55,22 +55,22 @@ namespace TurnUp.Views.DashBoard
             {
                 // The category name is stored as a JSON object with one field per language, parsed
                 // here on every tap.
-                var category_name = JsonConvert.DeserializeObject<CompanyNameLocaleModel>(data.name); ;
-                if (category_name != null)
+                var categoryNames = JsonConvert.DeserializeObject<CompanyNameLocaleModel>(data.name); ;
+                if (categoryNames != null)
                 {
                     // Only "nl" and "fr" have their own fields; every other language falls back to
                     // the English name.
                     if (App.CurrentLanguage.ToLower() == "nl")
                     {
-                        tempname = category_name.nl;
+                        categoryName = categoryNames.nl;
                     }
                     else if (App.CurrentLanguage.ToLower() == "fr")
                     {
-                        tempname = category_name.fr;
+                        categoryName = categoryNames.fr;
                     }
                     else
                     {
-                        tempname = category_name.en;
+                        categoryName = categoryNames.en;
                     }
                 }
                 // Only categories whose state is true open; the rest show the localized name
@@ -82,7 +82,7 @@ namespace TurnUp.Views.DashBoard
                 else
                 {
                     viewModel.IsBusy = false;
-                    await Application.Current.MainPage.DisplayAlert(viewModel.Resources["AlertTxt"], tempname + " " + viewModel.Resources["ComingSoonText"], "Ok");
+                    await Application.Current.MainPage.DisplayAlert(viewModel.Resources["AlertTxt"], categoryName + " " + viewModel.Resources["ComingSoonText"], "Ok");
                 }
             }
         }
@@ -161,11 +161,11 @@ namespace TurnUp.Views.DashBoard
 
         private void SearchResultCompany(object sender, EventArgs e)
         {
-            var g = (sender as BindableObject).BindingContext as SearchTestModel;
-            if (g != null)
+            var searchResult = (sender as BindableObject).BindingContext as SearchTestModel;
+            if (searchResult != null)
             {
                 // An employee id of 0 opens the business page without a staff member selected.
-                viewModel.CompanyDetail(g.companyId, 0);
+                viewModel.CompanyDetail(searchResult.companyId, 0);
             }
         }
 
@@ -181,10 +181,10 @@ namespace TurnUp.Views.DashBoard
         {
 
 
-            var g = (sender as BindableObject).BindingContext as SearchTestModel;
-            if (g != null)
+            var searchResult = (sender as BindableObject).BindingContext as SearchTestModel;
+            if (searchResult != null)
             {
-                viewModel.CompanyDetail(g.companyId, g.userId);
+                viewModel.CompanyDetail(searchResult.companyId, searchResult.userId);
             }
         }
 
