@@ -55,7 +55,7 @@ namespace TurnUp.Views.DashBoard
             {
                 // The category name is stored as a JSON object with one field per language, parsed
                 // here on every tap.
-                var categoryNames = JsonConvert.DeserializeObject<CompanyNameLocaleModel>(data.name); ;
+                var categoryNames = JsonConvert.DeserializeObject<CompanyNameLocaleModel>(data.name);
                 if (categoryNames != null)
                 {
                     // Only "nl" and "fr" have their own fields; every other language falls back to
