@@ -192,10 +192,9 @@ namespace TurnUp.Views.Category
 
         private static BindingBase Translate(string text)
         {
-            var translate = new TranslateExtension { Text = text };
             // No service provider is passed, so this depends on the extension's ProvideValue not
             // reading one.
-            return ((IMarkupExtension<BindingBase>)translate).ProvideValue(null);
+            return ((IMarkupExtension<BindingBase>)new TranslateExtension { Text = text }).ProvideValue(null);
         }
 
         /// <summary>

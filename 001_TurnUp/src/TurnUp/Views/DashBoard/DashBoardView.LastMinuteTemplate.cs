@@ -266,8 +266,7 @@ namespace TurnUp.Views.DashBoard
         /// </summary>
         private static BindingBase TranslateBinding(string key)
         {
-            IMarkupExtension<BindingBase> extension = new TranslateExtension { Text = key };
-            return extension.ProvideValue(null);
+            return ((IMarkupExtension<BindingBase>)new TranslateExtension { Text = key }).ProvideValue(null);
         }
 
         /// <summary>
