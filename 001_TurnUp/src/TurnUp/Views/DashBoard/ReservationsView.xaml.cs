@@ -25,46 +25,46 @@ namespace TurnUp.Views.DashBoard
         {
             // The tapped view's BindingContext is the list row, so a non-ScheduleListModel context
             // does nothing.
-            ScheduleListModel Id = (sender as BindableObject).BindingContext as ScheduleListModel;
-            if (Id != null)
+            ScheduleListModel reservation = (sender as BindableObject).BindingContext as ScheduleListModel;
+            if (reservation != null)
             {
                 // The second argument is passed as 0 on every tap from this list.
-                viewModel.CompanyDetail(Id.companyId, 0);
+                viewModel.CompanyDetail(reservation.companyId, 0);
             }
         }
 
         async void TapGestureRecognizer_Tapped_1(object sender, EventArgs e)
         {
-            ScheduleListModel ReservationModel = (sender as BindableObject).BindingContext as ScheduleListModel;
+            ScheduleListModel reservation = (sender as BindableObject).BindingContext as ScheduleListModel;
             try
             {
-                if (ReservationModel != null)
+                if (reservation != null)
                 {
                     // PartnerId decides the cancel path: 1 prompts for a reason, 4 uses its own
                     // call, any other value cancels directly.
-                    if (ReservationModel.PartnerId == 1)
+                    if (reservation.PartnerId == 1)
                     {
                         var reason = await Application.Current.MainPage.DisplayPromptAsync(Local.Local.CancellationReasonHeader, Local.Local.CancellationReasonText, "OK", "Cancel");
                         // DisplayPromptAsync returns null when the user presses Cancel, so the
                         // reservation is kept; an empty reason still cancels.
                         if (reason != null)
                         {
-                            await viewModel.CancelPartnerIntegrationReservation(reason, ReservationModel.reservationId);
+                            await viewModel.CancelPartnerIntegrationReservation(reason, reservation.reservationId);
                         }
 
                     }
-                    else if (ReservationModel.PartnerId == 4)
+                    else if (reservation.PartnerId == 4)
                     {
-                        await viewModel.CancelProgendaReservation(ReservationModel.reservationId);
+                        await viewModel.CancelProgendaReservation(reservation.reservationId);
                     }
                     else
                     {
-                        var result = await viewModel.CancelReservations(ReservationModel.reservationId);
+                        var result = await viewModel.CancelReservations(reservation.reservationId);
                         // The freed slot is announced only after a cancellation that returned
                         // true.
                         if (result)
                         {
-                            await this.viewModel.sendCanceledSlotLastMinuteNotification(ReservationModel.reservationId);
+                            await this.viewModel.sendCanceledSlotLastMinuteNotification(reservation.reservationId);
                         }
                     }
                 }
