@@ -38,10 +38,10 @@ namespace TurnUp.Views.DashBoard.User
         {
             // Handles taps on search-result rows only; favourites-list rows bind Item, not
             // SearchTestModel, so the null check skips them.
-            var book = (sender as BindableObject).BindingContext as SearchTestModel;
-            if (book != null)
+            var company = (sender as BindableObject).BindingContext as SearchTestModel;
+            if (company != null)
             {
-                viewModel.CompanyDetail(book.companyId, 0);
+                viewModel.CompanyDetail(company.companyId, 0);
             }
         }
 
@@ -90,10 +90,10 @@ namespace TurnUp.Views.DashBoard.User
         void AddFavouriteCompany(System.Object sender, System.EventArgs e)
         {
            
-            var book = (sender as BindableObject).BindingContext as Item;
-            if (book != null)
+            var company = (sender as BindableObject).BindingContext as Item;
+            if (company != null)
             {
-                viewModel.CreateFavouriteCompany(book.id);
+                viewModel.CreateFavouriteCompany(company.id);
             }
             // Passing nulls is fine because searchclose_Clicked ignores its arguments; it closes
             // the search panel, clears results and empties the entry after every favourite change.
@@ -102,30 +102,30 @@ namespace TurnUp.Views.DashBoard.User
 
         void RemoveFavouriteCompany(System.Object sender, System.EventArgs e)
         {
-            var book = (sender as BindableObject).BindingContext as Item;
-            if (book != null)
+            var company = (sender as BindableObject).BindingContext as Item;
+            if (company != null)
             {
                 // GetAwaiter() does not wait, so the search is reset before the removal completes.
-                viewModel.RemoveFavouriteCompany(book.favouriteCompanyId).GetAwaiter();
+                viewModel.RemoveFavouriteCompany(company.favouriteCompanyId).GetAwaiter();
             }
             searchclose_Clicked(null, null);
         }
 
         void AddFavouriteCompanyFromSearchList(System.Object sender, System.EventArgs e)
         {
-            var book = (sender as BindableObject).BindingContext as SearchTestModel;
-            if (book != null)
+            var company = (sender as BindableObject).BindingContext as SearchTestModel;
+            if (company != null)
             {
-                viewModel.CreateFavouriteCompany(book.companyId).GetAwaiter();
+                viewModel.CreateFavouriteCompany(company.companyId).GetAwaiter();
             }
             searchclose_Clicked(null, null);
         }
 
         void RemoveFavouriteCompanyFromSearchList(System.Object sender, System.EventArgs e)
         {
-            var book = (sender as BindableObject).BindingContext as SearchTestModel;
-            // Unlike the other handlers, book is dereferenced before any null check.
-            var companyId = book.favoriteCompanyId;
+            var company = (sender as BindableObject).BindingContext as SearchTestModel;
+            // Unlike the other handlers, company is dereferenced before any null check.
+            var companyId = company.favoriteCompanyId;
             if (companyId != null)
             {
                 viewModel.RemoveFavouriteCompany(companyId).GetAwaiter();
