@@ -39,14 +39,14 @@ namespace TurnUp.Views.Category
                     {
                         vm.IsBusy = true;
 
-                        var eCModel = new EmployeeCompanyModel
+                        var employeeCompany = new EmployeeCompanyModel
                         {
                             companyID = data.companyId,
                             employeeID = 0,
                         };
 
                         (Application.Current as App).SQLiteConnection.DeleteAll<EmployeeCompanyModel>();
-                        (Application.Current as App).SQLiteConnection.Insert(eCModel);
+                        (Application.Current as App).SQLiteConnection.Insert(employeeCompany);
                         // IsBusy is set to true above but is not reset in this handler, so
                         // clearing it is left to CompanyDetail.
                         await vm.CompanyDetail(data.companyId);
