@@ -75,9 +75,9 @@ namespace TurnUp.Views.Company
         // Event handler for flavorite icon tap
         private void CreateFavouriteCompany(object sender, EventArgs e)
         {
-            var isCompanyId = ViewModel.CompanyModel.id;
+            var companyId = ViewModel.CompanyModel.id;
             // An id of 0 is treated as no company loaded, so the request is not sent.
-            if (isCompanyId != 0)
+            if (companyId != 0)
             {
                 // The task is started but not awaited, so errors from the view model call are not
                 // seen here.
@@ -88,8 +88,8 @@ namespace TurnUp.Views.Company
         // Event handler for flavorite icon tap
         private void RemoveFavouriteCompany(object sender, EventArgs e)
         {
-            var isCompanyId = ViewModel.FavouriteCompanyId;
-            if (isCompanyId != null)
+            var favouriteCompanyId = ViewModel.FavouriteCompanyId;
+            if (favouriteCompanyId != null)
             {
                 ViewModel.RemoveFavouriteCompany(ViewModel.FavouriteCompanyId).GetAwaiter();
             }
