@@ -72,7 +72,7 @@ namespace TurnUp.Views.Company
 
         }
 
-        // Event handler for flavorite icon tap
+        // Event handler for favourite icon tap
         private void CreateFavouriteCompany(object sender, EventArgs e)
         {
             var companyId = ViewModel.CompanyModel.id;
@@ -85,7 +85,7 @@ namespace TurnUp.Views.Company
             }
         }
 
-        // Event handler for flavorite icon tap
+        // Event handler for favourite icon tap
         private void RemoveFavouriteCompany(object sender, EventArgs e)
         {
             var favouriteCompanyId = ViewModel.FavouriteCompanyId;
