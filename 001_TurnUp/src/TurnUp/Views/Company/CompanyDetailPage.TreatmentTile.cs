@@ -21,7 +21,7 @@ namespace TurnUp.Views.Company
 
             // The negative left margin pulls the tile 5 units left to offset spacing from its
             // container.
-            var inputLayout = new Syncfusion.XForms.Border.SfBorder
+            var tileBorder = new Syncfusion.XForms.Border.SfBorder
             {
                 Margin = new Thickness(-5, 0, 0, 0),
                 Padding = new Thickness(0),
@@ -33,20 +33,20 @@ namespace TurnUp.Views.Company
                 HorizontalOptions = LayoutOptions.FillAndExpand,
             };
 
-            var gridInput = new Grid()
+            var tileGrid = new Grid()
             {
                 Padding = new Thickness(0),
                 ColumnSpacing = 0,
             };
 
-            var backgroundColorInputBox = new BoxView()
+            var background = new BoxView()
             {
                 BackgroundColor = Color.White
             };
 
-            gridInput.Children.Add(backgroundColorInputBox);
+            tileGrid.Children.Add(background);
 
-            var assetsIcon = new Image()
+            var tileIcon = new Image()
             {
                 Margin = new Thickness(0, 0, 0, 0),
                 HorizontalOptions = LayoutOptions.EndAndExpand,
@@ -54,18 +54,18 @@ namespace TurnUp.Views.Company
                 VerticalOptions = LayoutOptions.Start,
                 WidthRequest = 90,
             };
-            gridInput.Children.Add(assetsIcon);
+            tileGrid.Children.Add(tileIcon);
 
             // This overlay sits above the white background and icon, and its converted colour and
             // opacity dim the tile when the treatment is not enabled.
-            var boxColorTile = new BoxView();
+            var overlay = new BoxView();
             // Binding on Label properties works here because both are inherited from
             // VisualElement, which BoxView shares.
-            boxColorTile.SetBinding(Label.BackgroundColorProperty, new Binding("isEnable", converter: (IValueConverter)FindResource("BoxColor")));
-            boxColorTile.SetBinding(Label.OpacityProperty, new Binding("isEnable", converter: (IValueConverter)FindResource("OpacityColor")));
-            gridInput.Children.Add(boxColorTile);
+            overlay.SetBinding(Label.BackgroundColorProperty, new Binding("isEnable", converter: (IValueConverter)FindResource("BoxColor")));
+            overlay.SetBinding(Label.OpacityProperty, new Binding("isEnable", converter: (IValueConverter)FindResource("OpacityColor")));
+            tileGrid.Children.Add(overlay);
 
-            var carPark = new Label()
+            var slotMarker = new Label()
             {
                 FontFamily = (string)FindResource("Manrope-Bold"),
                 FontSize = 40,
@@ -76,39 +76,39 @@ namespace TurnUp.Views.Company
             };
             // The asterisk only shows when a 24-hour slot exists, and uses the same enabled-state
             // text colour as the title.
-            carPark.SetBinding(Label.IsVisibleProperty, "is24hSlotexist");
-            carPark.SetBinding(Label.TextColorProperty, new Binding("isEnable", converter: (IValueConverter)FindResource("TileTextColor")));
+            slotMarker.SetBinding(Label.IsVisibleProperty, "is24hSlotexist");
+            slotMarker.SetBinding(Label.TextColorProperty, new Binding("isEnable", converter: (IValueConverter)FindResource("TileTextColor")));
 
-            gridInput.Children.Add(carPark);
+            tileGrid.Children.Add(slotMarker);
 
-            var titleAssets = new Label()
+            var titleLabel = new Label()
             {
                 FontFamily = (string)FindResource("Manrope-Bold"),
                 FontSize = 16,
                 HorizontalTextAlignment = TextAlignment.Center,
                 VerticalTextAlignment = TextAlignment.Center
             };
-            titleAssets.SetBinding(Label.TextProperty, "treatmentTitle");
-            titleAssets.SetBinding(Label.TextColorProperty, new Binding("isEnable", converter: (IValueConverter)FindResource("TileTextColor")));
-            gridInput.Children.Add(titleAssets);
+            titleLabel.SetBinding(Label.TextProperty, "treatmentTitle");
+            titleLabel.SetBinding(Label.TextColorProperty, new Binding("isEnable", converter: (IValueConverter)FindResource("TileTextColor")));
+            tileGrid.Children.Add(titleLabel);
 
-            var innerFrameInput = new Frame()
+            var tapFrame = new Frame()
             {
                 BackgroundColor = Color.Transparent,
                 HasShadow = false,
                 Padding = new Thickness(0),
             };
-            var innerInputGestureRecognizer = new TapGestureRecognizer();
-            innerInputGestureRecognizer.Tapped += Treatment_Tapped;
-            innerFrameInput.GestureRecognizers.Add(innerInputGestureRecognizer);
+            var tapGesture = new TapGestureRecognizer();
+            tapGesture.Tapped += Treatment_Tapped;
+            tapFrame.GestureRecognizers.Add(tapGesture);
 
             // The transparent frame is added last so it sits on top of every other child and
             // catches taps anywhere on the tile; added earlier, the label or image above it would
             // receive the touch instead.
-            gridInput.Children.Add(innerFrameInput);
+            tileGrid.Children.Add(tapFrame);
 
-            inputLayout.SetValue(ContentView.ContentProperty, gridInput);
-            mainStackLayout.Children.Add(inputLayout);
+            tileBorder.SetValue(ContentView.ContentProperty, tileGrid);
+            mainStackLayout.Children.Add(tileBorder);
 
             return mainStackLayout;
         }
