@@ -105,13 +105,13 @@ global::Xamarin.Forms.Internals.INameScope __scope = global::Xamarin.Forms.Inter
 if (__scope == null)
 __scope = new global::Xamarin.Forms.Internals.NameScope();
 global::Xamarin.Forms.Internals.NameScope.SetNameScope(__parent, __scope);
-__scope.RegisterName("MainScroll", (object)scrollView);
+__scope.RegisterName("MainScroll", scrollView);
 			if (scrollView.StyleId == null) scrollView.StyleId = "MainScroll";
-__scope.RegisterName("CompanyCategory", (object)label);
+__scope.RegisterName("CompanyCategory", label);
 			if (label.StyleId == null) label.StyleId = "CompanyCategory";
-__scope.RegisterName("CompanyLocation", (object)label2);
+__scope.RegisterName("CompanyLocation", label2);
 			if (label2.StyleId == null) label2.StyleId = "CompanyLocation";
-__scope.RegisterName("CompanyPhoneNo", (object)label3);
+__scope.RegisterName("CompanyPhoneNo", label3);
 			if (label3.StyleId == null) label3.StyleId = "CompanyPhoneNo";
 MainScroll = scrollView;
 CompanyCategory = label;
@@ -130,7 +130,7 @@ __parent.SetValue (global::Xamarin.Forms.NavigationPage.HasNavigationBarProperty
 __parent.Resources = __resources0;
 rootGrid.SetValue(global::Xamarin.Forms.VisualElement.BackgroundColorProperty, new global::Xamarin.Forms.Color(0.83921569585800171, 0.58431375026702881, 0.60784316062927246, 1.0));
 mainStack.SetValue(global::Xamarin.Forms.Layout.PaddingProperty, new global::Xamarin.Forms.Thickness(0));
-mainStack.SetValue(global::Xamarin.Forms.StackLayout.SpacingProperty, (double)0.0);
+mainStack.SetValue(global::Xamarin.Forms.StackLayout.SpacingProperty, 0.0);
 MarkupExtension.Key = "BackgroundColor";
 
 global::Xamarin.Forms.Xaml.StaticResourceExtension __valueproviderMarkupExtension = MarkupExtension;
@@ -162,7 +162,7 @@ scrollView.SetValue(global::Xamarin.Forms.Layout.PaddingProperty, new global::Xa
 scrollView.SetValue(global::Xamarin.Forms.VisualElement.BackgroundColorProperty, global::Xamarin.Forms.Color.Transparent);
 scrollStack.SetValue(global::Xamarin.Forms.Layout.PaddingProperty, new global::Xamarin.Forms.Thickness(0));
 scrollStack.SetValue(global::Xamarin.Forms.VisualElement.BackgroundColorProperty, global::Xamarin.Forms.Color.Transparent);
-scrollStack.SetValue(global::Xamarin.Forms.StackLayout.SpacingProperty, (double)0.0);
+scrollStack.SetValue(global::Xamarin.Forms.StackLayout.SpacingProperty, 0.0);
 image.SetValue(global::Xamarin.Forms.Image.AspectProperty, global::Xamarin.Forms.Aspect.AspectFill);
 image.SetValue(global::Xamarin.Forms.VisualElement.HeightRequestProperty, (double)250);
 image.SetValue(global::Xamarin.Forms.View.HorizontalOptionsProperty, global::Xamarin.Forms.LayoutOptions.FillAndExpand);
@@ -190,7 +190,7 @@ __serviceProviderMarkupExtension2.Add(typeof(global::Xamarin.Forms.Xaml.IXmlLine
 object __value2 = ((global::Xamarin.Forms.Xaml.IMarkupExtension)__valueproviderMarkupExtension2).ProvideValue(__serviceProviderMarkupExtension2);
 MainFilter.BackgroundColor = (global::Xamarin.Forms.Color) __value2;
 MainFilter.SetValue(global::Xamarin.Forms.View.HorizontalOptionsProperty, global::Xamarin.Forms.LayoutOptions.FillAndExpand);
-MainFilter.SetValue(global::Xamarin.Forms.VisualElement.OpacityProperty, (double)0.5);
+MainFilter.SetValue(global::Xamarin.Forms.VisualElement.OpacityProperty, 0.5);
 headerGrid.Children.Add(MainFilter);
 infoStack.SetValue(global::Xamarin.Forms.Layout.PaddingProperty, new global::Xamarin.Forms.Thickness(5, 5));
 infoStack.SetValue(global::Xamarin.Forms.VisualElement.BackgroundColorProperty, global::Xamarin.Forms.Color.Transparent);
