@@ -133,7 +133,6 @@ mainStack.SetValue(global::Xamarin.Forms.Layout.PaddingProperty, new global::Xam
 mainStack.SetValue(global::Xamarin.Forms.StackLayout.SpacingProperty, 0.0);
 MarkupExtension.Key = "BackgroundColor";
 
-global::Xamarin.Forms.Xaml.StaticResourceExtension __valueproviderMarkupExtension = MarkupExtension;
 global::Xamarin.Forms.Xaml.Internals.XamlServiceProvider __serviceProviderMarkupExtension = new global::Xamarin.Forms.Xaml.Internals.XamlServiceProvider();
 global::Xamarin.Forms.Xaml.Internals.SimpleValueTargetProvider __provideValueTargetMarkupExtension = new global::Xamarin.Forms.Xaml.Internals.SimpleValueTargetProvider(new object[] { refreshView, mainStack, rootGrid, __parent, }, global::Xamarin.Forms.RefreshView.RefreshColorProperty, __scope);
 __serviceProviderMarkupExtension.Add(typeof(global::Xamarin.Forms.Xaml.IProvideValueTarget), __provideValueTargetMarkupExtension);
@@ -150,7 +149,7 @@ __serviceProviderMarkupExtension.Add(typeof(global::Xamarin.Forms.Xaml.IXamlType
 { "switch", "clr-namespace:Syncfusion.XForms.Buttons;assembly=Syncfusion.Buttons.XForms" }
 }, System.Reflection.IntrospectionExtensions.GetTypeInfo(typeof(TurnUp.Views.Company.CompanyDetailPage)).Assembly));
 __serviceProviderMarkupExtension.Add(typeof(global::Xamarin.Forms.Xaml.IXmlLineInfoProvider), new global::Xamarin.Forms.Xaml.Internals.XmlLineInfoProvider(new global::Xamarin.Forms.Xaml.XmlLineInfo(21, 30)));
-object __value = ((global::Xamarin.Forms.Xaml.IMarkupExtension)__valueproviderMarkupExtension).ProvideValue(__serviceProviderMarkupExtension);
+object __value = ((global::Xamarin.Forms.Xaml.IMarkupExtension)MarkupExtension).ProvideValue(__serviceProviderMarkupExtension);
 refreshView.RefreshColor = (global::Xamarin.Forms.Color) __value;
 BindingExtension.Path = "IsRefreshing";
 global::Xamarin.Forms.BindingBase __binding = ((global::Xamarin.Forms.Xaml.IMarkupExtension<global::Xamarin.Forms.BindingBase>)BindingExtension).ProvideValue(null);
@@ -170,7 +169,6 @@ image.SetValue(global::Xamarin.Forms.Image.SourceProperty, new global::Xamarin.F
 headerGrid.Children.Add(image);
 MarkupExtension2.Key = "red";
 
-global::Xamarin.Forms.Xaml.StaticResourceExtension __valueproviderMarkupExtension2 = MarkupExtension2;
 global::Xamarin.Forms.Xaml.Internals.XamlServiceProvider __serviceProviderMarkupExtension2 = new global::Xamarin.Forms.Xaml.Internals.XamlServiceProvider();
 global::Xamarin.Forms.Xaml.Internals.SimpleValueTargetProvider __provideValueTargetMarkupExtension2 = new global::Xamarin.Forms.Xaml.Internals.SimpleValueTargetProvider(new object[] { MainFilter, headerGrid, scrollStack, scrollView, refreshView, mainStack, rootGrid, __parent, }, global::Xamarin.Forms.VisualElement.BackgroundColorProperty, __scope);
 __serviceProviderMarkupExtension2.Add(typeof(global::Xamarin.Forms.Xaml.IProvideValueTarget), __provideValueTargetMarkupExtension2);
@@ -187,7 +185,7 @@ __serviceProviderMarkupExtension2.Add(typeof(global::Xamarin.Forms.Xaml.IXamlTyp
 { "switch", "clr-namespace:Syncfusion.XForms.Buttons;assembly=Syncfusion.Buttons.XForms" }
 }, System.Reflection.IntrospectionExtensions.GetTypeInfo(typeof(TurnUp.Views.Company.CompanyDetailPage)).Assembly));
 __serviceProviderMarkupExtension2.Add(typeof(global::Xamarin.Forms.Xaml.IXmlLineInfoProvider), new global::Xamarin.Forms.Xaml.Internals.XmlLineInfoProvider(new global::Xamarin.Forms.Xaml.XmlLineInfo(26, 38)));
-object __value2 = ((global::Xamarin.Forms.Xaml.IMarkupExtension)__valueproviderMarkupExtension2).ProvideValue(__serviceProviderMarkupExtension2);
+object __value2 = ((global::Xamarin.Forms.Xaml.IMarkupExtension)MarkupExtension2).ProvideValue(__serviceProviderMarkupExtension2);
 MainFilter.BackgroundColor = (global::Xamarin.Forms.Color) __value2;
 MainFilter.SetValue(global::Xamarin.Forms.View.HorizontalOptionsProperty, global::Xamarin.Forms.LayoutOptions.FillAndExpand);
 MainFilter.SetValue(global::Xamarin.Forms.VisualElement.OpacityProperty, 0.5);
@@ -199,7 +197,6 @@ infoStack.SetValue(global::Xamarin.Forms.View.VerticalOptionsProperty, global::X
 CompanyName.SetValue(global::Xamarin.Forms.View.MarginProperty, new global::Xamarin.Forms.Thickness(0, 0, 0, 0));
 MarkupExtension3.Key = "Manrope-Bold";
 
-global::Xamarin.Forms.Xaml.StaticResourceExtension __valueproviderMarkupExtension3 = MarkupExtension3;
 global::Xamarin.Forms.Xaml.Internals.XamlServiceProvider __serviceProviderMarkupExtension3 = new global::Xamarin.Forms.Xaml.Internals.XamlServiceProvider();
 global::Xamarin.Forms.Xaml.Internals.SimpleValueTargetProvider __provideValueTargetMarkupExtension3 = new global::Xamarin.Forms.Xaml.Internals.SimpleValueTargetProvider(new object[] { CompanyName, infoStack, headerGrid, scrollStack, scrollView, refreshView, mainStack, rootGrid, __parent, }, global::Xamarin.Forms.Label.FontFamilyProperty, __scope);
 __serviceProviderMarkupExtension3.Add(typeof(global::Xamarin.Forms.Xaml.IProvideValueTarget), __provideValueTargetMarkupExtension3);
@@ -216,7 +213,7 @@ __serviceProviderMarkupExtension3.Add(typeof(global::Xamarin.Forms.Xaml.IXamlTyp
 { "switch", "clr-namespace:Syncfusion.XForms.Buttons;assembly=Syncfusion.Buttons.XForms" }
 }, System.Reflection.IntrospectionExtensions.GetTypeInfo(typeof(TurnUp.Views.Company.CompanyDetailPage)).Assembly));
 __serviceProviderMarkupExtension3.Add(typeof(global::Xamarin.Forms.Xaml.IXmlLineInfoProvider), new global::Xamarin.Forms.Xaml.Internals.XmlLineInfoProvider(new global::Xamarin.Forms.Xaml.XmlLineInfo(30, 40)));
-object __value3 = ((global::Xamarin.Forms.Xaml.IMarkupExtension)__valueproviderMarkupExtension3).ProvideValue(__serviceProviderMarkupExtension3);
+object __value3 = ((global::Xamarin.Forms.Xaml.IMarkupExtension)MarkupExtension3).ProvideValue(__serviceProviderMarkupExtension3);
 CompanyName.FontFamily = (string) __value3.PlatformValue();
 CompanyName.SetValue(global::Xamarin.Forms.Label.FontSizeProperty, new global::Xamarin.Forms.FontSizeConverter().ConvertFromInvariantString("20"));
 CompanyName.SetValue(global::Xamarin.Forms.View.HorizontalOptionsProperty, global::Xamarin.Forms.LayoutOptions.StartAndExpand);
@@ -237,7 +234,6 @@ categoryStack.SetValue(global::Xamarin.Forms.View.VerticalOptionsProperty, globa
 label.SetValue(global::Xamarin.Forms.VisualElement.BackgroundColorProperty, global::Xamarin.Forms.Color.Transparent);
 MarkupExtension4.Key = "Manrope-Bold";
 
-global::Xamarin.Forms.Xaml.StaticResourceExtension __valueproviderMarkupExtension4 = MarkupExtension4;
 global::Xamarin.Forms.Xaml.Internals.XamlServiceProvider __serviceProviderMarkupExtension4 = new global::Xamarin.Forms.Xaml.Internals.XamlServiceProvider();
 global::Xamarin.Forms.Xaml.Internals.SimpleValueTargetProvider __provideValueTargetMarkupExtension4 = new global::Xamarin.Forms.Xaml.Internals.SimpleValueTargetProvider(new object[] { label, categoryStack, infoStack, headerGrid, scrollStack, scrollView, refreshView, mainStack, rootGrid, __parent, }, global::Xamarin.Forms.Label.FontFamilyProperty, __scope);
 __serviceProviderMarkupExtension4.Add(typeof(global::Xamarin.Forms.Xaml.IProvideValueTarget), __provideValueTargetMarkupExtension4);
@@ -254,13 +250,12 @@ __serviceProviderMarkupExtension4.Add(typeof(global::Xamarin.Forms.Xaml.IXamlTyp
 { "switch", "clr-namespace:Syncfusion.XForms.Buttons;assembly=Syncfusion.Buttons.XForms" }
 }, System.Reflection.IntrospectionExtensions.GetTypeInfo(typeof(TurnUp.Views.Company.CompanyDetailPage)).Assembly));
 __serviceProviderMarkupExtension4.Add(typeof(global::Xamarin.Forms.Xaml.IXmlLineInfoProvider), new global::Xamarin.Forms.Xaml.Internals.XmlLineInfoProvider(new global::Xamarin.Forms.Xaml.XmlLineInfo(38, 44)));
-object __value4 = ((global::Xamarin.Forms.Xaml.IMarkupExtension)__valueproviderMarkupExtension4).ProvideValue(__serviceProviderMarkupExtension4);
+object __value4 = ((global::Xamarin.Forms.Xaml.IMarkupExtension)MarkupExtension4).ProvideValue(__serviceProviderMarkupExtension4);
 label.FontFamily = (string) __value4.PlatformValue();
 label.SetValue(global::Xamarin.Forms.Label.FontSizeProperty, new global::Xamarin.Forms.FontSizeConverter().ConvertFromInvariantString("16"));
 label.SetValue(global::Xamarin.Forms.Label.HorizontalTextAlignmentProperty, new global::Xamarin.Forms.TextAlignmentConverter().ConvertFromInvariantString("Center"));
 MarkupExtension5.Key = "CategoryNameConvert";
 
-global::Xamarin.Forms.Xaml.StaticResourceExtension __valueproviderMarkupExtension5 = MarkupExtension5;
 global::Xamarin.Forms.Xaml.Internals.XamlServiceProvider __serviceProviderMarkupExtension5 = new global::Xamarin.Forms.Xaml.Internals.XamlServiceProvider();
 global::Xamarin.Forms.Xaml.Internals.SimpleValueTargetProvider __provideValueTargetMarkupExtension5 = new global::Xamarin.Forms.Xaml.Internals.SimpleValueTargetProvider(new object[] { BindingExtension4, label, categoryStack, infoStack, headerGrid, scrollStack, scrollView, refreshView, mainStack, rootGrid, __parent, }, global::System.Reflection.RuntimeReflectionExtensions.GetRuntimeProperty(typeof(global::Xamarin.Forms.Xaml.BindingExtension), "Converter"), __scope);
 __serviceProviderMarkupExtension5.Add(typeof(global::Xamarin.Forms.Xaml.IProvideValueTarget), __provideValueTargetMarkupExtension5);
@@ -277,7 +272,7 @@ __serviceProviderMarkupExtension5.Add(typeof(global::Xamarin.Forms.Xaml.IXamlTyp
 { "switch", "clr-namespace:Syncfusion.XForms.Buttons;assembly=Syncfusion.Buttons.XForms" }
 }, System.Reflection.IntrospectionExtensions.GetTypeInfo(typeof(TurnUp.Views.Company.CompanyDetailPage)).Assembly));
 __serviceProviderMarkupExtension5.Add(typeof(global::Xamarin.Forms.Xaml.IXmlLineInfoProvider), new global::Xamarin.Forms.Xaml.Internals.XmlLineInfoProvider(new global::Xamarin.Forms.Xaml.XmlLineInfo(40, 44)));
-object __value5 = ((global::Xamarin.Forms.Xaml.IMarkupExtension)__valueproviderMarkupExtension5).ProvideValue(__serviceProviderMarkupExtension5);
+object __value5 = ((global::Xamarin.Forms.Xaml.IMarkupExtension)MarkupExtension5).ProvideValue(__serviceProviderMarkupExtension5);
 BindingExtension4.Converter = (global::Xamarin.Forms.IValueConverter) __value5;
 BindingExtension4.Path = "CompanyCategory";
 global::Xamarin.Forms.BindingBase __binding4 = ((global::Xamarin.Forms.Xaml.IMarkupExtension<global::Xamarin.Forms.BindingBase>)BindingExtension4).ProvideValue(null);
@@ -300,7 +295,6 @@ image2.SetValue(global::Xamarin.Forms.VisualElement.WidthRequestProperty, (doubl
 locationStack.Children.Add(image2);
 MarkupExtension6.Key = "Manrope-Bold";
 
-global::Xamarin.Forms.Xaml.StaticResourceExtension __valueproviderMarkupExtension6 = MarkupExtension6;
 global::Xamarin.Forms.Xaml.Internals.XamlServiceProvider __serviceProviderMarkupExtension6 = new global::Xamarin.Forms.Xaml.Internals.XamlServiceProvider();
 global::Xamarin.Forms.Xaml.Internals.SimpleValueTargetProvider __provideValueTargetMarkupExtension6 = new global::Xamarin.Forms.Xaml.Internals.SimpleValueTargetProvider(new object[] { label2, locationStack, infoStack, headerGrid, scrollStack, scrollView, refreshView, mainStack, rootGrid, __parent, }, global::Xamarin.Forms.Label.FontFamilyProperty, __scope);
 __serviceProviderMarkupExtension6.Add(typeof(global::Xamarin.Forms.Xaml.IProvideValueTarget), __provideValueTargetMarkupExtension6);
@@ -317,7 +311,7 @@ __serviceProviderMarkupExtension6.Add(typeof(global::Xamarin.Forms.Xaml.IXamlTyp
 { "switch", "clr-namespace:Syncfusion.XForms.Buttons;assembly=Syncfusion.Buttons.XForms" }
 }, System.Reflection.IntrospectionExtensions.GetTypeInfo(typeof(TurnUp.Views.Company.CompanyDetailPage)).Assembly));
 __serviceProviderMarkupExtension6.Add(typeof(global::Xamarin.Forms.Xaml.IXmlLineInfoProvider), new global::Xamarin.Forms.Xaml.Internals.XmlLineInfoProvider(new global::Xamarin.Forms.Xaml.XmlLineInfo(49, 44)));
-object __value6 = ((global::Xamarin.Forms.Xaml.IMarkupExtension)__valueproviderMarkupExtension6).ProvideValue(__serviceProviderMarkupExtension6);
+object __value6 = ((global::Xamarin.Forms.Xaml.IMarkupExtension)MarkupExtension6).ProvideValue(__serviceProviderMarkupExtension6);
 label2.FontFamily = (string) __value6.PlatformValue();
 label2.SetValue(global::Xamarin.Forms.Label.FontSizeProperty, new global::Xamarin.Forms.FontSizeConverter().ConvertFromInvariantString("14"));
 label2.SetValue(global::Xamarin.Forms.Label.HorizontalTextAlignmentProperty, new global::Xamarin.Forms.TextAlignmentConverter().ConvertFromInvariantString("Center"));
@@ -342,7 +336,6 @@ image3.SetValue(global::Xamarin.Forms.VisualElement.WidthRequestProperty, (doubl
 phoneStack.Children.Add(image3);
 MarkupExtension7.Key = "Manrope-Bold";
 
-global::Xamarin.Forms.Xaml.StaticResourceExtension __valueproviderMarkupExtension7 = MarkupExtension7;
 global::Xamarin.Forms.Xaml.Internals.XamlServiceProvider __serviceProviderMarkupExtension7 = new global::Xamarin.Forms.Xaml.Internals.XamlServiceProvider();
 global::Xamarin.Forms.Xaml.Internals.SimpleValueTargetProvider __provideValueTargetMarkupExtension7 = new global::Xamarin.Forms.Xaml.Internals.SimpleValueTargetProvider(new object[] { label3, phoneStack, infoStack, headerGrid, scrollStack, scrollView, refreshView, mainStack, rootGrid, __parent, }, global::Xamarin.Forms.Label.FontFamilyProperty, __scope);
 __serviceProviderMarkupExtension7.Add(typeof(global::Xamarin.Forms.Xaml.IProvideValueTarget), __provideValueTargetMarkupExtension7);
@@ -359,7 +352,7 @@ __serviceProviderMarkupExtension7.Add(typeof(global::Xamarin.Forms.Xaml.IXamlTyp
 { "switch", "clr-namespace:Syncfusion.XForms.Buttons;assembly=Syncfusion.Buttons.XForms" }
 }, System.Reflection.IntrospectionExtensions.GetTypeInfo(typeof(TurnUp.Views.Company.CompanyDetailPage)).Assembly));
 __serviceProviderMarkupExtension7.Add(typeof(global::Xamarin.Forms.Xaml.IXmlLineInfoProvider), new global::Xamarin.Forms.Xaml.Internals.XmlLineInfoProvider(new global::Xamarin.Forms.Xaml.XmlLineInfo(60, 44)));
-object __value7 = ((global::Xamarin.Forms.Xaml.IMarkupExtension)__valueproviderMarkupExtension7).ProvideValue(__serviceProviderMarkupExtension7);
+object __value7 = ((global::Xamarin.Forms.Xaml.IMarkupExtension)MarkupExtension7).ProvideValue(__serviceProviderMarkupExtension7);
 label3.FontFamily = (string) __value7.PlatformValue();
 label3.SetValue(global::Xamarin.Forms.Label.FontSizeProperty, new global::Xamarin.Forms.FontSizeConverter().ConvertFromInvariantString("14"));
 label3.SetValue(global::Xamarin.Forms.Label.HorizontalTextAlignmentProperty, new global::Xamarin.Forms.TextAlignmentConverter().ConvertFromInvariantString("Center"));
@@ -392,7 +385,6 @@ imageButton.SetValue(global::Xamarin.Forms.ImageButton.SourceProperty, new globa
 backStack.Children.Add(imageButton);
 MarkupExtension8.Key = "Manrope-Bold";
 
-global::Xamarin.Forms.Xaml.StaticResourceExtension __valueproviderMarkupExtension8 = MarkupExtension8;
 global::Xamarin.Forms.Xaml.Internals.XamlServiceProvider __serviceProviderMarkupExtension8 = new global::Xamarin.Forms.Xaml.Internals.XamlServiceProvider();
 global::Xamarin.Forms.Xaml.Internals.SimpleValueTargetProvider __provideValueTargetMarkupExtension8 = new global::Xamarin.Forms.Xaml.Internals.SimpleValueTargetProvider(new object[] { label4, backStack, headerGrid, scrollStack, scrollView, refreshView, mainStack, rootGrid, __parent, }, global::Xamarin.Forms.Label.FontFamilyProperty, __scope);
 __serviceProviderMarkupExtension8.Add(typeof(global::Xamarin.Forms.Xaml.IProvideValueTarget), __provideValueTargetMarkupExtension8);
@@ -409,13 +401,12 @@ __serviceProviderMarkupExtension8.Add(typeof(global::Xamarin.Forms.Xaml.IXamlTyp
 { "switch", "clr-namespace:Syncfusion.XForms.Buttons;assembly=Syncfusion.Buttons.XForms" }
 }, System.Reflection.IntrospectionExtensions.GetTypeInfo(typeof(TurnUp.Views.Company.CompanyDetailPage)).Assembly));
 __serviceProviderMarkupExtension8.Add(typeof(global::Xamarin.Forms.Xaml.IXmlLineInfoProvider), new global::Xamarin.Forms.Xaml.Internals.XmlLineInfoProvider(new global::Xamarin.Forms.Xaml.XmlLineInfo(76, 40)));
-object __value8 = ((global::Xamarin.Forms.Xaml.IMarkupExtension)__valueproviderMarkupExtension8).ProvideValue(__serviceProviderMarkupExtension8);
+object __value8 = ((global::Xamarin.Forms.Xaml.IMarkupExtension)MarkupExtension8).ProvideValue(__serviceProviderMarkupExtension8);
 label4.FontFamily = (string) __value8.PlatformValue();
 label4.SetValue(global::Xamarin.Forms.Label.FontSizeProperty, new global::Xamarin.Forms.FontSizeConverter().ConvertFromInvariantString("14"));
 label4.SetValue(global::Xamarin.Forms.Label.HorizontalTextAlignmentProperty, new global::Xamarin.Forms.TextAlignmentConverter().ConvertFromInvariantString("Center"));
 translateExtension.Text = "BackButton";
 
-global::TurnUp.Helpers.TranslateExtension __valueTranslateExtension = translateExtension;
 global::Xamarin.Forms.Xaml.Internals.XamlServiceProvider __serviceTranslateExtension = new global::Xamarin.Forms.Xaml.Internals.XamlServiceProvider();
 global::Xamarin.Forms.Xaml.Internals.SimpleValueTargetProvider __provideValueTargetTranslateExtension = new global::Xamarin.Forms.Xaml.Internals.SimpleValueTargetProvider(new object[] { label4, backStack, headerGrid, scrollStack, scrollView, refreshView, mainStack, rootGrid, __parent, }, global::Xamarin.Forms.Label.TextProperty, __scope);
 __serviceTranslateExtension.Add(typeof(global::Xamarin.Forms.Xaml.IProvideValueTarget), __provideValueTargetTranslateExtension);
@@ -432,7 +423,7 @@ __serviceTranslateExtension.Add(typeof(global::Xamarin.Forms.Xaml.IXamlTypeResol
 { "switch", "clr-namespace:Syncfusion.XForms.Buttons;assembly=Syncfusion.Buttons.XForms" }
 }, System.Reflection.IntrospectionExtensions.GetTypeInfo(typeof(TurnUp.Views.Company.CompanyDetailPage)).Assembly));
 __serviceTranslateExtension.Add(typeof(global::Xamarin.Forms.Xaml.IXmlLineInfoProvider), new global::Xamarin.Forms.Xaml.Internals.XmlLineInfoProvider(new global::Xamarin.Forms.Xaml.XmlLineInfo(78, 40)));
-global::Xamarin.Forms.BindingBase __binding9 = ((global::Xamarin.Forms.Xaml.IMarkupExtension<global::Xamarin.Forms.BindingBase>)__valueTranslateExtension).ProvideValue(__serviceTranslateExtension);
+global::Xamarin.Forms.BindingBase __binding9 = ((global::Xamarin.Forms.Xaml.IMarkupExtension<global::Xamarin.Forms.BindingBase>)translateExtension).ProvideValue(__serviceTranslateExtension);
 label4.SetBinding(global::Xamarin.Forms.Label.TextProperty, __binding9);
 label4.SetValue(global::Xamarin.Forms.Label.TextColorProperty, global::Xamarin.Forms.Color.White);
 label4.SetValue(global::Xamarin.Forms.Label.VerticalTextAlignmentProperty, new global::Xamarin.Forms.TextAlignmentConverter().ConvertFromInvariantString("Center"));
@@ -482,8 +473,7 @@ global::Xamarin.Forms.BindingBase __binding12 = ((global::Xamarin.Forms.Xaml.IMa
 evenTreatmentStack.SetBinding(global::Xamarin.Forms.BindableLayout.ItemsSourceProperty, __binding12);
 evenTreatmentStack.SetValue(global::Xamarin.Forms.View.HorizontalOptionsProperty, global::Xamarin.Forms.LayoutOptions.FillAndExpand);
 evenTreatmentStack.SetValue(global::Xamarin.Forms.StackLayout.SpacingProperty, (double)0);
-global::Xamarin.Forms.DataTemplate __template = evenTemplate;
-((global::Xamarin.Forms.Internals.IDataTemplate)__template).LoadTemplate = __parent.LoadDataTemplate;
+((global::Xamarin.Forms.Internals.IDataTemplate)evenTemplate).LoadTemplate = __parent.LoadDataTemplate;
 evenTreatmentStack.SetValue(global::Xamarin.Forms.BindableLayout.ItemTemplateProperty, evenTemplate);
 treatmentGrid.Children.Add(evenTreatmentStack);
 oddTreatmentStack.SetValue(global::Xamarin.Forms.Grid.ColumnProperty, 1);
@@ -494,8 +484,7 @@ global::Xamarin.Forms.BindingBase __binding13 = ((global::Xamarin.Forms.Xaml.IMa
 oddTreatmentStack.SetBinding(global::Xamarin.Forms.BindableLayout.ItemsSourceProperty, __binding13);
 oddTreatmentStack.SetValue(global::Xamarin.Forms.View.HorizontalOptionsProperty, global::Xamarin.Forms.LayoutOptions.FillAndExpand);
 oddTreatmentStack.SetValue(global::Xamarin.Forms.StackLayout.SpacingProperty, (double)0);
-global::Xamarin.Forms.DataTemplate __template2 = oddTemplate;
-((global::Xamarin.Forms.Internals.IDataTemplate)__template2).LoadTemplate = ((global::Xamarin.Forms.Internals.IDataTemplate)__parent.CreateTreatmentTemplate()).LoadTemplate;
+((global::Xamarin.Forms.Internals.IDataTemplate)oddTemplate).LoadTemplate = ((global::Xamarin.Forms.Internals.IDataTemplate)__parent.CreateTreatmentTemplate()).LoadTemplate;
 oddTreatmentStack.SetValue(global::Xamarin.Forms.BindableLayout.ItemTemplateProperty, oddTemplate);
 treatmentGrid.Children.Add(oddTreatmentStack);
 scrollStack.Children.Add(treatmentGrid);
