@@ -149,14 +149,11 @@ __serviceProviderMarkupExtension.Add(typeof(global::Xamarin.Forms.Xaml.IXamlType
 { "switch", "clr-namespace:Syncfusion.XForms.Buttons;assembly=Syncfusion.Buttons.XForms" }
 }, System.Reflection.IntrospectionExtensions.GetTypeInfo(typeof(TurnUp.Views.Company.CompanyDetailPage)).Assembly));
 __serviceProviderMarkupExtension.Add(typeof(global::Xamarin.Forms.Xaml.IXmlLineInfoProvider), new global::Xamarin.Forms.Xaml.Internals.XmlLineInfoProvider(new global::Xamarin.Forms.Xaml.XmlLineInfo(21, 30)));
-object __value = ((global::Xamarin.Forms.Xaml.IMarkupExtension)MarkupExtension).ProvideValue(__serviceProviderMarkupExtension);
-refreshView.RefreshColor = (global::Xamarin.Forms.Color) __value;
+refreshView.RefreshColor = (global::Xamarin.Forms.Color)((global::Xamarin.Forms.Xaml.IMarkupExtension)MarkupExtension).ProvideValue(__serviceProviderMarkupExtension);
 BindingExtension.Path = "IsRefreshing";
-global::Xamarin.Forms.BindingBase __binding = ((global::Xamarin.Forms.Xaml.IMarkupExtension<global::Xamarin.Forms.BindingBase>)BindingExtension).ProvideValue(null);
-refreshView.SetBinding(global::Xamarin.Forms.RefreshView.IsRefreshingProperty, __binding);
+refreshView.SetBinding(global::Xamarin.Forms.RefreshView.IsRefreshingProperty, ((global::Xamarin.Forms.Xaml.IMarkupExtension<global::Xamarin.Forms.BindingBase>)BindingExtension).ProvideValue(null));
 BindingExtension2.Path = "RefreshTilesCommand";
-global::Xamarin.Forms.BindingBase __binding2 = ((global::Xamarin.Forms.Xaml.IMarkupExtension<global::Xamarin.Forms.BindingBase>)BindingExtension2).ProvideValue(null);
-refreshView.SetBinding(global::Xamarin.Forms.RefreshView.CommandProperty, __binding2);
+refreshView.SetBinding(global::Xamarin.Forms.RefreshView.CommandProperty, ((global::Xamarin.Forms.Xaml.IMarkupExtension<global::Xamarin.Forms.BindingBase>)BindingExtension2).ProvideValue(null));
 scrollView.SetValue(global::Xamarin.Forms.Layout.PaddingProperty, new global::Xamarin.Forms.Thickness(0));
 scrollView.SetValue(global::Xamarin.Forms.VisualElement.BackgroundColorProperty, global::Xamarin.Forms.Color.Transparent);
 scrollStack.SetValue(global::Xamarin.Forms.Layout.PaddingProperty, new global::Xamarin.Forms.Thickness(0));
@@ -185,8 +182,7 @@ __serviceProviderMarkupExtension2.Add(typeof(global::Xamarin.Forms.Xaml.IXamlTyp
 { "switch", "clr-namespace:Syncfusion.XForms.Buttons;assembly=Syncfusion.Buttons.XForms" }
 }, System.Reflection.IntrospectionExtensions.GetTypeInfo(typeof(TurnUp.Views.Company.CompanyDetailPage)).Assembly));
 __serviceProviderMarkupExtension2.Add(typeof(global::Xamarin.Forms.Xaml.IXmlLineInfoProvider), new global::Xamarin.Forms.Xaml.Internals.XmlLineInfoProvider(new global::Xamarin.Forms.Xaml.XmlLineInfo(26, 38)));
-object __value2 = ((global::Xamarin.Forms.Xaml.IMarkupExtension)MarkupExtension2).ProvideValue(__serviceProviderMarkupExtension2);
-MainFilter.BackgroundColor = (global::Xamarin.Forms.Color) __value2;
+MainFilter.BackgroundColor = (global::Xamarin.Forms.Color)((global::Xamarin.Forms.Xaml.IMarkupExtension)MarkupExtension2).ProvideValue(__serviceProviderMarkupExtension2);
 MainFilter.SetValue(global::Xamarin.Forms.View.HorizontalOptionsProperty, global::Xamarin.Forms.LayoutOptions.FillAndExpand);
 MainFilter.SetValue(global::Xamarin.Forms.VisualElement.OpacityProperty, 0.5);
 headerGrid.Children.Add(MainFilter);
@@ -213,14 +209,12 @@ __serviceProviderMarkupExtension3.Add(typeof(global::Xamarin.Forms.Xaml.IXamlTyp
 { "switch", "clr-namespace:Syncfusion.XForms.Buttons;assembly=Syncfusion.Buttons.XForms" }
 }, System.Reflection.IntrospectionExtensions.GetTypeInfo(typeof(TurnUp.Views.Company.CompanyDetailPage)).Assembly));
 __serviceProviderMarkupExtension3.Add(typeof(global::Xamarin.Forms.Xaml.IXmlLineInfoProvider), new global::Xamarin.Forms.Xaml.Internals.XmlLineInfoProvider(new global::Xamarin.Forms.Xaml.XmlLineInfo(30, 40)));
-object __value3 = ((global::Xamarin.Forms.Xaml.IMarkupExtension)MarkupExtension3).ProvideValue(__serviceProviderMarkupExtension3);
-CompanyName.FontFamily = (string) __value3.PlatformValue();
+CompanyName.FontFamily = (string)((global::Xamarin.Forms.Xaml.IMarkupExtension)MarkupExtension3).ProvideValue(__serviceProviderMarkupExtension3).PlatformValue();
 CompanyName.SetValue(global::Xamarin.Forms.Label.FontSizeProperty, new global::Xamarin.Forms.FontSizeConverter().ConvertFromInvariantString("20"));
 CompanyName.SetValue(global::Xamarin.Forms.View.HorizontalOptionsProperty, global::Xamarin.Forms.LayoutOptions.StartAndExpand);
 CompanyName.SetValue(global::Xamarin.Forms.Label.HorizontalTextAlignmentProperty, new global::Xamarin.Forms.TextAlignmentConverter().ConvertFromInvariantString("Start"));
 BindingExtension3.Path = "CompanyName";
-global::Xamarin.Forms.BindingBase __binding3 = ((global::Xamarin.Forms.Xaml.IMarkupExtension<global::Xamarin.Forms.BindingBase>)BindingExtension3).ProvideValue(null);
-CompanyName.SetBinding(global::Xamarin.Forms.Label.TextProperty, __binding3);
+CompanyName.SetBinding(global::Xamarin.Forms.Label.TextProperty, ((global::Xamarin.Forms.Xaml.IMarkupExtension<global::Xamarin.Forms.BindingBase>)BindingExtension3).ProvideValue(null));
 CompanyName.SetValue(global::Xamarin.Forms.Label.TextColorProperty, global::Xamarin.Forms.Color.White);
 CompanyName.SetValue(global::Xamarin.Forms.Label.VerticalTextAlignmentProperty, new global::Xamarin.Forms.TextAlignmentConverter().ConvertFromInvariantString("Center"));
 infoStack.Children.Add(CompanyName);
@@ -250,8 +244,7 @@ __serviceProviderMarkupExtension4.Add(typeof(global::Xamarin.Forms.Xaml.IXamlTyp
 { "switch", "clr-namespace:Syncfusion.XForms.Buttons;assembly=Syncfusion.Buttons.XForms" }
 }, System.Reflection.IntrospectionExtensions.GetTypeInfo(typeof(TurnUp.Views.Company.CompanyDetailPage)).Assembly));
 __serviceProviderMarkupExtension4.Add(typeof(global::Xamarin.Forms.Xaml.IXmlLineInfoProvider), new global::Xamarin.Forms.Xaml.Internals.XmlLineInfoProvider(new global::Xamarin.Forms.Xaml.XmlLineInfo(38, 44)));
-object __value4 = ((global::Xamarin.Forms.Xaml.IMarkupExtension)MarkupExtension4).ProvideValue(__serviceProviderMarkupExtension4);
-categoryLabel.FontFamily = (string) __value4.PlatformValue();
+categoryLabel.FontFamily = (string)((global::Xamarin.Forms.Xaml.IMarkupExtension)MarkupExtension4).ProvideValue(__serviceProviderMarkupExtension4).PlatformValue();
 categoryLabel.SetValue(global::Xamarin.Forms.Label.FontSizeProperty, new global::Xamarin.Forms.FontSizeConverter().ConvertFromInvariantString("16"));
 categoryLabel.SetValue(global::Xamarin.Forms.Label.HorizontalTextAlignmentProperty, new global::Xamarin.Forms.TextAlignmentConverter().ConvertFromInvariantString("Center"));
 MarkupExtension5.Key = "CategoryNameConvert";
@@ -272,11 +265,9 @@ __serviceProviderMarkupExtension5.Add(typeof(global::Xamarin.Forms.Xaml.IXamlTyp
 { "switch", "clr-namespace:Syncfusion.XForms.Buttons;assembly=Syncfusion.Buttons.XForms" }
 }, System.Reflection.IntrospectionExtensions.GetTypeInfo(typeof(TurnUp.Views.Company.CompanyDetailPage)).Assembly));
 __serviceProviderMarkupExtension5.Add(typeof(global::Xamarin.Forms.Xaml.IXmlLineInfoProvider), new global::Xamarin.Forms.Xaml.Internals.XmlLineInfoProvider(new global::Xamarin.Forms.Xaml.XmlLineInfo(40, 44)));
-object __value5 = ((global::Xamarin.Forms.Xaml.IMarkupExtension)MarkupExtension5).ProvideValue(__serviceProviderMarkupExtension5);
-BindingExtension4.Converter = (global::Xamarin.Forms.IValueConverter) __value5;
+BindingExtension4.Converter = (global::Xamarin.Forms.IValueConverter)((global::Xamarin.Forms.Xaml.IMarkupExtension)MarkupExtension5).ProvideValue(__serviceProviderMarkupExtension5);
 BindingExtension4.Path = "CompanyCategory";
-global::Xamarin.Forms.BindingBase __binding4 = ((global::Xamarin.Forms.Xaml.IMarkupExtension<global::Xamarin.Forms.BindingBase>)BindingExtension4).ProvideValue(null);
-categoryLabel.SetBinding(global::Xamarin.Forms.Label.TextProperty, __binding4);
+categoryLabel.SetBinding(global::Xamarin.Forms.Label.TextProperty, ((global::Xamarin.Forms.Xaml.IMarkupExtension<global::Xamarin.Forms.BindingBase>)BindingExtension4).ProvideValue(null));
 categoryLabel.SetValue(global::Xamarin.Forms.Label.TextColorProperty, global::Xamarin.Forms.Color.White);
 categoryLabel.SetValue(global::Xamarin.Forms.Label.VerticalTextAlignmentProperty, new global::Xamarin.Forms.TextAlignmentConverter().ConvertFromInvariantString("Center"));
 categoryStack.Children.Add(categoryLabel);
@@ -311,13 +302,11 @@ __serviceProviderMarkupExtension6.Add(typeof(global::Xamarin.Forms.Xaml.IXamlTyp
 { "switch", "clr-namespace:Syncfusion.XForms.Buttons;assembly=Syncfusion.Buttons.XForms" }
 }, System.Reflection.IntrospectionExtensions.GetTypeInfo(typeof(TurnUp.Views.Company.CompanyDetailPage)).Assembly));
 __serviceProviderMarkupExtension6.Add(typeof(global::Xamarin.Forms.Xaml.IXmlLineInfoProvider), new global::Xamarin.Forms.Xaml.Internals.XmlLineInfoProvider(new global::Xamarin.Forms.Xaml.XmlLineInfo(49, 44)));
-object __value6 = ((global::Xamarin.Forms.Xaml.IMarkupExtension)MarkupExtension6).ProvideValue(__serviceProviderMarkupExtension6);
-locationLabel.FontFamily = (string) __value6.PlatformValue();
+locationLabel.FontFamily = (string)((global::Xamarin.Forms.Xaml.IMarkupExtension)MarkupExtension6).ProvideValue(__serviceProviderMarkupExtension6).PlatformValue();
 locationLabel.SetValue(global::Xamarin.Forms.Label.FontSizeProperty, new global::Xamarin.Forms.FontSizeConverter().ConvertFromInvariantString("14"));
 locationLabel.SetValue(global::Xamarin.Forms.Label.HorizontalTextAlignmentProperty, new global::Xamarin.Forms.TextAlignmentConverter().ConvertFromInvariantString("Center"));
 BindingExtension5.Path = "CompanyLocation";
-global::Xamarin.Forms.BindingBase __binding5 = ((global::Xamarin.Forms.Xaml.IMarkupExtension<global::Xamarin.Forms.BindingBase>)BindingExtension5).ProvideValue(null);
-locationLabel.SetBinding(global::Xamarin.Forms.Label.TextProperty, __binding5);
+locationLabel.SetBinding(global::Xamarin.Forms.Label.TextProperty, ((global::Xamarin.Forms.Xaml.IMarkupExtension<global::Xamarin.Forms.BindingBase>)BindingExtension5).ProvideValue(null));
 locationLabel.SetValue(global::Xamarin.Forms.Label.TextColorProperty, global::Xamarin.Forms.Color.White);
 locationLabel.SetValue(global::Xamarin.Forms.Label.VerticalTextAlignmentProperty, new global::Xamarin.Forms.TextAlignmentConverter().ConvertFromInvariantString("Center"));
 locationStack.Children.Add(locationLabel);
@@ -352,13 +341,11 @@ __serviceProviderMarkupExtension7.Add(typeof(global::Xamarin.Forms.Xaml.IXamlTyp
 { "switch", "clr-namespace:Syncfusion.XForms.Buttons;assembly=Syncfusion.Buttons.XForms" }
 }, System.Reflection.IntrospectionExtensions.GetTypeInfo(typeof(TurnUp.Views.Company.CompanyDetailPage)).Assembly));
 __serviceProviderMarkupExtension7.Add(typeof(global::Xamarin.Forms.Xaml.IXmlLineInfoProvider), new global::Xamarin.Forms.Xaml.Internals.XmlLineInfoProvider(new global::Xamarin.Forms.Xaml.XmlLineInfo(60, 44)));
-object __value7 = ((global::Xamarin.Forms.Xaml.IMarkupExtension)MarkupExtension7).ProvideValue(__serviceProviderMarkupExtension7);
-phoneLabel.FontFamily = (string) __value7.PlatformValue();
+phoneLabel.FontFamily = (string)((global::Xamarin.Forms.Xaml.IMarkupExtension)MarkupExtension7).ProvideValue(__serviceProviderMarkupExtension7).PlatformValue();
 phoneLabel.SetValue(global::Xamarin.Forms.Label.FontSizeProperty, new global::Xamarin.Forms.FontSizeConverter().ConvertFromInvariantString("14"));
 phoneLabel.SetValue(global::Xamarin.Forms.Label.HorizontalTextAlignmentProperty, new global::Xamarin.Forms.TextAlignmentConverter().ConvertFromInvariantString("Center"));
 BindingExtension6.Path = "CompanyPhone";
-global::Xamarin.Forms.BindingBase __binding6 = ((global::Xamarin.Forms.Xaml.IMarkupExtension<global::Xamarin.Forms.BindingBase>)BindingExtension6).ProvideValue(null);
-phoneLabel.SetBinding(global::Xamarin.Forms.Label.TextProperty, __binding6);
+phoneLabel.SetBinding(global::Xamarin.Forms.Label.TextProperty, ((global::Xamarin.Forms.Xaml.IMarkupExtension<global::Xamarin.Forms.BindingBase>)BindingExtension6).ProvideValue(null));
 phoneLabel.SetValue(global::Xamarin.Forms.Label.TextColorProperty, global::Xamarin.Forms.Color.White);
 phoneLabel.SetValue(global::Xamarin.Forms.Label.VerticalTextAlignmentProperty, new global::Xamarin.Forms.TextAlignmentConverter().ConvertFromInvariantString("Center"));
 phoneStack.Children.Add(phoneLabel);
@@ -372,14 +359,12 @@ backStack.SetValue(global::Xamarin.Forms.StackLayout.OrientationProperty, global
 backStack.SetValue(global::Xamarin.Forms.StackLayout.SpacingProperty, (double)3);
 backStack.SetValue(global::Xamarin.Forms.View.VerticalOptionsProperty, global::Xamarin.Forms.LayoutOptions.Start);
 BindingExtension7.Path = "GoBackCommand";
-global::Xamarin.Forms.BindingBase __binding7 = ((global::Xamarin.Forms.Xaml.IMarkupExtension<global::Xamarin.Forms.BindingBase>)BindingExtension7).ProvideValue(null);
-			backTap.SetBinding (global::Xamarin.Forms.TapGestureRecognizer.CommandProperty, __binding7);
+			backTap.SetBinding (global::Xamarin.Forms.TapGestureRecognizer.CommandProperty, ((global::Xamarin.Forms.Xaml.IMarkupExtension<global::Xamarin.Forms.BindingBase>)BindingExtension7).ProvideValue(null));
 			backStack.GestureRecognizers.Add(backTap);
 backButton.SetValue(global::Xamarin.Forms.ImageButton.AspectProperty, global::Xamarin.Forms.Aspect.AspectFit);
 backButton.SetValue(global::Xamarin.Forms.VisualElement.BackgroundColorProperty, global::Xamarin.Forms.Color.Transparent);
 BindingExtension8.Path = "GoBackCommand";
-global::Xamarin.Forms.BindingBase __binding8 = ((global::Xamarin.Forms.Xaml.IMarkupExtension<global::Xamarin.Forms.BindingBase>)BindingExtension8).ProvideValue(null);
-backButton.SetBinding(global::Xamarin.Forms.ImageButton.CommandProperty, __binding8);
+backButton.SetBinding(global::Xamarin.Forms.ImageButton.CommandProperty, ((global::Xamarin.Forms.Xaml.IMarkupExtension<global::Xamarin.Forms.BindingBase>)BindingExtension8).ProvideValue(null));
 backButton.SetValue(global::Xamarin.Forms.VisualElement.HeightRequestProperty, (double)20);
 backButton.SetValue(global::Xamarin.Forms.ImageButton.SourceProperty, new global::Xamarin.Forms.ImageSourceConverter().ConvertFromInvariantString("backbtn2.png"));
 backStack.Children.Add(backButton);
@@ -401,8 +386,7 @@ __serviceProviderMarkupExtension8.Add(typeof(global::Xamarin.Forms.Xaml.IXamlTyp
 { "switch", "clr-namespace:Syncfusion.XForms.Buttons;assembly=Syncfusion.Buttons.XForms" }
 }, System.Reflection.IntrospectionExtensions.GetTypeInfo(typeof(TurnUp.Views.Company.CompanyDetailPage)).Assembly));
 __serviceProviderMarkupExtension8.Add(typeof(global::Xamarin.Forms.Xaml.IXmlLineInfoProvider), new global::Xamarin.Forms.Xaml.Internals.XmlLineInfoProvider(new global::Xamarin.Forms.Xaml.XmlLineInfo(76, 40)));
-object __value8 = ((global::Xamarin.Forms.Xaml.IMarkupExtension)MarkupExtension8).ProvideValue(__serviceProviderMarkupExtension8);
-backLabel.FontFamily = (string) __value8.PlatformValue();
+backLabel.FontFamily = (string)((global::Xamarin.Forms.Xaml.IMarkupExtension)MarkupExtension8).ProvideValue(__serviceProviderMarkupExtension8).PlatformValue();
 backLabel.SetValue(global::Xamarin.Forms.Label.FontSizeProperty, new global::Xamarin.Forms.FontSizeConverter().ConvertFromInvariantString("14"));
 backLabel.SetValue(global::Xamarin.Forms.Label.HorizontalTextAlignmentProperty, new global::Xamarin.Forms.TextAlignmentConverter().ConvertFromInvariantString("Center"));
 translateExtension.Text = "BackButton";
@@ -423,8 +407,7 @@ __serviceTranslateExtension.Add(typeof(global::Xamarin.Forms.Xaml.IXamlTypeResol
 { "switch", "clr-namespace:Syncfusion.XForms.Buttons;assembly=Syncfusion.Buttons.XForms" }
 }, System.Reflection.IntrospectionExtensions.GetTypeInfo(typeof(TurnUp.Views.Company.CompanyDetailPage)).Assembly));
 __serviceTranslateExtension.Add(typeof(global::Xamarin.Forms.Xaml.IXmlLineInfoProvider), new global::Xamarin.Forms.Xaml.Internals.XmlLineInfoProvider(new global::Xamarin.Forms.Xaml.XmlLineInfo(78, 40)));
-global::Xamarin.Forms.BindingBase __binding9 = ((global::Xamarin.Forms.Xaml.IMarkupExtension<global::Xamarin.Forms.BindingBase>)translateExtension).ProvideValue(__serviceTranslateExtension);
-backLabel.SetBinding(global::Xamarin.Forms.Label.TextProperty, __binding9);
+backLabel.SetBinding(global::Xamarin.Forms.Label.TextProperty, ((global::Xamarin.Forms.Xaml.IMarkupExtension<global::Xamarin.Forms.BindingBase>)translateExtension).ProvideValue(__serviceTranslateExtension));
 backLabel.SetValue(global::Xamarin.Forms.Label.TextColorProperty, global::Xamarin.Forms.Color.White);
 backLabel.SetValue(global::Xamarin.Forms.Label.VerticalTextAlignmentProperty, new global::Xamarin.Forms.TextAlignmentConverter().ConvertFromInvariantString("Center"));
 backStack.Children.Add(backLabel);
@@ -437,8 +420,7 @@ favouriteIcon.SetValue(global::Xamarin.Forms.View.MarginProperty, new global::Xa
 favouriteIcon.SetValue(global::Xamarin.Forms.VisualElement.BackgroundColorProperty, global::Xamarin.Forms.Color.Transparent);
 favouriteIcon.SetValue(global::Xamarin.Forms.View.HorizontalOptionsProperty, global::Xamarin.Forms.LayoutOptions.End);
 BindingExtension9.Path = "IsFavouriteCompany";
-global::Xamarin.Forms.BindingBase __binding10 = ((global::Xamarin.Forms.Xaml.IMarkupExtension<global::Xamarin.Forms.BindingBase>)BindingExtension9).ProvideValue(null);
-favouriteIcon.SetBinding(global::Xamarin.Forms.VisualElement.IsVisibleProperty, __binding10);
+favouriteIcon.SetBinding(global::Xamarin.Forms.VisualElement.IsVisibleProperty, ((global::Xamarin.Forms.Xaml.IMarkupExtension<global::Xamarin.Forms.BindingBase>)BindingExtension9).ProvideValue(null));
 favouriteIcon.SetValue(global::Xamarin.Forms.Image.SourceProperty, new global::Xamarin.Forms.ImageSourceConverter().ConvertFromInvariantString("heart.png"));
 favouriteIcon.SetValue(global::Xamarin.Forms.View.VerticalOptionsProperty, global::Xamarin.Forms.LayoutOptions.Center);
 favouriteIcon.SetValue(global::Xamarin.Forms.VisualElement.WidthRequestProperty, (double)40);
@@ -449,8 +431,7 @@ notFavouriteIcon.SetValue(global::Xamarin.Forms.View.MarginProperty, new global:
 notFavouriteIcon.SetValue(global::Xamarin.Forms.VisualElement.BackgroundColorProperty, global::Xamarin.Forms.Color.Transparent);
 notFavouriteIcon.SetValue(global::Xamarin.Forms.View.HorizontalOptionsProperty, global::Xamarin.Forms.LayoutOptions.End);
 BindingExtension10.Path = "NotFavouriteCompany";
-global::Xamarin.Forms.BindingBase __binding11 = ((global::Xamarin.Forms.Xaml.IMarkupExtension<global::Xamarin.Forms.BindingBase>)BindingExtension10).ProvideValue(null);
-notFavouriteIcon.SetBinding(global::Xamarin.Forms.VisualElement.IsVisibleProperty, __binding11);
+notFavouriteIcon.SetBinding(global::Xamarin.Forms.VisualElement.IsVisibleProperty, ((global::Xamarin.Forms.Xaml.IMarkupExtension<global::Xamarin.Forms.BindingBase>)BindingExtension10).ProvideValue(null));
 notFavouriteIcon.SetValue(global::Xamarin.Forms.Image.SourceProperty, new global::Xamarin.Forms.ImageSourceConverter().ConvertFromInvariantString("heart_empty.png"));
 notFavouriteIcon.SetValue(global::Xamarin.Forms.View.VerticalOptionsProperty, global::Xamarin.Forms.LayoutOptions.Center);
 notFavouriteIcon.SetValue(global::Xamarin.Forms.VisualElement.WidthRequestProperty, (double)40);
@@ -469,8 +450,7 @@ evenTreatmentStack.SetValue(global::Xamarin.Forms.Grid.ColumnProperty, 0);
 evenTreatmentStack.SetValue(global::Xamarin.Forms.Layout.PaddingProperty, new global::Xamarin.Forms.Thickness(0));
 evenTreatmentStack.SetValue(global::Xamarin.Forms.VisualElement.BackgroundColorProperty, global::Xamarin.Forms.Color.Transparent);
 BindingExtension11.Path = "TreatmentEvenList";
-global::Xamarin.Forms.BindingBase __binding12 = ((global::Xamarin.Forms.Xaml.IMarkupExtension<global::Xamarin.Forms.BindingBase>)BindingExtension11).ProvideValue(null);
-evenTreatmentStack.SetBinding(global::Xamarin.Forms.BindableLayout.ItemsSourceProperty, __binding12);
+evenTreatmentStack.SetBinding(global::Xamarin.Forms.BindableLayout.ItemsSourceProperty, ((global::Xamarin.Forms.Xaml.IMarkupExtension<global::Xamarin.Forms.BindingBase>)BindingExtension11).ProvideValue(null));
 evenTreatmentStack.SetValue(global::Xamarin.Forms.View.HorizontalOptionsProperty, global::Xamarin.Forms.LayoutOptions.FillAndExpand);
 evenTreatmentStack.SetValue(global::Xamarin.Forms.StackLayout.SpacingProperty, (double)0);
 ((global::Xamarin.Forms.Internals.IDataTemplate)evenTemplate).LoadTemplate = __parent.LoadDataTemplate;
@@ -480,8 +460,7 @@ oddTreatmentStack.SetValue(global::Xamarin.Forms.Grid.ColumnProperty, 1);
 oddTreatmentStack.SetValue(global::Xamarin.Forms.Layout.PaddingProperty, new global::Xamarin.Forms.Thickness(0));
 oddTreatmentStack.SetValue(global::Xamarin.Forms.VisualElement.BackgroundColorProperty, global::Xamarin.Forms.Color.Transparent);
 BindingExtension12.Path = "TreatmentOddList";
-global::Xamarin.Forms.BindingBase __binding13 = ((global::Xamarin.Forms.Xaml.IMarkupExtension<global::Xamarin.Forms.BindingBase>)BindingExtension12).ProvideValue(null);
-oddTreatmentStack.SetBinding(global::Xamarin.Forms.BindableLayout.ItemsSourceProperty, __binding13);
+oddTreatmentStack.SetBinding(global::Xamarin.Forms.BindableLayout.ItemsSourceProperty, ((global::Xamarin.Forms.Xaml.IMarkupExtension<global::Xamarin.Forms.BindingBase>)BindingExtension12).ProvideValue(null));
 oddTreatmentStack.SetValue(global::Xamarin.Forms.View.HorizontalOptionsProperty, global::Xamarin.Forms.LayoutOptions.FillAndExpand);
 oddTreatmentStack.SetValue(global::Xamarin.Forms.StackLayout.SpacingProperty, (double)0);
 ((global::Xamarin.Forms.Internals.IDataTemplate)oddTemplate).LoadTemplate = ((global::Xamarin.Forms.Internals.IDataTemplate)__parent.CreateTreatmentTemplate()).LoadTemplate;
@@ -495,8 +474,7 @@ rootGrid.Children.Add(mainStack);
 busyStack.SetValue(global::Xamarin.Forms.VisualElement.BackgroundColorProperty, global::Xamarin.Forms.Color.LightGray);
 busyStack.SetValue(global::Xamarin.Forms.View.HorizontalOptionsProperty, global::Xamarin.Forms.LayoutOptions.FillAndExpand);
 BindingExtension13.Path = "IsBusy";
-global::Xamarin.Forms.BindingBase __binding14 = ((global::Xamarin.Forms.Xaml.IMarkupExtension<global::Xamarin.Forms.BindingBase>)BindingExtension13).ProvideValue(null);
-busyStack.SetBinding(global::Xamarin.Forms.VisualElement.IsVisibleProperty, __binding14);
+busyStack.SetBinding(global::Xamarin.Forms.VisualElement.IsVisibleProperty, ((global::Xamarin.Forms.Xaml.IMarkupExtension<global::Xamarin.Forms.BindingBase>)BindingExtension13).ProvideValue(null));
 busyStack.SetValue(global::Xamarin.Forms.VisualElement.OpacityProperty, 0.7);
 busyStack.SetValue(global::Xamarin.Forms.View.VerticalOptionsProperty, global::Xamarin.Forms.LayoutOptions.FillAndExpand);
 activityIndicator.SetValue(global::Xamarin.Forms.View.HorizontalOptionsProperty, global::Xamarin.Forms.LayoutOptions.CenterAndExpand);
