@@ -21,7 +21,7 @@ namespace TurnUp.ViewModels
         /// Only the constructor assigns this field through the private setter, so each screen holds
         /// one resource set for its lifetime.
         /// </summary>
-        private LocalResources _resourse;
+        private LocalResources _resources;
 
         /// <summary>
         /// =================
@@ -30,10 +30,10 @@ namespace TurnUp.ViewModels
         /// </summary>
         public LocalResources Resources
         {
-            get => _resourse;
+            get => _resources;
             private set
             {
-                _resourse = value;
+                _resources = value;
                 NotifyPropertyChanged();
             }
         }
