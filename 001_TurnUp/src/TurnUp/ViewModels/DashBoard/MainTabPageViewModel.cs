@@ -242,7 +242,7 @@ namespace TurnUp.ViewModels.DashBoard
             GotouserProfileCommand = new Command(UserProfilePage);
             LastMinuteLoadMoreCommand = new Command(LastMinuteLoadMore);
             SignOutCommand = new Command(SignOut);
-            RefreshViewCommand = new Command(RefreshLastMinutues);
+            RefreshViewCommand = new Command(RefreshLastMinutes);
             LoadDashBoardData();
             // Any sender can trigger a reload of last-minute slots through "Reload_Slots". Destroy
             // removes this subscription.
@@ -263,7 +263,7 @@ namespace TurnUp.ViewModels.DashBoard
         {
             await _navigation.NavigateAsync("NotificationPreferencePage");
         }
-        private async void RefreshLastMinutues(object obj)
+        private async void RefreshLastMinutes(object obj)
         {
             RefreshViewVisible = true;
             IsRefreshing = true;
@@ -355,21 +355,21 @@ namespace TurnUp.ViewModels.DashBoard
                         {
                             if (Connectivity.NetworkAccess == NetworkAccess.Internet)
                             {
-                                Location Location = await Geolocation.GetLocationAsync();
+                                Location currentLocation = await Geolocation.GetLocationAsync();
 
-                                if (Location != null)
+                                if (currentLocation != null)
                                 {
 
-                                    IEnumerable<Placemark> place = await Geocoding.GetPlacemarksAsync(Location.Latitude, Location.Longitude);
-                                    Placemark places = place?.FirstOrDefault();
+                                    IEnumerable<Placemark> placemarks = await Geocoding.GetPlacemarksAsync(currentLocation.Latitude, currentLocation.Longitude);
+                                    Placemark placemark = placemarks?.FirstOrDefault();
                                     // The address is joined from the first placemark, with its
                                     // parts separated by spaces.
-                                    string data = places.SubThoroughfare + " " + places.Thoroughfare + " " + places.SubLocality + " " + places.Locality + " " + places.AdminArea + " " + places.CountryName;
-                                    if (!String.IsNullOrEmpty(data))
+                                    string address = placemark.SubThoroughfare + " " + placemark.Thoroughfare + " " + placemark.SubLocality + " " + placemark.Locality + " " + placemark.AdminArea + " " + placemark.CountryName;
+                                    if (!String.IsNullOrEmpty(address))
                                     {
                                         // The location table is reduced to this single fresh row.
                                         // It keeps the previous radius and location_ID.
-                                        locationModel = new LocationModel { location = data, latitude = Location.Latitude, customer_ID = App.Customer_ID, longitude = Location.Longitude, radius = locationData.radius, location_ID = locationData.location_ID, IsAutoLocation = true };
+                                        locationModel = new LocationModel { location = address, latitude = currentLocation.Latitude, customer_ID = App.Customer_ID, longitude = currentLocation.Longitude, radius = locationData.radius, location_ID = locationData.location_ID, IsAutoLocation = true };
                                         (Application.Current as App).SQLiteConnection.DeleteAll<LocationModel>();
                                         (Application.Current as App).SQLiteConnection.Insert(locationModel);
                                     }
@@ -646,9 +646,9 @@ namespace TurnUp.ViewModels.DashBoard
                     {
                         // The local slot table is replaced with the new result. An empty result
                         // empties it. A null response leaves the old rows in place.
-                        ObservableCollection<GetAllOpenSlotsModel.Result> tempList = new ObservableCollection<GetAllOpenSlotsModel.Result>(getSlotsMonthly.result);
+                        ObservableCollection<GetAllOpenSlotsModel.Result> slots = new ObservableCollection<GetAllOpenSlotsModel.Result>(getSlotsMonthly.result);
                         (Application.Current as App).SQLiteConnection.DeleteAll<GetAllOpenSlotsModel.Result>();
-                        (Application.Current as App).SQLiteConnection.InsertAll(tempList, true);
+                        (Application.Current as App).SQLiteConnection.InsertAll(slots, true);
                     }
                     else
                     {
@@ -710,24 +710,24 @@ namespace TurnUp.ViewModels.DashBoard
                         SearchList.Clear();
                         // Company hits are items whose company name contains the term, ignoring
                         // case.
-                        List<SearchResponseModel.Item> tempList = searchResult.result.items.Where(x => x.companyName.ToLower().Contains(SearchText.ToLower())).ToList();
+                        List<SearchResponseModel.Item> companyMatches = searchResult.result.items.Where(x => x.companyName.ToLower().Contains(SearchText.ToLower())).ToList();
                         // Employee hits are items whose first or last name contains the term.
                         // Empty names never match.
-                        List<SearchResponseModel.Item> tempEmployee = searchResult.result.items.Where(item => (!String.IsNullOrEmpty(item.userName) ? item.userName.ToLower().Contains(SearchText.ToLower()) : false) || (!String.IsNullOrEmpty(item.lastName) ? item.lastName.ToLower().Contains(SearchText.ToLower()) : false)).ToList();
+                        List<SearchResponseModel.Item> employeeMatches = searchResult.result.items.Where(item => (!String.IsNullOrEmpty(item.userName) ? item.userName.ToLower().Contains(SearchText.ToLower()) : false) || (!String.IsNullOrEmpty(item.lastName) ? item.lastName.ToLower().Contains(SearchText.ToLower()) : false)).ToList();
                         // Company hits are de-duplicated by name and employee hits by userId. The
                         // companies are listed first, then the employees.
-                        List<SearchResponseModel.Item> tempCompanyList = tempList.DistinctBy(item => item.companyName).ToList();
-                        List<SearchResponseModel.Item> tempEmployeeList = tempEmployee.DistinctBy(item => item.userId).ToList();
-                        if (tempCompanyList.Count != 0)
+                        List<SearchResponseModel.Item> distinctCompanies = companyMatches.DistinctBy(item => item.companyName).ToList();
+                        List<SearchResponseModel.Item> distinctEmployees = employeeMatches.DistinctBy(item => item.userId).ToList();
+                        if (distinctCompanies.Count != 0)
                         {
-                            foreach (var item in tempCompanyList)
+                            foreach (var item in distinctCompanies)
                             {
                                 SearchList.Add(new SearchTestModel { companyName = item.companyName, Location = item.street + " " + item.city, companyId = item.companyId, distance = item.distance, userId = item.userId, userName = item.userName + " " + item.lastName, SearchType = "Company" });
                             }
                         }
-                        if (tempEmployeeList.Count != 0)
+                        if (distinctEmployees.Count != 0)
                         {
-                            foreach (var item in tempEmployeeList)
+                            foreach (var item in distinctEmployees)
                             {
                                 // For employees, the distance is appended to the location text.
                                 SearchList.Add(new SearchTestModel { companyName = item.companyName, Location = item.street + " " + item.city+" "+item.distance, companyId = item.companyId, distance = item.distance, userId = item.userId, userName = item.userName + " " + item.lastName, SearchType = "Employee" });
