@@ -662,8 +662,7 @@ namespace TurnUp.ViewModels.DashBoard
                 {
                     NavigationParameters param = new NavigationParameters();
                     param.Add("companyId", companyID);
-                    NavigationParameters navigationParams = param;
-                    await _navigation.NavigateAsync("LastMinutesPage", navigationParams);
+                    await _navigation.NavigateAsync("LastMinutesPage", param);
                 }
                 else
                 {
@@ -1024,8 +1023,7 @@ namespace TurnUp.ViewModels.DashBoard
         {
             try
             {
-                int id = App.Customer_ID;
-                GetUserProfileModel user = await _user.GetUserProfile(id);
+                GetUserProfileModel user = await _user.GetUserProfile(App.Customer_ID);
                 if (user != null)
                 {
                     Details = user.result.name + " " + user.result.lastname + ", " + user.result.phone;
