@@ -110,7 +110,7 @@ namespace TurnUp.ViewModels.DashBoard
             fixedLocation = Resources["SetFixedLocationText"];
             GoBackCommand = new Command(goBack);
             SelectLocationCommand = new Command(SelectLocation);
-            CurrentLocationCommand = new Command(CurentLocation);
+            CurrentLocationCommand = new Command(LookUpCurrentLocation);
             SaveCommand = new Command(SaveLocation);
             // Runs after the prompt texts are set, so a stored location name overwrites them and
             // an empty one keeps them.
@@ -177,7 +177,7 @@ namespace TurnUp.ViewModels.DashBoard
         /// Checks the current-location choice right away, before the lookup finishes. The result is
         /// held in currentlocationModel and only persisted by SaveLocation.
         /// </summary>
-        private async void CurentLocation(object obj)
+        private async void LookUpCurrentLocation(object obj)
         {
             IsBusy = true;
             LocationCheck = true;
@@ -186,27 +186,27 @@ namespace TurnUp.ViewModels.DashBoard
             {
                 if (Connectivity.NetworkAccess == NetworkAccess.Internet)
                 {
-                    var Location = await Geolocation.GetLocationAsync();
-                    if (Location != null)
+                    var deviceLocation = await Geolocation.GetLocationAsync();
+                    if (deviceLocation != null)
                     {
-                        var place = await Geocoding.GetPlacemarksAsync(Location.Latitude, Location.Longitude);
-                        var places = place?.FirstOrDefault();
+                        var placemarks = await Geocoding.GetPlacemarksAsync(deviceLocation.Latitude, deviceLocation.Longitude);
+                        var placemark = placemarks?.FirstOrDefault();
                         // Missing placemark parts join as empty text, so this string is never
                         // empty and the check below always passes. A null placemark fails here and
                         // lands in the catch.
-                        string data = places.SubLocality + " " + places.Locality + " " + places.CountryName;
-                        await Application.Current.MainPage.DisplayToastAsync(Resources["CurrentLocationText"] +data, 1000);
+                        string address = placemark.SubLocality + " " + placemark.Locality + " " + placemark.CountryName;
+                        await Application.Current.MainPage.DisplayToastAsync(Resources["CurrentLocationText"] +address, 1000);
                         UserModel userModel = (Application.Current as App).SQLiteConnection.Table<UserModel>().FirstOrDefault();
 
                         
-                        if (!string.IsNullOrEmpty(data))
+                        if (!string.IsNullOrEmpty(address))
                         {
-                            CurrentLcoation = data;
+                            CurrentLcoation = address;
                             currentlocationModel = new LocationModel()
                             {
-                                location = data,
-                                latitude = Location.Latitude,
-                                longitude = Location.Longitude,
+                                location = address,
+                                latitude = deviceLocation.Latitude,
+                                longitude = deviceLocation.Longitude,
                                 IsAutoLocation = true,
                                 customer_ID = App.Customer_ID,
                                 location_ID= locationModel == null? 0 : locationModel.location_ID,
