@@ -94,8 +94,7 @@ namespace TurnUp.ViewModels.DashBoard
                 sliderValue = value;
                 // Rounded with Convert.ToInt32 like the save path, so 10.9 shows as "11 km" and is
                 // saved as 11.
-                int val = Convert.ToInt32(sliderValue);
-                SliderText = val.ToString() + " km";
+                SliderText = Convert.ToInt32(sliderValue).ToString() + " km";
                 NotifyPropertyChanged(nameof(SliderValue));
             }
         }
