@@ -35,7 +35,7 @@ namespace TurnUp.ViewModels.Company
         #region willUse
 
         private string companyName = "", employeeName = "", companyLocation = "", companyPhone = "";
-        private bool flag = false;
+        private bool loadReservationTab = false;
         private List<Holiday> holidayList;
         private List<BusinessHourException> businessHourExceptionList;
         private List<BusinessHour> businessHourList;
@@ -218,7 +218,7 @@ namespace TurnUp.ViewModels.Company
             NavigationParameters param = new NavigationParameters();
             // Tells the previous page which tab state to restore. The field is never set anywhere
             // else in this class, so it always sends false.
-            param.Add("SetFlagReservationTab", flag);
+            param.Add("SetFlagReservationTab", loadReservationTab);
 
             var result = await _navigation.GoBackAsync(param);
             var success = result.Success; //The result of navigation
@@ -313,12 +313,12 @@ namespace TurnUp.ViewModels.Company
                 Crashes.TrackError(ex, new Dictionary<string, string> { { "Message:", ex.Message } });
             }
         }
-        public async Task GetGroupTreatmentDetail(string treatmentId, int CompanyID)
+        public async Task GetGroupTreatmentDetail(string treatmentId, int companyId)
         {
             IsBusy = true;
             try
             {
-                GetTreatmentDetails getTreatmentsDetail = await _treatment.GetGroupedTreatments(treatmentId, CompanyID);
+                GetTreatmentDetails getTreatmentsDetail = await _treatment.GetGroupedTreatments(treatmentId, companyId);
                 if (getTreatmentsDetail != null)
                 {
                     NavigationParameters keyValuePairs = new NavigationParameters();
@@ -332,13 +332,13 @@ namespace TurnUp.ViewModels.Company
             }
             IsBusy = false;
         }
-        public async Task GetSlotsByEventType(string treatmentId, int CompanyId)
+        public async Task GetSlotsByEventType(string treatmentId, int companyId)
         {
             IsBusy = true;
 
             NavigationParameters keyValuePairs = new NavigationParameters();
             keyValuePairs.Add("url", treatmentId);
-            keyValuePairs.Add("companyId", CompanyId);
+            keyValuePairs.Add("companyId", companyId);
             keyValuePairs.Add("customerId", App.Customer_ID);
             await _navigation.NavigateAsync("CalendlySlotsPage", keyValuePairs);
             IsBusy = false;
@@ -356,7 +356,7 @@ namespace TurnUp.ViewModels.Company
             IsBusy = false;
 
         }
-        public async Task GetVariableTreatmentDetail(string treatmentId, int CompanyID)
+        public async Task GetVariableTreatmentDetail(string treatmentId, int companyId)
         {
             IsBusy = true;
             try
@@ -367,13 +367,13 @@ namespace TurnUp.ViewModels.Company
                 // the two-day window used for the tiles.
                 companiesDetails = await _company.GetCompanyDetail(
                                             currentDate.ToString("yyyy-MM-dd")
-                                            , currentDate.AddDays(30).ToString("yyyy-MM-dd"), CompanyID.ToString());
+                                            , currentDate.AddDays(30).ToString("yyyy-MM-dd"), companyId.ToString());
                 if (companiesDetails != null)
                 {
                     NavigationParameters keyValuePairs = new NavigationParameters();
                     keyValuePairs.Add("variableSlot", companiesDetails.result);
                     keyValuePairs.Add("treatmentId", treatmentId);
-                    keyValuePairs.Add("companyId", CompanyID);
+                    keyValuePairs.Add("companyId", companyId);
                     await _navigation.NavigateAsync("VariableSlotsPage", keyValuePairs);
                 }
             }
@@ -429,16 +429,16 @@ namespace TurnUp.ViewModels.Company
                         // today and tomorrow is skipped before the slot search.
                         var companyUsers = companiesDetails.result.userTreatments.Where(utret => utret.treatmentId == treatment.treatmentId).DistinctBy(utret => utret.companyUserId).ToList();
                         treatment.is24hSlotexist = false;
-                        foreach (UserTreatment companyUsrTret in companyUsers)
+                        foreach (UserTreatment companyUserTreatment in companyUsers)
                         {
-                            if (IsClosed(companyUsrTret.companyUserId, DateTime.Now) && IsClosed(companyUsrTret.companyUserId, DateTime.Now.AddDays(1)))
+                            if (IsClosed(companyUserTreatment.companyUserId, DateTime.Now) && IsClosed(companyUserTreatment.companyUserId, DateTime.Now.AddDays(1)))
                             {
                                 continue;
                             }
                             else
                             {
-                                if (IsAnyUserOpenSlotOfDate(companyUsrTret.companyUserId, DateTime.Now, treatment.treatmentId) ||
-                                    IsAnyUserOpenSlotOfDate(companyUsrTret.companyUserId, DateTime.Now.AddDays(1), treatment.treatmentId))
+                                if (IsAnyUserOpenSlotOfDate(companyUserTreatment.companyUserId, DateTime.Now, treatment.treatmentId) ||
+                                    IsAnyUserOpenSlotOfDate(companyUserTreatment.companyUserId, DateTime.Now.AddDays(1), treatment.treatmentId))
                                 {
                                     treatment.is24hSlotexist = true;
                                     // One free slot for any user is enough to mark the treatment
@@ -758,11 +758,11 @@ namespace TurnUp.ViewModels.Company
                             #region Old
 
 
-                            List<BusinessHourException> partialClosedList = new List<BusinessHourException>();
+                            List<BusinessHourException> openExceptionList = new List<BusinessHourException>();
 
                             List<BusinessHourException> nextDayExceptionList = new List<BusinessHourException>();
                             List<BusinessHour> nextDayList = new List<BusinessHour>();
-                            List<BusinessHourException> nextDayPartialClosedList = new List<BusinessHourException>();
+                            List<BusinessHourException> nextDayOpenExceptionList = new List<BusinessHourException>();
 
                             // Maps DayOfWeek (Sunday = 0) to 1..7 with Sunday = 7. Example:
                             // Saturday is 6, so the next day is 7; Sunday is 7, so the next day
@@ -780,48 +780,48 @@ namespace TurnUp.ViewModels.Company
                                 LastMinuteList.Clear();
                                 CurrentDaySlotList.Clear();
                                 NextDaySlotList.Clear();
-                                foreach (var companyUserTreatent in userTreatmentList)
+                                foreach (var companyUserTreatment in userTreatmentList)
                                 {
                                     EmployeeList.Add(new CompanyEmployeeModel());
-                                    var serviceDuration = TimeSpan.FromMinutes(companyUserTreatent.userTreatmentDuration);
+                                    var serviceDuration = TimeSpan.FromMinutes(companyUserTreatment.userTreatmentDuration);
 
                                     #region Timer Storage
                                     BusinessHourList.Clear();
                                     BusinessHourExceptionList.Clear();
-                                    partialClosedList.Clear();
+                                    openExceptionList.Clear();
                                     #endregion
                                     // The conditional yields bhe.bHoursExpIsClose only for
                                     // exceptions on today's weekday whose date range includes
                                     // today; anything else counts as open.
-                                    var isClosed = companiesDetails.result.businessHourExceptions.Where(bhe => bhe.companyUserId == companyUserTreatent.companyUserId).Any(bhe => dayofWeek == bhe.bHoursExpDayOfWeek && bhe.bHoursExpStartDate.Date <= currentDay.Date && bhe.bHoursExpEndDate.Date >= currentDay.Date
+                                    var isClosed = companiesDetails.result.businessHourExceptions.Where(bhe => bhe.companyUserId == companyUserTreatment.companyUserId).Any(bhe => dayofWeek == bhe.bHoursExpDayOfWeek && bhe.bHoursExpStartDate.Date <= currentDay.Date && bhe.bHoursExpEndDate.Date >= currentDay.Date
                                     ? bhe.bHoursExpIsClose : false);
 
-                                    var isHoliday = companiesDetails.result.holidays.Where(bhe => bhe.companyUserId == companyUserTreatent.companyUserId).Any(h => h.holidaysStartAt.Date <= currentDay.Date && h.holidaysExpireAt.Date >= currentDay.Date);
+                                    var isHoliday = companiesDetails.result.holidays.Where(bhe => bhe.companyUserId == companyUserTreatment.companyUserId).Any(h => h.holidaysStartAt.Date <= currentDay.Date && h.holidaysExpireAt.Date >= currentDay.Date);
 
                                     if (!isClosed && !isHoliday)
                                     {
-                                        BusinessHourExceptionList.AddRange(companiesDetails.result.businessHourExceptions.Where(bhe => bhe.companyUserId == companyUserTreatent.companyUserId).Where(bhe => dayofWeek == bhe.bHoursExpDayOfWeek && bhe.bHoursExpStartDate.Date <= currentDay.Date && bhe.bHoursExpEndDate.Date >= currentDay.Date ? bhe.bHoursExpIsPartialClose == true : false).ToList());
+                                        BusinessHourExceptionList.AddRange(companiesDetails.result.businessHourExceptions.Where(bhe => bhe.companyUserId == companyUserTreatment.companyUserId).Where(bhe => dayofWeek == bhe.bHoursExpDayOfWeek && bhe.bHoursExpStartDate.Date <= currentDay.Date && bhe.bHoursExpEndDate.Date >= currentDay.Date ? bhe.bHoursExpIsPartialClose == true : false).ToList());
 
                                         // Full-day open exceptions for today take over from the
                                         // weekly hours, converted into BusinessHour entries below
                                         // so the same slot builder can be used.
-                                        partialClosedList.AddRange(companiesDetails.result.businessHourExceptions.Where(bhe => bhe.companyUserId == companyUserTreatent.companyUserId).Where(bhe => dayofWeek == bhe.bHoursExpDayOfWeek && bhe.bHoursExpStartDate.Date <= currentDay.Date && bhe.bHoursExpEndDate.Date >= currentDay.Date && bhe.bHoursExpIsClose == false ? bhe.bHoursExpIsPartialClose == false : false).ToList());
+                                        openExceptionList.AddRange(companiesDetails.result.businessHourExceptions.Where(bhe => bhe.companyUserId == companyUserTreatment.companyUserId).Where(bhe => dayofWeek == bhe.bHoursExpDayOfWeek && bhe.bHoursExpStartDate.Date <= currentDay.Date && bhe.bHoursExpEndDate.Date >= currentDay.Date && bhe.bHoursExpIsClose == false ? bhe.bHoursExpIsPartialClose == false : false).ToList());
 
-                                        if (partialClosedList.Count() > 0)
+                                        if (openExceptionList.Count() > 0)
                                         {
                                             BusinessHourList.Clear();
-                                            var s = partialClosedList.Select(openBH => new BusinessHour() { companyUserId = openBH.companyUserId, bHoursDayOfWeek = openBH.bHoursExpDayOfWeek, bHoursStartTime = openBH.bHoursExpStartTime, bHoursEndTime = openBH.bHoursExpEndTime }).ToList();
-                                            BusinessHourList = new List<BusinessHour>(s);
+                                            var openHours = openExceptionList.Select(openBH => new BusinessHour() { companyUserId = openBH.companyUserId, bHoursDayOfWeek = openBH.bHoursExpDayOfWeek, bHoursStartTime = openBH.bHoursExpStartTime, bHoursEndTime = openBH.bHoursExpEndTime }).ToList();
+                                            BusinessHourList = new List<BusinessHour>(openHours);
                                         }
                                         else
                                         {
-                                            BusinessHourList.AddRange(companiesDetails.result.businessHours.Where(bhe => bhe.companyUserId == companyUserTreatent.companyUserId).Where(item => dayofWeek == item.bHoursDayOfWeek).ToList());
+                                            BusinessHourList.AddRange(companiesDetails.result.businessHours.Where(bhe => bhe.companyUserId == companyUserTreatment.companyUserId).Where(item => dayofWeek == item.bHoursDayOfWeek).ToList());
                                         }
                                         if (BusinessHourList.Count() > 0)
                                         {
                                             foreach (var day in BusinessHourList)
                                             {
-                                                MakeSlotsfor24HourSameDay(day, serviceDuration, companyUserTreatent, currentDay, BusinessHourExceptionList);
+                                                MakeSlotsfor24HourSameDay(day, serviceDuration, companyUserTreatment, currentDay, BusinessHourExceptionList);
                                             }
                                         }
                                     }
@@ -829,30 +829,30 @@ namespace TurnUp.ViewModels.Company
                                     #region Timer Storage
                                     nextDayList.Clear();
                                     nextDayExceptionList.Clear();
-                                    nextDayPartialClosedList.Clear();
+                                    nextDayOpenExceptionList.Clear();
                                     #endregion
 
                                     // The next-day checks compare against tomorrow's weekday
                                     // (nextDayofWeek), like the regular hours below.
-                                    var isClosed24 = companiesDetails.result.businessHourExceptions.Where(bhe => bhe.companyUserId == companyUserTreatent.companyUserId).Any(bhe => nextDayofWeek == bhe.bHoursExpDayOfWeek && bhe.bHoursExpStartDate.Date <= nextDay.Date && bhe.bHoursExpEndDate.Date >= nextDay.Date
+                                    var isClosed24 = companiesDetails.result.businessHourExceptions.Where(bhe => bhe.companyUserId == companyUserTreatment.companyUserId).Any(bhe => nextDayofWeek == bhe.bHoursExpDayOfWeek && bhe.bHoursExpStartDate.Date <= nextDay.Date && bhe.bHoursExpEndDate.Date >= nextDay.Date
                                     ? bhe.bHoursExpIsClose : false);
 
-                                    var isHoliday24 = companiesDetails.result.holidays.Where(bhe => bhe.companyUserId == companyUserTreatent.companyUserId).Any(h => h.holidaysStartAt.Date <= nextDay.Date && h.holidaysExpireAt.Date >= nextDay.Date);
+                                    var isHoliday24 = companiesDetails.result.holidays.Where(bhe => bhe.companyUserId == companyUserTreatment.companyUserId).Any(h => h.holidaysStartAt.Date <= nextDay.Date && h.holidaysExpireAt.Date >= nextDay.Date);
                                     if (!isClosed24 && !isHoliday24)
                                     {
-                                        nextDayExceptionList.AddRange(companiesDetails.result.businessHourExceptions.Where(bhe => bhe.companyUserId == companyUserTreatent.companyUserId).Where(bhe => nextDayofWeek == bhe.bHoursExpDayOfWeek && bhe.bHoursExpStartDate.Date <= nextDay.Date && bhe.bHoursExpEndDate.Date >= nextDay.Date ? bhe.bHoursExpIsPartialClose == true : false).ToList());
+                                        nextDayExceptionList.AddRange(companiesDetails.result.businessHourExceptions.Where(bhe => bhe.companyUserId == companyUserTreatment.companyUserId).Where(bhe => nextDayofWeek == bhe.bHoursExpDayOfWeek && bhe.bHoursExpStartDate.Date <= nextDay.Date && bhe.bHoursExpEndDate.Date >= nextDay.Date ? bhe.bHoursExpIsPartialClose == true : false).ToList());
 
-                                        nextDayPartialClosedList.AddRange(companiesDetails.result.businessHourExceptions.Where(bhe => bhe.companyUserId == companyUserTreatent.companyUserId).Where(bhe => nextDayofWeek == bhe.bHoursExpDayOfWeek && bhe.bHoursExpStartDate.Date <= nextDay.Date && bhe.bHoursExpEndDate.Date >= nextDay.Date && bhe.bHoursExpIsClose == false ? bhe.bHoursExpIsPartialClose == false : false).ToList());
+                                        nextDayOpenExceptionList.AddRange(companiesDetails.result.businessHourExceptions.Where(bhe => bhe.companyUserId == companyUserTreatment.companyUserId).Where(bhe => nextDayofWeek == bhe.bHoursExpDayOfWeek && bhe.bHoursExpStartDate.Date <= nextDay.Date && bhe.bHoursExpEndDate.Date >= nextDay.Date && bhe.bHoursExpIsClose == false ? bhe.bHoursExpIsPartialClose == false : false).ToList());
 
-                                        if (nextDayPartialClosedList.Count() > 0)
+                                        if (nextDayOpenExceptionList.Count() > 0)
                                         {
                                             nextDayList.Clear();
-                                            var day = nextDayPartialClosedList.Select(openBH => new BusinessHour() { companyUserId = openBH.companyUserId, bHoursDayOfWeek = openBH.bHoursExpDayOfWeek, bHoursStartTime = openBH.bHoursExpStartTime, bHoursEndTime = openBH.bHoursExpEndTime }).ToList();
-                                            nextDayList = new List<BusinessHour>(day);
+                                            var nextDayOpenHours = nextDayOpenExceptionList.Select(openBH => new BusinessHour() { companyUserId = openBH.companyUserId, bHoursDayOfWeek = openBH.bHoursExpDayOfWeek, bHoursStartTime = openBH.bHoursExpStartTime, bHoursEndTime = openBH.bHoursExpEndTime }).ToList();
+                                            nextDayList = new List<BusinessHour>(nextDayOpenHours);
                                         }
                                         else
                                         {
-                                            nextDayList.AddRange(companiesDetails.result.businessHours.Where(bhe => bhe.companyUserId == companyUserTreatent.companyUserId).Where(item => nextDayofWeek == item.bHoursDayOfWeek).ToList());
+                                            nextDayList.AddRange(companiesDetails.result.businessHours.Where(bhe => bhe.companyUserId == companyUserTreatment.companyUserId).Where(item => nextDayofWeek == item.bHoursDayOfWeek).ToList());
                                         }
 
                                         if (nextDayList.Count() > 0)
@@ -861,7 +861,7 @@ namespace TurnUp.ViewModels.Company
                                             {
                                                 // Passes nextDayExceptionList, which holds
                                                 // tomorrow's partial closures.
-                                                MakeSlotsfor24HourNextDay(day, serviceDuration, companyUserTreatent, nextDay, nextDayExceptionList);
+                                                MakeSlotsfor24HourNextDay(day, serviceDuration, companyUserTreatment, nextDay, nextDayExceptionList);
                                             }
                                         }
                                     }
@@ -930,7 +930,7 @@ namespace TurnUp.ViewModels.Company
         /// </summary>
         void MakeSlotsfor24HourSameDay(BusinessHour day, TimeSpan serviceDuration, UserTreatment row, DateTime currentDay, List<BusinessHourException> dayException = null)
         {
-            var isTreatmentForCompanyUser = false;
+            var isReserved = false;
             var slotStartTime = day.bHoursStartTime.TimeOfDay;
             while (slotStartTime < day.bHoursEndTime.TimeOfDay)
             {
@@ -993,18 +993,18 @@ namespace TurnUp.ViewModels.Company
                             var reservation = reservedSlots.Where(res => slotStartTime < res.reservationEndTime.TimeOfDay && res.reservationStartTime.TimeOfDay < expireTime).FirstOrDefault();
                             if (reservation == null)
                             {
-                                isTreatmentForCompanyUser = false;
+                                isReserved = false;
                             }
                             else
                             {
-                                isTreatmentForCompanyUser = true;
+                                isReserved = true;
                                 // On a clash the search resumes at that reservation's end and adds
                                 // no slot for this window.
                                 slotStartTime = reservation.reservationEndTime.TimeOfDay;
                                 break;
                             }
                         }
-                        if (!isTreatmentForCompanyUser)
+                        if (!isReserved)
                         {
                             VariableSlotsListData data = new VariableSlotsListData();
                             CurrentDaySlotList.Add(data);
@@ -1026,7 +1026,7 @@ namespace TurnUp.ViewModels.Company
         /// </summary>
         void MakeSlotsfor24HourNextDay(BusinessHour day, TimeSpan serviceDuration, UserTreatment row, DateTime nextDay, List<BusinessHourException> dayException = null)
         {
-            var isTreatmentForCompanyUser = false;
+            var isReserved = false;
             var slotStartTime = day.bHoursStartTime.TimeOfDay;
             while (slotStartTime < day.bHoursEndTime.TimeOfDay)
             {
@@ -1079,16 +1079,16 @@ namespace TurnUp.ViewModels.Company
                         var reservation = reservedSlots.Where(res => slotStartTime < res.reservationEndTime.TimeOfDay && res.reservationStartTime.TimeOfDay < expireTime).FirstOrDefault();
                         if (reservation == null)
                         {
-                            isTreatmentForCompanyUser = false;
+                            isReserved = false;
                         }
                         else
                         {
-                            isTreatmentForCompanyUser = true;
+                            isReserved = true;
                             slotStartTime = reservation.reservationEndTime.TimeOfDay;
                             break;
                         }
                     }
-                    if (!isTreatmentForCompanyUser)
+                    if (!isReserved)
                     {
                         VariableSlotsListData data = new VariableSlotsListData();
                         NextDaySlotList.Add(data);
@@ -1110,8 +1110,8 @@ namespace TurnUp.ViewModels.Company
                 FavouriteCompanyInput favouriteCompanyInput = new FavouriteCompanyInput();
                 favouriteCompanyInput.companyId = companyId;
                 favouriteCompanyInput.customerId = App.Customer_ID;
-                FavouriteCompanyOutput searchResult = await _favouriteCompany.Create(favouriteCompanyInput);
-                if (searchResult.success)
+                FavouriteCompanyOutput result = await _favouriteCompany.Create(favouriteCompanyInput);
+                if (result.success)
                 {
                     await Application.Current.MainPage.DisplayToastAsync("Successfully added to your favourite companies", 1000);
                     // Reloads the company so the favourite flags and FavouriteCompanyId reflect
@@ -1132,8 +1132,8 @@ namespace TurnUp.ViewModels.Company
             IsBusy = true;
             try
             {
-                DeleteOutput searchResult = await _favouriteCompany.Delete(favouriteCompanyId);
-                if (searchResult.success)
+                DeleteOutput result = await _favouriteCompany.Delete(favouriteCompanyId);
+                if (result.success)
                 {
                     await Application.Current.MainPage.DisplayToastAsync("Favourite company successfully removed ", 1000);
                     // Reloads so the favourite flags reset and the removed id is no longer used.
