@@ -221,8 +221,7 @@ namespace TurnUp.ViewModels.Company
             param.Add("SetFlagReservationTab", loadReservationTab);
 
             var result = await _navigation.GoBackAsync(param);
-            var success = result.Success; //The result of navigation
-            if (!success)
+            if (!result.Success)
             {
                 //Navigation failed, probably wrong route specified
                 await _navigation.NavigateAsync("/NavigationPage/MainTabPage", null, false);
@@ -1006,8 +1005,7 @@ namespace TurnUp.ViewModels.Company
                         }
                         if (!isReserved)
                         {
-                            VariableSlotsListData data = new VariableSlotsListData();
-                            CurrentDaySlotList.Add(data);
+                            CurrentDaySlotList.Add(new VariableSlotsListData());
                             slotStartTime = slotStartTime.Add(serviceDuration);
                         }
                     }
@@ -1090,8 +1088,7 @@ namespace TurnUp.ViewModels.Company
                     }
                     if (!isReserved)
                     {
-                        VariableSlotsListData data = new VariableSlotsListData();
-                        NextDaySlotList.Add(data);
+                        NextDaySlotList.Add(new VariableSlotsListData());
                         slotStartTime = slotStartTime.Add(serviceDuration);
                     }
                 }
