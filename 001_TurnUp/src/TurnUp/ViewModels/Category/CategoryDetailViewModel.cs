@@ -22,7 +22,7 @@ namespace TurnUp.ViewModels.Category
     {
         #region Members
         INavigationService _navigationService;
-        GetCategoriesModel.Result ParamModel;
+        GetCategoriesModel.Result categoryModel;
         int openSlotsCount = 0;
         ObservableCollection<GetCategoryOpenSlots.Item> lastMinute = null;
         int lastSlotsCount = 0;
@@ -113,22 +113,22 @@ namespace TurnUp.ViewModels.Category
                             }
                             else if (result > 0)
                             {
-                                TimeSpan span1 = item.startsAt.Subtract(currentTime);
+                                TimeSpan timeLeft = item.startsAt.Subtract(currentTime);
                                 // Hours come from TimeSpan.Hours, which drops whole days. This is
                                 // fine because last-minute slots are fetched only for the next 24
                                 // hours. Example: 1h 5m 9s gives "01:05:09".
-                                item.Timer = (Math.Abs(span1.Hours).ToString().Length == 1
-                                    ? Math.Abs(span1.Hours).ToString("D2") : Math.Abs(span1.Hours).ToString())
-                                    + ":" + (Math.Abs(span1.Minutes).ToString().Length == 1
+                                item.Timer = (Math.Abs(timeLeft.Hours).ToString().Length == 1
+                                    ? Math.Abs(timeLeft.Hours).ToString("D2") : Math.Abs(timeLeft.Hours).ToString())
+                                    + ":" + (Math.Abs(timeLeft.Minutes).ToString().Length == 1
                                     ?
-                                    Math.Abs(span1.Minutes).ToString("D2") :
-                                    Math.Abs(span1.Minutes).ToString())
+                                    Math.Abs(timeLeft.Minutes).ToString("D2") :
+                                    Math.Abs(timeLeft.Minutes).ToString())
                                     + ":" +
-                                    (Math.Abs(span1.Seconds).ToString().Length == 1
+                                    (Math.Abs(timeLeft.Seconds).ToString().Length == 1
                                     ?
-                                    Math.Abs(span1.Seconds).ToString("D2")
+                                    Math.Abs(timeLeft.Seconds).ToString("D2")
                                     :
-                                    Math.Abs(span1.Seconds).ToString());
+                                    Math.Abs(timeLeft.Seconds).ToString());
                             }
                         }
 
@@ -232,7 +232,7 @@ namespace TurnUp.ViewModels.Category
                 int skipcount = OpenSlotsList.Count;
                 int maxcount = 10;
                 string endDate = (DateTime.Now.AddDays(30).ToString("u"));
-                string statDate = (DateTime.Now.ToString("u"));
+                string startDate = (DateTime.Now.ToString("u"));
                 double latitude = locationModel == null ? 0 : locationModel.latitude;
                 double longitude = locationModel == null ? 0 : locationModel.longitude;
                 int radius = locationModel == null ? 100 : locationModel.radius == 0 ? 100 : locationModel.radius;
@@ -242,11 +242,11 @@ namespace TurnUp.ViewModels.Category
                 {
                     if (getSlots.result.items.Count != 0)
                     {
-                        var templist =
+                        var pageItems =
                             new ObservableCollection<GetBlocksSPOutput.Item>(getSlots.result.items.Take(maxcount - 1));
 
 
-                        foreach (var item in templist)
+                        foreach (var item in pageItems)
                         {
                             OpenSlotsList.Add(item);
                         }
@@ -297,7 +297,7 @@ namespace TurnUp.ViewModels.Category
                 int skipcount = 0;
                 int maxcount = 10;
                 string endDate = (DateTime.Now.AddDays(30).ToString("u"));
-                string statDate = (DateTime.Now.ToString("u"));
+                string startDate = (DateTime.Now.ToString("u"));
                 double latitude = locationModel == null ? 0 : locationModel.latitude;
                 double longitude = locationModel == null ? 0 : locationModel.longitude;
                 int radius = locationModel == null ? 100 : locationModel.radius == 0 ? 100 : locationModel.radius;
@@ -378,7 +378,7 @@ namespace TurnUp.ViewModels.Category
                 int skipcount = 0;
                 int maxcount = 30;
                 string endDate = (DateTime.Now.AddDays(30).ToString("u"));
-                string statDate = (DateTime.Now.ToString("u"));
+                string startDate = (DateTime.Now.ToString("u"));
                 double latitude = locationModel == null ? 0 : locationModel.latitude;
                 double longitude = locationModel == null ? 0 : locationModel.longitude;
                 int radius = locationModel == null ? 100 : locationModel.radius == 0 ? 100 : locationModel.radius;
@@ -461,7 +461,7 @@ namespace TurnUp.ViewModels.Category
         /// OnNavigatedTo. The order matters because locationModel must be read from SQLite before
         /// the slot query uses its coordinates.
         /// </summary>
-        private async void LoadAPiData()
+        private async void LoadApiData()
         {
 
                 IsBusy = true;
@@ -487,18 +487,18 @@ namespace TurnUp.ViewModels.Category
             // (which passes other parameters) keeps what is shown.
             if (parameters.ContainsKey("categorydetailModels"))
             {
-                ParamModel = parameters.GetValue<GetCategoriesModel.Result>("categorydetailModels");
+                categoryModel = parameters.GetValue<GetCategoriesModel.Result>("categorydetailModels");
 
                 // CategoryID is set only when the name is non-empty. Otherwise the load runs with
                 // the previous CategoryID, or 0.
-                if (!string.IsNullOrEmpty(ParamModel.name))
+                if (!string.IsNullOrEmpty(categoryModel.name))
                 {
-                    string translation = LocalizationConversionClass.Convert(ParamModel.name);
+                    string translation = LocalizationConversionClass.Convert(categoryModel.name);
                     TitleofPage = translation;
-                    CategoryID = ParamModel.id;
+                    CategoryID = categoryModel.id;
                 }
 
-                LoadAPiData();
+                LoadApiData();
 
             }
 
@@ -516,7 +516,7 @@ namespace TurnUp.ViewModels.Category
         bool submitBtnEnabled = false;
         ObservableCollection<Models.Treatments.GetTreatmentsModel.Result> treatmentList;
         Models.Treatments.GetTreatmentsModel.Result selectedTreatMent;
-        string parameter = "";
+        string titleOfPage = "";
 
         #region Property Changed
 
@@ -689,11 +689,11 @@ namespace TurnUp.ViewModels.Category
         {
             get
             {
-                return parameter;
+                return titleOfPage;
             }
             set
             {
-                parameter = value;
+                titleOfPage = value;
                 NotifyPropertyChanged(nameof(TitleofPage));
             }
         }
@@ -725,14 +725,14 @@ namespace TurnUp.ViewModels.Category
         #endregion
 
         #region Goback
-        bool flag = false;
+        bool loadReservationTab = false;
         bool LastMinuteFlag = false;
         bool OpenSlotFlag = false;
         private async void goBack(object obj)
         {
             NavigationParameters param = new NavigationParameters();
-            // flag is never set to true in this class, so going back always sends false.
-            param.Add("SetFlagReservationTab", flag);
+            // loadReservationTab is never set to true in this class, so going back always sends false.
+            param.Add("SetFlagReservationTab", loadReservationTab);
             await _navigationService.GoBackAsync(param);
         }
         #endregion
@@ -778,11 +778,11 @@ namespace TurnUp.ViewModels.Category
                     {
 
 
-                        ObservableCollection<GetAllOpenSlotsModel.Result> tempList =
+                        ObservableCollection<GetAllOpenSlotsModel.Result> slots =
                             new ObservableCollection<GetAllOpenSlotsModel.Result>(getSlotsMonthly.result);
 
                         ((App)Xamarin.Forms.Application.Current).SQLiteConnection.DeleteAll<GetAllOpenSlotsModel.Result>();
-                        ((App)Xamarin.Forms.Application.Current).SQLiteConnection.InsertAll(tempList);
+                        ((App)Xamarin.Forms.Application.Current).SQLiteConnection.InsertAll(slots);
                     }
                     else
                     {
