@@ -493,8 +493,7 @@ namespace TurnUp.ViewModels.Category
                 // the previous CategoryID, or 0.
                 if (!string.IsNullOrEmpty(categoryModel.name))
                 {
-                    string translation = LocalizationConversionClass.Convert(categoryModel.name);
-                    TitleofPage = translation;
+                    TitleofPage = LocalizationConversionClass.Convert(categoryModel.name);
                     CategoryID = categoryModel.id;
                 }
 
@@ -807,8 +806,7 @@ namespace TurnUp.ViewModels.Category
                     NavigationParameters param = new NavigationParameters();
                     param.Add("companyId", companyID);
                     //these params to get last minute detail page by companyId
-                    NavigationParameters navigationParams = param;
-                    await _navigationService.NavigateAsync("LastMinutesPage", navigationParams);
+                    await _navigationService.NavigateAsync("LastMinutesPage", param);
 
                 }
             }
