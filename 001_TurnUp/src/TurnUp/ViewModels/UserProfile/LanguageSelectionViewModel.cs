@@ -116,7 +116,7 @@ namespace TurnUp.ViewModels.UserProfile
             DutchCommand = new Command(DutchFunction);
             FrenchCommand = new Command(FrenchFunction);
             GobackCommand = new Command(GoBack);
-            SaveCommand = new Command(SaveLanaguage);
+            SaveCommand = new Command(SaveLanguage);
         }
 
         public Command EnglishCommand { get; set; }
@@ -133,7 +133,7 @@ namespace TurnUp.ViewModels.UserProfile
         /// The busy flag is cleared only after navigation completes; an exception from navigation
         /// would leave it set.
         /// </summary>
-        private async void SaveLanaguage(object obj)
+        private async void SaveLanguage(object obj)
         {
             IsBusy = true;
 
@@ -197,7 +197,7 @@ namespace TurnUp.ViewModels.UserProfile
         {
             try
             {
-                LangaugeModel langaugeLocalModel = new LangaugeModel();
+                LangaugeModel languageLocalModel = new LangaugeModel();
 
                 UpdateCustomerLanguageModel languageModel = new UpdateCustomerLanguageModel();
                 languageModel.id = App.Customer_ID;
@@ -211,21 +211,21 @@ namespace TurnUp.ViewModels.UserProfile
 
                     case "nl":
                         {
-                            langaugeLocalModel.langauge = LanguageCheck;
-                            languageModel.languageId = langaugeLocalModel.LanguageID = 2;
+                            languageLocalModel.langauge = LanguageCheck;
+                            languageModel.languageId = languageLocalModel.LanguageID = 2;
 
                             break;
                         }
                     case "fr":
                         {
-                            langaugeLocalModel.langauge = LanguageCheck;
-                            languageModel.languageId = langaugeLocalModel.LanguageID = 3;
+                            languageLocalModel.langauge = LanguageCheck;
+                            languageModel.languageId = languageLocalModel.LanguageID = 3;
                             break;
                         }
                     default:
                         {
-                            langaugeLocalModel.langauge = LanguageCheck;
-                            languageModel.languageId = langaugeLocalModel.LanguageID = 1;
+                            languageLocalModel.langauge = LanguageCheck;
+                            languageModel.languageId = languageLocalModel.LanguageID = 1;
 
                             break;
                         }
@@ -242,7 +242,7 @@ namespace TurnUp.ViewModels.UserProfile
                     if (updateLang.success)
                     {
                         ((App)Application.Current).SQLiteConnection.DeleteAll<LangaugeModel>();
-                        ((App)Application.Current).SQLiteConnection.Insert(langaugeLocalModel);
+                        ((App)Application.Current).SQLiteConnection.Insert(languageLocalModel);
 
                         Console.WriteLine("Language Updated Successfully");
                     }

@@ -80,10 +80,10 @@ namespace TurnUp.ViewModels.UserProfile
 
             // A missing row is treated like notifications being off, so the permission frame shows
             // on first use.
-            NotificationEnabledModel obj5 = ((App)Application.Current).SQLiteConnection.Table<NotificationEnabledModel>().FirstOrDefault();
-            if (obj5 != null)
+            NotificationEnabledModel notificationSetting = ((App)Application.Current).SQLiteConnection.Table<NotificationEnabledModel>().FirstOrDefault();
+            if (notificationSetting != null)
             {
-                if (!obj5.IsNotificationEnabled)
+                if (!notificationSetting.IsNotificationEnabled)
                     NotificationFrameVisible = true;
             }
             else

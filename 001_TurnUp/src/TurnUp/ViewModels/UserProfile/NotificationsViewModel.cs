@@ -259,16 +259,16 @@ namespace TurnUp.ViewModels.UserProfile
             }
         }
         /// <summary>
-        /// Applies one state to every category in modelL with one server call each.
+        /// Applies one state to every category in models with one server call each.
         /// </summary>
-        public async Task SelectAllSwitchUpdateNotificationStatus(List<Result> modelL, bool state)
+        public async Task SelectAllSwitchUpdateNotificationStatus(List<Result> models, bool state)
         {
             IsBusy=true;
             try
             {
                 // The calls run side by side and are all awaited, so the toast below and IsBusy =
                 // false run after they finish, and their exceptions are caught by this try block.
-                await Task.WhenAll(modelL.Select(async model => {
+                await Task.WhenAll(models.Select(async model => {
                     var categoryModel = new CreateCustomerCategorySPModel()
                     {
                         categoryId = model.categoryId,

@@ -61,7 +61,7 @@ namespace TurnUp.ViewModels.UserProfile
         #endregion
 
         #region Private 
-        TurnUp.Models.UserProfileModel.UpdateUserProfileModel UserModel;
+        TurnUp.Models.UserProfileModel.UpdateUserProfileModel profileUpdate;
         #endregion
         #region Dependencies
         private INavigationService _navigationservice { get; }
@@ -109,7 +109,7 @@ namespace TurnUp.ViewModels.UserProfile
             try
             {
                 // Only name, last name and the current Customer_ID are sent.
-                UserModel = new TurnUp.Models.UserProfileModel.UpdateUserProfileModel()
+                profileUpdate = new TurnUp.Models.UserProfileModel.UpdateUserProfileModel()
                 {
                     name = this.FirstName,
                     lastname = this.LastName,
@@ -117,12 +117,12 @@ namespace TurnUp.ViewModels.UserProfile
                 };
                 // A null response throws into the catch below, which clears the busy flag and shows
                 // the error alert.
-                var update = await _user.UpdateUserProfile(UserModel);
+                var update = await _user.UpdateUserProfile(profileUpdate);
                 if (update.success)
                 {
                     // After a successful update the profile is fetched again so the cache holds
                     // the server's values rather than the typed ones.
-                    var user = await _user.GetUserProfile(UserModel.id);
+                    var user = await _user.GetUserProfile(profileUpdate.id);
                     if (user != null)
                     {
                         // The cache keeps a single user row, so all old rows are deleted before
