@@ -37,13 +37,13 @@ namespace TurnUp.ViewModels.DashBoard
         private LocationModel locationModel;
         private LocationModel currentlocationModel;
 
-        public string CurrentLcoation
+        public string CurrentLocation
         {
             get { return currentLocation; }
             set
             {
                 currentLocation = value;
-                NotifyPropertyChanged("CurrentLcoation");
+                NotifyPropertyChanged("CurrentLocation");
             }
         }
         public string FixedLocation
@@ -142,7 +142,7 @@ namespace TurnUp.ViewModels.DashBoard
                         // A stored row with an empty name leaves its choice unchecked and keeps
                         // the default prompt text.
                         LocationCheck = string.IsNullOrEmpty(locationModel.location) ? false : true;
-                        CurrentLcoation = string.IsNullOrEmpty(locationModel.location) ? CurrentLcoation : locationModel.location;
+                        CurrentLocation = string.IsNullOrEmpty(locationModel.location) ? CurrentLocation : locationModel.location;
                     }
                     else
                     {
@@ -200,7 +200,7 @@ namespace TurnUp.ViewModels.DashBoard
                         
                         if (!string.IsNullOrEmpty(address))
                         {
-                            CurrentLcoation = address;
+                            CurrentLocation = address;
                             currentlocationModel = new LocationModel()
                             {
                                 location = address,
