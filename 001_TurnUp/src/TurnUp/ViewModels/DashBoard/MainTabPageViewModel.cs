@@ -249,7 +249,7 @@ namespace TurnUp.ViewModels.DashBoard
             MessagingCenter.Subscribe<object>(this, "Reload_Slots", async (sender) =>
             {
                 IsBusy = true;
-                await LoadLastMinuteComapnies();
+                await LoadLastMinuteCompanies();
                 IsBusy = false;
             });
         }
@@ -320,7 +320,7 @@ namespace TurnUp.ViewModels.DashBoard
         {
             IsBusy = true;
             await LoadLocationData();
-            await LoadLastMinuteComapnies();
+            await LoadLastMinuteCompanies();
             await LoadCategories();
             // The FCM token is sent to the server only when one has been stored in secure storage.
             string token = await SecureStorage.GetAsync("FCM_Token");
@@ -413,7 +413,7 @@ namespace TurnUp.ViewModels.DashBoard
 
             }
         }
-        public async Task LoadLastMinuteComapnies()
+        public async Task LoadLastMinuteCompanies()
         {
             try
             {
@@ -578,7 +578,7 @@ namespace TurnUp.ViewModels.DashBoard
             try
             {
                 // The skip count is the number of slots already shown. The promotion rows appended
-                // by LoadLastMinuteComapnies are left out, so they do not move the paging offset.
+                // by LoadLastMinuteCompanies are left out, so they do not move the paging offset.
                 int skipcount = LastMinuteList.Count(x => x.IsPromotion != "1");
                 int maxcount = 10;
                 double latitude = locationModel == null ? 0 : locationModel.latitude;
@@ -850,7 +850,7 @@ namespace TurnUp.ViewModels.DashBoard
                     {
                         // On success, last-minute slots are reloaded before reservations.
                         // Listeners are notified before the confirmation alert is shown.
-                        await LoadLastMinuteComapnies();
+                        await LoadLastMinuteCompanies();
                         await GetReservations();
                         MessagingCenter.Send(this, "ReservationSuccessful");
                         await Application.Current.MainPage.DisplayAlert(Resources["ReservationAlert_Heading"], Resources["ReservationAlert_Text"], "Ok");
@@ -869,7 +869,7 @@ namespace TurnUp.ViewModels.DashBoard
             {
                 // Slots are reloaded after a failure as well, so the list reflects the server's
                 // current state.
-                await LoadLastMinuteComapnies();
+                await LoadLastMinuteCompanies();
                 IsBusy = false;
                 await Application.Current.MainPage.DisplayAlert("Alert", Resources["ErrorAlert_Text"], "Ok");
                 Microsoft.AppCenter.Crashes.Crashes.TrackError(ex,
@@ -896,7 +896,7 @@ namespace TurnUp.ViewModels.DashBoard
                     {
                         await App.Current.MainPage.DisplayToastAsync(Resources["ReservationCancelText"], 1500);
                         await GetReservations();
-                        await LoadLastMinuteComapnies();
+                        await LoadLastMinuteCompanies();
                         IsBusy = false;
                     }
                 }
@@ -929,7 +929,7 @@ namespace TurnUp.ViewModels.DashBoard
                     {
                         await App.Current.MainPage.DisplayToastAsync(Resources["ReservationCancelText"], 1500);
                         await GetReservations();
-                        await LoadLastMinuteComapnies();
+                        await LoadLastMinuteCompanies();
                         IsBusy = false;
                         return true;
                     }
@@ -961,7 +961,7 @@ namespace TurnUp.ViewModels.DashBoard
                 {
                     await App.Current.MainPage.DisplayToastAsync(Resources["ReservationCancelText"], 1500);
                     await GetReservations();
-                    await LoadLastMinuteComapnies();
+                    await LoadLastMinuteCompanies();
                     IsBusy = false;
                     return true;
                 }
@@ -1070,7 +1070,7 @@ namespace TurnUp.ViewModels.DashBoard
             {
                 IsBusy = true;
                 await GetReservations();
-                await LoadLastMinuteComapnies();
+                await LoadLastMinuteCompanies();
                 IsBusy = false;
             }
         }

@@ -148,7 +148,7 @@ namespace TurnUp.Views.DashBoard
                 if (model.Timer == "00:00:00")
                 {
                     await Application.Current.MainPage.DisplayAlert(viewModel.Resources["AlertTxt"], "Reservation expired", "Ok");
-                    await viewModel.LoadLastMinuteComapnies();
+                    await viewModel.LoadLastMinuteCompanies();
                 }
                 else
                 {
