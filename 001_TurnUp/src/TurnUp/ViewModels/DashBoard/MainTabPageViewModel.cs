@@ -49,12 +49,12 @@ namespace TurnUp.ViewModels.DashBoard
         private ObservableCollection<SearchTestModel> searchList;
         private string location;
         private GetUserProfileModel.Result userResult;
-        private bool reservationsLoadMore;
+        private bool loadMoreIsBusy;
         private bool submitBtnEnabled = false;
         private LocationModel locationModel;
         private int DashBoardLastMinuteTotalCount;
         private int ReservationsTotalCount;
-        private bool LoadMoreFlag = false;
+        private bool isLoadingMore = false;
         private bool ReservationsLoadFlag = false;
         private ObservableCollection<GetTreatmentsModel.Result> treatmentList;
         private GetTreatmentsModel.Result selectedTreatMent;
@@ -126,8 +126,8 @@ namespace TurnUp.ViewModels.DashBoard
         }
         public bool LoadMoreIsBusy
         {
-            get { return reservationsLoadMore; }
-            set { reservationsLoadMore = value; NotifyPropertyChanged("LoadMoreIsBusy"); }
+            get { return loadMoreIsBusy; }
+            set { loadMoreIsBusy = value; NotifyPropertyChanged("LoadMoreIsBusy"); }
         }
         public bool LoadUserWhiteScreen
         {
@@ -237,7 +237,7 @@ namespace TurnUp.ViewModels.DashBoard
             SetLocationCommand = new Command(GotoSetLocation);
             _calendly = calendly;
             _progenda = progenda;
-            ViewFavouriteCompanyCommand = new Command(SetFavouriteCompany);
+            ViewFavouriteCompanyCommand = new Command(ViewFavouriteCompany);
             SetLanguageCommand = new Command(SetLanguage);
             GotouserProfileCommand = new Command(UserProfilePage);
             LastMinuteLoadMoreCommand = new Command(LastMinuteLoadMore);
@@ -567,13 +567,13 @@ namespace TurnUp.ViewModels.DashBoard
             {
                 return; //No more items to bring        
             }
-            // LoadMoreFlag stops a second scroll-triggered request from starting while one is
+            // isLoadingMore stops a second scroll-triggered request from starting while one is
             // still in flight. It is cleared on every exit path below.
-            if (LoadMoreFlag)
+            if (isLoadingMore)
             {
                 return;
             }
-            LoadMoreFlag = true;
+            isLoadingMore = true;
             DashBoardlastMinuteLoadMore = true;
             try
             {
@@ -597,10 +597,10 @@ namespace TurnUp.ViewModels.DashBoard
                         {
                             LastMinuteList.Add(item);
                         }
-                        LoadMoreFlag = false;
+                        isLoadingMore = false;
                     }
                 }
-                LoadMoreFlag = false;
+                isLoadingMore = false;
                 DashBoardlastMinuteLoadMore = false;
             }
             catch (Exception ex)
@@ -609,7 +609,7 @@ namespace TurnUp.ViewModels.DashBoard
                 Microsoft.AppCenter.Crashes.Crashes.TrackError(ex,
               new Dictionary<string, string>() { { "Message:", ex.Message } });
             }
-            LoadMoreFlag = false;
+            isLoadingMore = false;
         }
          public async void Categorydetail(GetCategoriesModel.Result data)
         {
@@ -1002,7 +1002,7 @@ namespace TurnUp.ViewModels.DashBoard
         {
             await _navigation.NavigateAsync("SetLocationPage");
         }
-        private async void SetFavouriteCompany(object obj)
+        private async void ViewFavouriteCompany(object obj)
         {
             await _navigation.NavigateAsync("FavouriteCompanyPage");
         }

@@ -75,7 +75,7 @@ namespace TurnUp.ViewModels.UserProfile
             SetNotificationCommand = new Command(SetNotification);
             _navigationservice = navigationservice;
             _category = category;
-            ViewFavouriteCompanyCommand = new Command(SetFavouriteCompany);
+            ViewFavouriteCompanyCommand = new Command(ViewFavouriteCompany);
 
 
             // A missing row is treated like notifications being off, so the permission frame shows
@@ -128,7 +128,7 @@ namespace TurnUp.ViewModels.UserProfile
         {
             await _navigationservice.NavigateAsync("NotificationsPage");
         }
-        private async void SetFavouriteCompany(object obj)
+        private async void ViewFavouriteCompany(object obj)
         {
 
             await _navigationservice.NavigateAsync("FavouriteCompanyPage");
