@@ -616,18 +616,18 @@ namespace TurnUp.ViewModels.Company
                                 // moves the start to the end of the latest overlapping closure.
                                 // Ordering by end time descending skips every overlapping closure
                                 // in one step.
-                                var checkException = companiesDetails.result.businessHourExceptions.Where(bhe => bhe.companyUserId == companyUserId && bhe.bHoursExpIsPartialClose && bhe.bHoursExpIsClose == false && bhe.bHoursExpDayOfWeek == dateDayOfWeek).Where(bhe => date.Date <= bhe.bHoursExpEndDate.Date && date.Date >= bhe.bHoursExpStartDate.Date).Where(bhe => slotStartTime < bhe.bHoursExpEndTime.TimeOfDay && slotExpireTime > bhe.bHoursExpStartTime.TimeOfDay).OrderByDescending(bhe => bhe.bHoursExpEndTime).ToList();
-                                if (checkException.Count > 0)
+                                var overlappingClosures = companiesDetails.result.businessHourExceptions.Where(bhe => bhe.companyUserId == companyUserId && bhe.bHoursExpIsPartialClose && bhe.bHoursExpIsClose == false && bhe.bHoursExpDayOfWeek == dateDayOfWeek).Where(bhe => date.Date <= bhe.bHoursExpEndDate.Date && date.Date >= bhe.bHoursExpStartDate.Date).Where(bhe => slotStartTime < bhe.bHoursExpEndTime.TimeOfDay && slotExpireTime > bhe.bHoursExpStartTime.TimeOfDay).OrderByDescending(bhe => bhe.bHoursExpEndTime).ToList();
+                                if (overlappingClosures.Count > 0)
                                 {
                                     // Jumping to the closure end rather than adding the duration
                                     // keeps the search from landing inside the closed span again.
-                                    slotStartTime = checkException.First().bHoursExpEndTime.TimeOfDay;
+                                    slotStartTime = overlappingClosures.First().bHoursExpEndTime.TimeOfDay;
                                 }
                                 else
                                 {
                                     // A reservation counts as blocking when it overlaps the window,
                                     // including a shorter one that the window fully encloses.
-                                    var reservation = companiesDetails.result.reservations.Where(res =>
+                                    var clashingReservations = companiesDetails.result.reservations.Where(res =>
                                     {
                                         if (res.companyUserId == companyUserId)
                                             if (res.reservationDate.Date == date.Date && res.reservationIsCancelled == false && res.reservationIsDeleted == false)
@@ -638,12 +638,12 @@ namespace TurnUp.ViewModels.Company
                                             return false;
 
                                     }).OrderByDescending(res => res.reservationEndTime).ToList();
-                                    if (reservation.Count > 0)
+                                    if (clashingReservations.Count > 0)
                                     {
                                         // Restarting at the latest clashing reservation's end
                                         // makes back-to-back bookings advance the search without
                                         // stepping through each service length.
-                                        slotStartTime = reservation.First().reservationEndTime.TimeOfDay;
+                                        slotStartTime = clashingReservations.First().reservationEndTime.TimeOfDay;
                                     }
                                     else
                                     {
@@ -677,14 +677,14 @@ namespace TurnUp.ViewModels.Company
                             var slotExpireTime = slotStartTime + serviceDuration;
                             if (slotExpireTime <= day.bHoursEndTime.TimeOfDay)
                             {
-                                var checkException = companiesDetails.result.businessHourExceptions.Where(bhe => bhe.companyUserId == companyUserId && bhe.bHoursExpIsPartialClose && bhe.bHoursExpIsClose == false && bhe.bHoursExpDayOfWeek == dateDayOfWeek).Where(bhe => date.Date <= bhe.bHoursExpEndDate.Date && date.Date >= bhe.bHoursExpStartDate.Date).Where(bhe => slotStartTime < bhe.bHoursExpEndTime.TimeOfDay && slotExpireTime > bhe.bHoursExpStartTime.TimeOfDay).OrderByDescending(bhe => bhe.bHoursExpEndTime).ToList();
-                                if (checkException.Count > 0)
+                                var overlappingClosures = companiesDetails.result.businessHourExceptions.Where(bhe => bhe.companyUserId == companyUserId && bhe.bHoursExpIsPartialClose && bhe.bHoursExpIsClose == false && bhe.bHoursExpDayOfWeek == dateDayOfWeek).Where(bhe => date.Date <= bhe.bHoursExpEndDate.Date && date.Date >= bhe.bHoursExpStartDate.Date).Where(bhe => slotStartTime < bhe.bHoursExpEndTime.TimeOfDay && slotExpireTime > bhe.bHoursExpStartTime.TimeOfDay).OrderByDescending(bhe => bhe.bHoursExpEndTime).ToList();
+                                if (overlappingClosures.Count > 0)
                                 {
-                                    slotStartTime = checkException.First().bHoursExpEndTime.TimeOfDay;
+                                    slotStartTime = overlappingClosures.First().bHoursExpEndTime.TimeOfDay;
                                 }
                                 else
                                 {
-                                    var reservation = companiesDetails.result.reservations.Where(res =>
+                                    var clashingReservations = companiesDetails.result.reservations.Where(res =>
                                     {
 
                                         if (res.companyUserId == companyUserId)
@@ -695,9 +695,9 @@ namespace TurnUp.ViewModels.Company
                                         else
                                             return false;
                                     }).OrderByDescending(res => res.reservationEndTime).ToList();
-                                    if (reservation.Count > 0)
+                                    if (clashingReservations.Count > 0)
                                     {
-                                        slotStartTime = reservation.First().reservationEndTime.TimeOfDay;
+                                        slotStartTime = clashingReservations.First().reservationEndTime.TimeOfDay;
                                     }
                                     else
                                     {
