@@ -239,7 +239,7 @@ namespace TurnUp.ViewModels.DashBoard
             _progenda = progenda;
             ViewFavouriteCompanyCommand = new Command(ViewFavouriteCompany);
             SetLanguageCommand = new Command(SetLanguage);
-            GotouserProfileCommand = new Command(UserProfilePage);
+            GotouserProfileCommand = new Command(GotoUserProfile);
             LastMinuteLoadMoreCommand = new Command(LastMinuteLoadMore);
             SignOutCommand = new Command(SignOut);
             RefreshViewCommand = new Command(RefreshLastMinutes);
@@ -1006,7 +1006,7 @@ namespace TurnUp.ViewModels.DashBoard
         {
             await _navigation.NavigateAsync("FavouriteCompanyPage");
         }
-        private async void UserProfilePage(object obj)
+        private async void GotoUserProfile(object obj)
         {
             await _navigation.NavigateAsync("UserProfilePage");
         }

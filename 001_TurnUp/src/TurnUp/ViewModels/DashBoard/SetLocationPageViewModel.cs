@@ -253,7 +253,7 @@ namespace TurnUp.ViewModels.DashBoard
                 {
                     // Any state other than the current-location choice, including neither box
                     // being checked, reads the point stored by the map page.
-                    SaveLocationData();
+                    ReadMapLocation();
                 }
                 // Reached with locationModel null when nothing was saved before, no
                 // current-location result was kept and no map pick is stored, so this line throws
@@ -304,7 +304,7 @@ namespace TurnUp.ViewModels.DashBoard
         /// A failure here is only logged. locationModel keeps its previous value, which may be
         /// null.
         /// </summary>
-        private void SaveLocationData()
+        private void ReadMapLocation()
         {
             try
             {
