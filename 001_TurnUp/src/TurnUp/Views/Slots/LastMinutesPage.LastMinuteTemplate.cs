@@ -18,7 +18,6 @@ namespace TurnUp.Views.Slots {
 			/// </summary>
 			internal object LoadDataTemplate() {
 				var __f = new global::Xamarin.Forms.StackLayout();
-				var __rootStackLayout = __f;
 				var __nameScope = new global::Xamarin.Forms.Internals.NameScope();
 				// The new name scope is attached to the root element so that names registered
 				// below resolve within this card.
@@ -139,8 +138,8 @@ namespace TurnUp.Views.Slots {
 				__f10.Children.Add(__f14);
 				__f2.Children.Add(__f10);
 				__f1.Content = __f2;
-				__rootStackLayout.Children.Add(__f1);
-				return __rootStackLayout;
+				__f.Children.Add(__f1);
+				return __f;
 			}
 
 			/// <summary>
