@@ -17,129 +17,129 @@ namespace TurnUp.Views.Slots {
 			/// button.
 			/// </summary>
 			internal object LoadDataTemplate() {
-				var __f = new global::Xamarin.Forms.StackLayout();
-				var __nameScope = new global::Xamarin.Forms.Internals.NameScope();
+				var card = new global::Xamarin.Forms.StackLayout();
+				var nameScope = new global::Xamarin.Forms.Internals.NameScope();
 				// The new name scope is attached to the root element so that names registered
 				// below resolve within this card.
-				global::Xamarin.Forms.Internals.NameScope.SetNameScope(__f, __nameScope);
-				__f.Padding = new global::Xamarin.Forms.Thickness(0, 10);
-				__f.Spacing = (double)0;
-				var __f1 = new global::Syncfusion.XForms.Border.SfBorder();
-				__f1.Margin = new global::Xamarin.Forms.Thickness(0);
-				__f1.Padding = new global::Xamarin.Forms.Thickness(0);
-				__f1.BackgroundColor = (global::Xamarin.Forms.Color)FindResource("lightGrey");
-				__f1.BorderColor = global::Xamarin.Forms.Color.Transparent;
-				__f1.BorderThickness = new global::Xamarin.Forms.Thickness(0);
-				__f1.CornerRadius = new global::Xamarin.Forms.Thickness(5);
-				__f1.HasShadow = (bool)false;
-				__f1.HeightRequest = (double)200;
-				var __f2 = new global::Xamarin.Forms.StackLayout();
-				__f2.Padding = new global::Xamarin.Forms.Thickness(0);
-				__f2.Spacing = (double)0;
-				var __f3 = new global::Xamarin.Forms.Grid();
-				__f3.Margin = new global::Xamarin.Forms.Thickness(0, 0, 0, 0);
-				__f3.Padding = new global::Xamarin.Forms.Thickness(0);
-				var __f4 = new global::Xamarin.Forms.Image();
-				__f4.Aspect = global::Xamarin.Forms.Aspect.AspectFill;
-				__f4.BackgroundColor = global::Xamarin.Forms.Color.Transparent;
-				__f4.Source = (global::Xamarin.Forms.ImageSource)new global::Xamarin.Forms.ImageSourceConverter().ConvertFromInvariantString("furniture1.jpg");
+				global::Xamarin.Forms.Internals.NameScope.SetNameScope(card, nameScope);
+				card.Padding = new global::Xamarin.Forms.Thickness(0, 10);
+				card.Spacing = (double)0;
+				var cardBorder = new global::Syncfusion.XForms.Border.SfBorder();
+				cardBorder.Margin = new global::Xamarin.Forms.Thickness(0);
+				cardBorder.Padding = new global::Xamarin.Forms.Thickness(0);
+				cardBorder.BackgroundColor = (global::Xamarin.Forms.Color)FindResource("lightGrey");
+				cardBorder.BorderColor = global::Xamarin.Forms.Color.Transparent;
+				cardBorder.BorderThickness = new global::Xamarin.Forms.Thickness(0);
+				cardBorder.CornerRadius = new global::Xamarin.Forms.Thickness(5);
+				cardBorder.HasShadow = (bool)false;
+				cardBorder.HeightRequest = (double)200;
+				var contentStack = new global::Xamarin.Forms.StackLayout();
+				contentStack.Padding = new global::Xamarin.Forms.Thickness(0);
+				contentStack.Spacing = (double)0;
+				var imageGrid = new global::Xamarin.Forms.Grid();
+				imageGrid.Margin = new global::Xamarin.Forms.Thickness(0, 0, 0, 0);
+				imageGrid.Padding = new global::Xamarin.Forms.Thickness(0);
+				var backgroundImage = new global::Xamarin.Forms.Image();
+				backgroundImage.Aspect = global::Xamarin.Forms.Aspect.AspectFill;
+				backgroundImage.BackgroundColor = global::Xamarin.Forms.Color.Transparent;
+				backgroundImage.Source = (global::Xamarin.Forms.ImageSource)new global::Xamarin.Forms.ImageSourceConverter().ConvertFromInvariantString("furniture1.jpg");
 				// The Grid children are added in this order: image first, then overlay, then text,
 				// and later children are drawn on top. Reordering them would hide the labels or
 				// the overlay.
-				__f3.Children.Add(__f4);
-				var __f5 = new global::Xamarin.Forms.BoxView();
-				__f5.BackgroundColor = (global::Xamarin.Forms.Color)FindResource("red");
-				__f5.Opacity = (double)0.5;
-				__f3.Children.Add(__f5);
-				var __f6 = new global::Xamarin.Forms.StackLayout();
-				__f6.Margin = new global::Xamarin.Forms.Thickness(5, 0, 0, 0);
-				__f6.Padding = new global::Xamarin.Forms.Thickness(0);
-				__f6.Spacing = (double)0;
-				__f6.VerticalOptions = global::Xamarin.Forms.LayoutOptions.End;
-				var __f7 = new global::Xamarin.Forms.Label();
-				__f7.Margin = new global::Xamarin.Forms.Thickness(0);
-				__f7.FontFamily = (string)FindResource("Manrope-Bold");
-				__f7.FontSize = (double)20;
-				__f7.SetBinding(global::Xamarin.Forms.Label.TextProperty, new global::Xamarin.Forms.Binding("CompanyName"));
-				__f7.TextColor = global::Xamarin.Forms.Color.White;
-				__f6.Children.Add(__f7);
-				var __f8 = new global::Xamarin.Forms.Label();
-				__f8.Margin = new global::Xamarin.Forms.Thickness(0);
-				__f8.FontFamily = (string)FindResource("Manrope-Regular");
-				__f8.FontSize = (double)16;
-				__f8.SetBinding(global::Xamarin.Forms.Label.TextProperty, new global::Xamarin.Forms.Binding("userName"));
-				__f8.TextColor = global::Xamarin.Forms.Color.White;
-				__f6.Children.Add(__f8);
-				var __f9 = new global::Xamarin.Forms.Label();
-				__f9.Margin = new global::Xamarin.Forms.Thickness(0);
-				__f9.FontFamily = (string)FindResource("Manrope-Regular");
-				__f9.FontSize = (double)16;
-				__f9.SetBinding(global::Xamarin.Forms.Label.TextProperty, new global::Xamarin.Forms.Binding("CompanyLocation"));
-				__f9.TextColor = global::Xamarin.Forms.Color.White;
-				__f6.Children.Add(__f9);
-				__f3.Children.Add(__f6);
-				__f2.Children.Add(__f3);
-				var __f10 = new global::Xamarin.Forms.StackLayout();
-				((global::Xamarin.Forms.Internals.INameScope)__nameScope).RegisterName("test", __f10);
+				imageGrid.Children.Add(backgroundImage);
+				var overlay = new global::Xamarin.Forms.BoxView();
+				overlay.BackgroundColor = (global::Xamarin.Forms.Color)FindResource("red");
+				overlay.Opacity = (double)0.5;
+				imageGrid.Children.Add(overlay);
+				var captionStack = new global::Xamarin.Forms.StackLayout();
+				captionStack.Margin = new global::Xamarin.Forms.Thickness(5, 0, 0, 0);
+				captionStack.Padding = new global::Xamarin.Forms.Thickness(0);
+				captionStack.Spacing = (double)0;
+				captionStack.VerticalOptions = global::Xamarin.Forms.LayoutOptions.End;
+				var companyNameLabel = new global::Xamarin.Forms.Label();
+				companyNameLabel.Margin = new global::Xamarin.Forms.Thickness(0);
+				companyNameLabel.FontFamily = (string)FindResource("Manrope-Bold");
+				companyNameLabel.FontSize = (double)20;
+				companyNameLabel.SetBinding(global::Xamarin.Forms.Label.TextProperty, new global::Xamarin.Forms.Binding("CompanyName"));
+				companyNameLabel.TextColor = global::Xamarin.Forms.Color.White;
+				captionStack.Children.Add(companyNameLabel);
+				var userNameLabel = new global::Xamarin.Forms.Label();
+				userNameLabel.Margin = new global::Xamarin.Forms.Thickness(0);
+				userNameLabel.FontFamily = (string)FindResource("Manrope-Regular");
+				userNameLabel.FontSize = (double)16;
+				userNameLabel.SetBinding(global::Xamarin.Forms.Label.TextProperty, new global::Xamarin.Forms.Binding("userName"));
+				userNameLabel.TextColor = global::Xamarin.Forms.Color.White;
+				captionStack.Children.Add(userNameLabel);
+				var companyLocationLabel = new global::Xamarin.Forms.Label();
+				companyLocationLabel.Margin = new global::Xamarin.Forms.Thickness(0);
+				companyLocationLabel.FontFamily = (string)FindResource("Manrope-Regular");
+				companyLocationLabel.FontSize = (double)16;
+				companyLocationLabel.SetBinding(global::Xamarin.Forms.Label.TextProperty, new global::Xamarin.Forms.Binding("CompanyLocation"));
+				companyLocationLabel.TextColor = global::Xamarin.Forms.Color.White;
+				captionStack.Children.Add(companyLocationLabel);
+				imageGrid.Children.Add(captionStack);
+				contentStack.Children.Add(imageGrid);
+				var detailsStack = new global::Xamarin.Forms.StackLayout();
+				((global::Xamarin.Forms.Internals.INameScope)nameScope).RegisterName("test", detailsStack);
 				// StyleId is only set when empty, so a value assigned earlier is not overwritten.
-				if (__f10.StyleId == null)
-					__f10.StyleId = "test";
+				if (detailsStack.StyleId == null)
+					detailsStack.StyleId = "test";
 				// A negative bottom margin of 5 pulls the footer down over the card's bottom
 				// padding.
-				__f10.Margin = new global::Xamarin.Forms.Thickness(0, 0, 0, -5);
-				__f10.Padding = new global::Xamarin.Forms.Thickness(15, 5);
-				__f10.BackgroundColor = global::Xamarin.Forms.Color.Transparent;
-				__f10.Orientation = global::Xamarin.Forms.StackOrientation.Vertical;
-				var __f11 = new global::Xamarin.Forms.StackLayout();
-				__f11.Padding = new global::Xamarin.Forms.Thickness(0, 10);
-				__f11.HorizontalOptions = global::Xamarin.Forms.LayoutOptions.StartAndExpand;
-				__f11.Orientation = global::Xamarin.Forms.StackOrientation.Horizontal;
-				__f11.Spacing = (double)0;
-				var __f12 = new global::Xamarin.Forms.StackLayout();
-				__f12.Orientation = global::Xamarin.Forms.StackOrientation.Vertical;
-				var __f13 = new global::Xamarin.Forms.Label();
-				__f13.FontFamily = (string)FindResource("Manrope-Bold");
-				__f13.FontSize = (double)20;
+				detailsStack.Margin = new global::Xamarin.Forms.Thickness(0, 0, 0, -5);
+				detailsStack.Padding = new global::Xamarin.Forms.Thickness(15, 5);
+				detailsStack.BackgroundColor = global::Xamarin.Forms.Color.Transparent;
+				detailsStack.Orientation = global::Xamarin.Forms.StackOrientation.Vertical;
+				var dateRow = new global::Xamarin.Forms.StackLayout();
+				dateRow.Padding = new global::Xamarin.Forms.Thickness(0, 10);
+				dateRow.HorizontalOptions = global::Xamarin.Forms.LayoutOptions.StartAndExpand;
+				dateRow.Orientation = global::Xamarin.Forms.StackOrientation.Horizontal;
+				dateRow.Spacing = (double)0;
+				var dateStack = new global::Xamarin.Forms.StackLayout();
+				dateStack.Orientation = global::Xamarin.Forms.StackOrientation.Vertical;
+				var dateLabel = new global::Xamarin.Forms.Label();
+				dateLabel.FontFamily = (string)FindResource("Manrope-Bold");
+				dateLabel.FontSize = (double)20;
 				// Binding to "." passes the whole slot object to the converter rather than a
 				// single property, so the converter decides which date field to format.
-				__f13.SetBinding(global::Xamarin.Forms.Label.TextProperty, new global::Xamarin.Forms.Binding(".", converter: (global::Xamarin.Forms.IValueConverter)FindResource("LastMinutesDateTimeConverter")));
-				__f13.TextColor = (global::Xamarin.Forms.Color)FindResource("BackgroundColor");
-				__f12.Children.Add(__f13);
-				__f11.Children.Add(__f12);
-				__f10.Children.Add(__f11);
-				var __f14 = new global::Syncfusion.XForms.Border.SfBorder();
-				__f14.Padding = new global::Xamarin.Forms.Thickness(10);
-				__f14.BackgroundColor = global::Xamarin.Forms.Color.Transparent;
-				__f14.BorderColor = (global::Xamarin.Forms.Color)FindResource("RedButtonColor");
-				__f14.BorderWidth = (double)2;
-				__f14.CornerRadius = new global::Xamarin.Forms.Thickness(5);
-				__f14.HorizontalOptions = global::Xamarin.Forms.LayoutOptions.End;
-				__f14.VerticalOptions = global::Xamarin.Forms.LayoutOptions.Center;
-				var __tap__f14 = new global::Xamarin.Forms.TapGestureRecognizer();
+				dateLabel.SetBinding(global::Xamarin.Forms.Label.TextProperty, new global::Xamarin.Forms.Binding(".", converter: (global::Xamarin.Forms.IValueConverter)FindResource("LastMinutesDateTimeConverter")));
+				dateLabel.TextColor = (global::Xamarin.Forms.Color)FindResource("BackgroundColor");
+				dateStack.Children.Add(dateLabel);
+				dateRow.Children.Add(dateStack);
+				detailsStack.Children.Add(dateRow);
+				var reserveButton = new global::Syncfusion.XForms.Border.SfBorder();
+				reserveButton.Padding = new global::Xamarin.Forms.Thickness(10);
+				reserveButton.BackgroundColor = global::Xamarin.Forms.Color.Transparent;
+				reserveButton.BorderColor = (global::Xamarin.Forms.Color)FindResource("RedButtonColor");
+				reserveButton.BorderWidth = (double)2;
+				reserveButton.CornerRadius = new global::Xamarin.Forms.Thickness(5);
+				reserveButton.HorizontalOptions = global::Xamarin.Forms.LayoutOptions.End;
+				reserveButton.VerticalOptions = global::Xamarin.Forms.LayoutOptions.Center;
+				var reserveButtonTap = new global::Xamarin.Forms.TapGestureRecognizer();
 				// The tap handler goes on both the bordered button and its label, so a tap on
 				// either the text or the padding around it reaches root.CreateReservation.
-				__tap__f14.Tapped += root.CreateReservation;
-				__f14.GestureRecognizers.Add(__tap__f14);
-				var __f15 = new global::Xamarin.Forms.Label();
-				__f15.FontFamily = (string)FindResource("Manrope-Regular");
-				__f15.FontSize = (double)16;
-				__f15.HorizontalOptions = global::Xamarin.Forms.LayoutOptions.Center;
+				reserveButtonTap.Tapped += root.CreateReservation;
+				reserveButton.GestureRecognizers.Add(reserveButtonTap);
+				var reserveLabel = new global::Xamarin.Forms.Label();
+				reserveLabel.FontFamily = (string)FindResource("Manrope-Regular");
+				reserveLabel.FontSize = (double)16;
+				reserveLabel.HorizontalOptions = global::Xamarin.Forms.LayoutOptions.Center;
 				// ProvideValue is called with no service provider, so TranslateExtension has to
 				// produce a binding without one.
-				__f15.SetBinding(global::Xamarin.Forms.Label.TextProperty, ((global::Xamarin.Forms.Xaml.IMarkupExtension<global::Xamarin.Forms.BindingBase>)new global::TurnUp.Helpers.TranslateExtension() { Text = "Take_LastMinute", }).ProvideValue(null));
-				__f15.TextColor = (global::Xamarin.Forms.Color)FindResource("RedButtonColor");
-				__f15.VerticalTextAlignment = new global::Xamarin.Forms.TextAlignmentConverter().ConvertFromInvariantString("Center") is TextAlignment __tac__f15 ? __tac__f15 : default(TextAlignment);
-				var __tap__f15 = new global::Xamarin.Forms.TapGestureRecognizer();
+				reserveLabel.SetBinding(global::Xamarin.Forms.Label.TextProperty, ((global::Xamarin.Forms.Xaml.IMarkupExtension<global::Xamarin.Forms.BindingBase>)new global::TurnUp.Helpers.TranslateExtension() { Text = "Take_LastMinute", }).ProvideValue(null));
+				reserveLabel.TextColor = (global::Xamarin.Forms.Color)FindResource("RedButtonColor");
+				reserveLabel.VerticalTextAlignment = new global::Xamarin.Forms.TextAlignmentConverter().ConvertFromInvariantString("Center") is TextAlignment alignment ? alignment : default(TextAlignment);
+				var reserveLabelTap = new global::Xamarin.Forms.TapGestureRecognizer();
 				// The same root.CreateReservation handler is attached here as well, which means
 				// both recognizers lead to the same method.
-				__tap__f15.Tapped += root.CreateReservation;
-				__f15.GestureRecognizers.Add(__tap__f15);
-				__f14.Content = __f15;
-				__f10.Children.Add(__f14);
-				__f2.Children.Add(__f10);
-				__f1.Content = __f2;
-				__f.Children.Add(__f1);
-				return __f;
+				reserveLabelTap.Tapped += root.CreateReservation;
+				reserveLabel.GestureRecognizers.Add(reserveLabelTap);
+				reserveButton.Content = reserveLabel;
+				detailsStack.Children.Add(reserveButton);
+				contentStack.Children.Add(detailsStack);
+				cardBorder.Content = contentStack;
+				card.Children.Add(cardBorder);
+				return card;
 			}
 
 			/// <summary>
