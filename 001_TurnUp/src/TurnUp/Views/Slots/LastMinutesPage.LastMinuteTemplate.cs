@@ -23,7 +23,7 @@ namespace TurnUp.Views.Slots {
 				// below resolve within this card.
 				global::Xamarin.Forms.Internals.NameScope.SetNameScope(card, nameScope);
 				card.Padding = new global::Xamarin.Forms.Thickness(0, 10);
-				card.Spacing = (double)0;
+				card.Spacing = 0;
 				var cardBorder = new global::Syncfusion.XForms.Border.SfBorder();
 				cardBorder.Margin = new global::Xamarin.Forms.Thickness(0);
 				cardBorder.Padding = new global::Xamarin.Forms.Thickness(0);
@@ -31,11 +31,11 @@ namespace TurnUp.Views.Slots {
 				cardBorder.BorderColor = global::Xamarin.Forms.Color.Transparent;
 				cardBorder.BorderThickness = new global::Xamarin.Forms.Thickness(0);
 				cardBorder.CornerRadius = new global::Xamarin.Forms.Thickness(5);
-				cardBorder.HasShadow = (bool)false;
-				cardBorder.HeightRequest = (double)200;
+				cardBorder.HasShadow = false;
+				cardBorder.HeightRequest = 200;
 				var contentStack = new global::Xamarin.Forms.StackLayout();
 				contentStack.Padding = new global::Xamarin.Forms.Thickness(0);
-				contentStack.Spacing = (double)0;
+				contentStack.Spacing = 0;
 				var imageGrid = new global::Xamarin.Forms.Grid();
 				imageGrid.Margin = new global::Xamarin.Forms.Thickness(0, 0, 0, 0);
 				imageGrid.Padding = new global::Xamarin.Forms.Thickness(0);
@@ -49,31 +49,31 @@ namespace TurnUp.Views.Slots {
 				imageGrid.Children.Add(backgroundImage);
 				var overlay = new global::Xamarin.Forms.BoxView();
 				overlay.BackgroundColor = (global::Xamarin.Forms.Color)FindResource("red");
-				overlay.Opacity = (double)0.5;
+				overlay.Opacity = 0.5;
 				imageGrid.Children.Add(overlay);
 				var captionStack = new global::Xamarin.Forms.StackLayout();
 				captionStack.Margin = new global::Xamarin.Forms.Thickness(5, 0, 0, 0);
 				captionStack.Padding = new global::Xamarin.Forms.Thickness(0);
-				captionStack.Spacing = (double)0;
+				captionStack.Spacing = 0;
 				captionStack.VerticalOptions = global::Xamarin.Forms.LayoutOptions.End;
 				var companyNameLabel = new global::Xamarin.Forms.Label();
 				companyNameLabel.Margin = new global::Xamarin.Forms.Thickness(0);
 				companyNameLabel.FontFamily = (string)FindResource("Manrope-Bold");
-				companyNameLabel.FontSize = (double)20;
+				companyNameLabel.FontSize = 20;
 				companyNameLabel.SetBinding(global::Xamarin.Forms.Label.TextProperty, new global::Xamarin.Forms.Binding("CompanyName"));
 				companyNameLabel.TextColor = global::Xamarin.Forms.Color.White;
 				captionStack.Children.Add(companyNameLabel);
 				var userNameLabel = new global::Xamarin.Forms.Label();
 				userNameLabel.Margin = new global::Xamarin.Forms.Thickness(0);
 				userNameLabel.FontFamily = (string)FindResource("Manrope-Regular");
-				userNameLabel.FontSize = (double)16;
+				userNameLabel.FontSize = 16;
 				userNameLabel.SetBinding(global::Xamarin.Forms.Label.TextProperty, new global::Xamarin.Forms.Binding("userName"));
 				userNameLabel.TextColor = global::Xamarin.Forms.Color.White;
 				captionStack.Children.Add(userNameLabel);
 				var companyLocationLabel = new global::Xamarin.Forms.Label();
 				companyLocationLabel.Margin = new global::Xamarin.Forms.Thickness(0);
 				companyLocationLabel.FontFamily = (string)FindResource("Manrope-Regular");
-				companyLocationLabel.FontSize = (double)16;
+				companyLocationLabel.FontSize = 16;
 				companyLocationLabel.SetBinding(global::Xamarin.Forms.Label.TextProperty, new global::Xamarin.Forms.Binding("CompanyLocation"));
 				companyLocationLabel.TextColor = global::Xamarin.Forms.Color.White;
 				captionStack.Children.Add(companyLocationLabel);
@@ -94,12 +94,12 @@ namespace TurnUp.Views.Slots {
 				dateRow.Padding = new global::Xamarin.Forms.Thickness(0, 10);
 				dateRow.HorizontalOptions = global::Xamarin.Forms.LayoutOptions.StartAndExpand;
 				dateRow.Orientation = global::Xamarin.Forms.StackOrientation.Horizontal;
-				dateRow.Spacing = (double)0;
+				dateRow.Spacing = 0;
 				var dateStack = new global::Xamarin.Forms.StackLayout();
 				dateStack.Orientation = global::Xamarin.Forms.StackOrientation.Vertical;
 				var dateLabel = new global::Xamarin.Forms.Label();
 				dateLabel.FontFamily = (string)FindResource("Manrope-Bold");
-				dateLabel.FontSize = (double)20;
+				dateLabel.FontSize = 20;
 				// Binding to "." passes the whole slot object to the converter rather than a
 				// single property, so the converter decides which date field to format.
 				dateLabel.SetBinding(global::Xamarin.Forms.Label.TextProperty, new global::Xamarin.Forms.Binding(".", converter: (global::Xamarin.Forms.IValueConverter)FindResource("LastMinutesDateTimeConverter")));
@@ -111,7 +111,7 @@ namespace TurnUp.Views.Slots {
 				reserveButton.Padding = new global::Xamarin.Forms.Thickness(10);
 				reserveButton.BackgroundColor = global::Xamarin.Forms.Color.Transparent;
 				reserveButton.BorderColor = (global::Xamarin.Forms.Color)FindResource("RedButtonColor");
-				reserveButton.BorderWidth = (double)2;
+				reserveButton.BorderWidth = 2;
 				reserveButton.CornerRadius = new global::Xamarin.Forms.Thickness(5);
 				reserveButton.HorizontalOptions = global::Xamarin.Forms.LayoutOptions.End;
 				reserveButton.VerticalOptions = global::Xamarin.Forms.LayoutOptions.Center;
@@ -122,7 +122,7 @@ namespace TurnUp.Views.Slots {
 				reserveButton.GestureRecognizers.Add(reserveButtonTap);
 				var reserveLabel = new global::Xamarin.Forms.Label();
 				reserveLabel.FontFamily = (string)FindResource("Manrope-Regular");
-				reserveLabel.FontSize = (double)16;
+				reserveLabel.FontSize = 16;
 				reserveLabel.HorizontalOptions = global::Xamarin.Forms.LayoutOptions.Center;
 				// ProvideValue is called with no service provider, so TranslateExtension has to
 				// produce a binding without one.
