@@ -23,7 +23,7 @@ namespace TurnUp.Views.OnBoardingScreens
                 // int.TryParse still accepts a leading sign or surrounding spaces, so "-12"
                 // passes.
                 if (!int.TryParse(e.NewTextValue, out result))
-                    ((Entry)OTPentry).Text = e.OldTextValue;
+                    OTPentry.Text = e.OldTextValue;
             }
         }
     }
