@@ -8,7 +8,7 @@ namespace TurnUp.Views.OnBoardingScreens
         {
             // The factory runs once per row the list creates, so every row gets its own gesture
             // recognizers and views; they are never shared between rows.
-            var searchListTemplate = new DataTemplate(() =>
+            return new DataTemplate(() =>
             {
                 var addFavouriteSearchCompany = new TapGestureRecognizer();
                 addFavouriteSearchCompany.Tapped += AddFavouriteCompanyFromSearchList;
@@ -123,8 +123,6 @@ namespace TurnUp.Views.OnBoardingScreens
 
                 return mainLayout;
             });
-
-            return searchListTemplate;
         }
     }
 }

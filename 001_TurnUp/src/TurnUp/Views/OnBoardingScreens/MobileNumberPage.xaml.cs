@@ -44,8 +44,7 @@ namespace TurnUp.Views.OnBoardingScreens
                 }
                 else if (phone_number.Text[0] == '0')
                 {
-                    string s = phone_number.Text.Remove(0, 1);
-                    phone_number.Text = s;
+                    phone_number.Text = phone_number.Text.Remove(0, 1);
                 }
             }
         }
