@@ -79,11 +79,10 @@ namespace TurnUp.Views.Slots
                 return;
             }
 
-            var localDate = model.date;
             // Only the calendar part of model.date is meant to count here: the time of day comes
             // from startTime, so a slot dated today at 09:00 is refused from 09:00 on, even if
             // seats remain.
-            if (localDate.Add(model.startTime.TimeOfDay) < DateTime.Now)
+            if (model.date.Add(model.startTime.TimeOfDay) < DateTime.Now)
             {
                 await Application.Current.MainPage.DisplayAlert("Alert", "Reservation expired", "Ok");
                 return;

@@ -73,19 +73,17 @@ namespace TurnUp.Views.Slots
         {
             var vm = this.BindingContext as LastMinutesPageViewModel;
             var model = (sender as BindableObject).BindingContext as LastMinutesListData;
-            var checkIn = model.date;
             // Expired when the slot date plus the time of day from startTime is before the
             // device's local time. For example, date 10:00 on the day with startTime 14:30 gives
             // 14:30, so the alert shows from 14:31 that day. Only the time-of-day part of
             // startTime counts.
-            if (checkIn.Add(model.startTime.TimeOfDay) < DateTime.Now)
+            if (model.date.Add(model.startTime.TimeOfDay) < DateTime.Now)
             {
                 await App.Current.MainPage.DisplayAlert("Alert", "Last-Minute expired", "Ok");
             }
             else
             {
-                var lastminuteId = model.lastminuteId;
-                vm.SetReservations(lastminuteId);
+                vm.SetReservations(model.lastminuteId);
             }
         }
 
