@@ -77,7 +77,7 @@ namespace TurnUp.Views.OnBoardingScreens
                 companyLocation.SetDynamicResource(Label.FontFamilyProperty, "Manrope-Regular");
                 companyLocation.SetBinding(Label.TextProperty, "Location");
 
-                var isFavouriteCompany = new Image()
+                var favouriteImage = new Image()
                 {
                     BackgroundColor = Color.Transparent,
                     HeightRequest = 50,
@@ -90,10 +90,10 @@ namespace TurnUp.Views.OnBoardingScreens
                 // Two stacked images take the place of one image with a bound source: each row's
                 // visibility follows its own flag, and each image carries only the gesture it
                 // needs, so tapping the filled heart removes and tapping the empty heart adds.
-                isFavouriteCompany.SetBinding(VisualElement.IsVisibleProperty, "IsFavouriteCompany");
-                isFavouriteCompany.GestureRecognizers.Add(removeFavouriteSearchCompany);
+                favouriteImage.SetBinding(VisualElement.IsVisibleProperty, "IsFavouriteCompany");
+                favouriteImage.GestureRecognizers.Add(removeFavouriteSearchCompany);
 
-                var isNotFavouriteCompany = new Image()
+                var notFavouriteImage = new Image()
                 {
                     BackgroundColor = Color.Transparent,
                     HeightRequest = 50,
@@ -105,8 +105,8 @@ namespace TurnUp.Views.OnBoardingScreens
 
                 // Nothing here ties this flag to IsFavouriteCompany; if the item set both true or
                 // both false, the row would show both hearts or none.
-                isNotFavouriteCompany.SetBinding(VisualElement.IsVisibleProperty, "IsNotFavouriteCompany");
-                isNotFavouriteCompany.GestureRecognizers.Add(addFavouriteSearchCompany);
+                notFavouriteImage.SetBinding(VisualElement.IsVisibleProperty, "IsNotFavouriteCompany");
+                notFavouriteImage.GestureRecognizers.Add(addFavouriteSearchCompany);
 
                 labelContents.Children.Add(companyNameLabel);
                 labelContents.Children.Add(companyLocation);
@@ -114,8 +114,8 @@ namespace TurnUp.Views.OnBoardingScreens
                 // The label stack expands to take the free width, pushing both hearts to the right
                 // edge.
                 mainStackLayout.Children.Add(labelContents);
-                mainStackLayout.Children.Add(isFavouriteCompany);
-                mainStackLayout.Children.Add(isNotFavouriteCompany);
+                mainStackLayout.Children.Add(favouriteImage);
+                mainStackLayout.Children.Add(notFavouriteImage);
 
                 mainFrameContent.Content = mainStackLayout;
 

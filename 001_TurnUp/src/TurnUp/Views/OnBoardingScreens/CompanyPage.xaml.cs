@@ -104,24 +104,24 @@ namespace TurnUp.Views.OnBoardingScreens
 
         private void AddFavouriteCompanyFromSearchList(object sender, System.EventArgs e)
         {
-            var selectedCompanytag = (sender as BindableObject).BindingContext as SearchTestModel;
-            if (selectedCompanytag != null)
+            var selectedCompany = (sender as BindableObject).BindingContext as SearchTestModel;
+            if (selectedCompany != null)
             {
                 // GetAwaiter() starts no wait, so the search is cleared below while the favourite
                 // call may still be running.
-                viewModel.CreateFavouriteCompany(selectedCompanytag.companyId).GetAwaiter();
+                viewModel.CreateFavouriteCompany(selectedCompany.companyId).GetAwaiter();
             }
             searchclose_Clicked(null, null);
         }
 
         private void RemoveFavouriteCompanyFromSearchList(object sender, System.EventArgs e)
         {
-            var selectedFavouriteCompanyId = (sender as BindableObject).BindingContext as SearchTestModel;
+            var selectedCompany = (sender as BindableObject).BindingContext as SearchTestModel;
             // Reads favoriteCompanyId without a null check on the row, unlike the add handlers.
-            var da = selectedFavouriteCompanyId.favoriteCompanyId;
-            if (da != null)
+            var favouriteCompanyId = selectedCompany.favoriteCompanyId;
+            if (favouriteCompanyId != null)
             {
-                viewModel.RemoveFavouriteCompany(da).GetAwaiter();
+                viewModel.RemoveFavouriteCompany(favouriteCompanyId).GetAwaiter();
             }
             searchclose_Clicked(null, null);
         }
@@ -133,10 +133,10 @@ namespace TurnUp.Views.OnBoardingScreens
         private void AddFavouriteCompany(object sender, System.EventArgs e)
         {
             
-            var CompId = (sender as BindableObject).BindingContext as Item;
-            if (CompId != null)
+            var company = (sender as BindableObject).BindingContext as Item;
+            if (company != null)
             {
-                viewModel.CreateFavouriteCompany(CompId.id).GetAwaiter();
+                viewModel.CreateFavouriteCompany(company.id).GetAwaiter();
             }
             searchclose_Clicked(null, null);
         }
@@ -144,11 +144,11 @@ namespace TurnUp.Views.OnBoardingScreens
         private void RemoveFavouriteCompany(object sender, System.EventArgs e)
         {
             
-            var selectedCompanytag = (sender as BindableObject).BindingContext as Item;
-             var da = selectedCompanytag.favouriteCompanyId;
-            if (da != null)
+            var company = (sender as BindableObject).BindingContext as Item;
+             var favouriteCompanyId = company.favouriteCompanyId;
+            if (favouriteCompanyId != null)
             {
-                viewModel.RemoveFavouriteCompany(da).GetAwaiter();
+                viewModel.RemoveFavouriteCompany(favouriteCompanyId).GetAwaiter();
             }
             searchclose_Clicked(null, null);
         }
