@@ -84,9 +84,9 @@ namespace TurnUp.Views.Slots
                 return;
             ViewModel.isMonthChangeInProgress = true;
 
-            SfCalendar mon = sender as SfCalendar;
-            DateTime next_month = mon.DisplayDate;
-            var list = mon.VisibleDates;
+            SfCalendar changedCalendar = sender as SfCalendar;
+            DateTime displayDate = changedCalendar.DisplayDate;
+            var list = changedCalendar.VisibleDates;
             // VisibleDates includes leading and trailing days from adjacent months, so this start
             // and end can fall outside the displayed month; on an empty list they become
             // DateTime.MinValue.
@@ -95,7 +95,7 @@ namespace TurnUp.Views.Slots
             // The range passed here covers only the displayed month, for example a DisplayDate of
             // 1 March gives 1 March to 31 March, and differs from the visible-date range stored
             // above.
-            await ViewModel.monthChangedAsync(next_month, next_month.AddMonths(1).AddDays(-1));
+            await ViewModel.monthChangedAsync(displayDate, displayDate.AddMonths(1).AddDays(-1));
             calendar.BlackoutDates = ViewModel.BlackoutDates;
             // The flag is cleared only on success; if monthChangedAsync throws, it stays true and
             // later month changes and taps are ignored.

@@ -70,10 +70,10 @@ namespace TurnUp.Views.Slots
             // seats" gives 3. A non-numeric first word makes int.Parse throw before any check
             // runs.
             var split = model.availableSeats.Split(' ');
-            var Value = int.Parse(split[0].Trim());
+            var availableSeats = int.Parse(split[0].Trim());
             // Zero or negative seats stops here, before the start-time check, so a full slot shows
             // "No slot is available" even when it has also started.
-            if (Value <= 0)
+            if (availableSeats <= 0)
             {
                 await Application.Current.MainPage.DisplayAlert("Alert", "No slot is available", "Ok");
                 return;

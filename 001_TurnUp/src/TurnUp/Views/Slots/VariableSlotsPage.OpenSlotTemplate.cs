@@ -27,7 +27,7 @@ namespace TurnUp.Views.Slots
                 Orientation = StackOrientation.Horizontal
             };
 
-            var emailStack = new StackLayout
+            var slotInfoStack = new StackLayout
             {
                 Padding = new Thickness(0),
                 HorizontalOptions = LayoutOptions.StartAndExpand,
@@ -57,8 +57,8 @@ namespace TurnUp.Views.Slots
 
             slotTime.TextColor = (Color)Application.Current.Resources["BackgroundColor"];
 
-            emailStack.Children.Add(userName);
-            emailStack.Children.Add(slotTime);
+            slotInfoStack.Children.Add(userName);
+            slotInfoStack.Children.Add(slotTime);
 
             // The reserve button is a bordered label, not a Button, so the tap is caught by the
             // gesture recognizer added below.
@@ -98,7 +98,7 @@ namespace TurnUp.Views.Slots
 
             reserveBorder.Content = reserveText;
 
-            stack.Children.Add(emailStack);
+            stack.Children.Add(slotInfoStack);
             stack.Children.Add(reserveBorder);
 
             frame.Content = stack;

@@ -104,9 +104,9 @@ namespace TurnUp.Views.Slots
                 return;
 
             ViewModel.isMonthChangeInProgress = true;
-            SfCalendar mon = sender as SfCalendar;
-            DateTime next_month = mon.DisplayDate;
-            var list = mon.VisibleDates;
+            SfCalendar changedCalendar = sender as SfCalendar;
+            DateTime displayDate = changedCalendar.DisplayDate;
+            var list = changedCalendar.VisibleDates;
             // VisibleDates spans the whole month grid, including leading and trailing days of
             // adjacent months, so the requested range can start before the 1st and end after the
             // last day. It starts no later than today, so the last-minute list (the next 24 hours)
@@ -254,7 +254,7 @@ namespace TurnUp.Views.Slots
         private async void companyEmployee_selected(object sender, EventArgs e)
         {
             ViewModel.CalendarVisibility = false;
-            var treatment = (sender as BindableObject).BindingContext as CompanyEmployeeModel;
+            var companyEmployeeModel = (sender as BindableObject).BindingContext as CompanyEmployeeModel;
             // The filter uses the employee list rebuilt by the checkbox handler, not the tapped
             // item.
             await ViewModel.CompanyEmployeeSelectedFilter(ViewModel.SelectedEmployeeList.ToList());
