@@ -16,7 +16,7 @@ namespace TurnUp.Views.OnBoardingScreens
     public partial class MapViewPage : ContentPage
     {
         MapPageViewModel vm;
-        Pin maps;
+        Pin pin;
         public MapViewPage(MapPageViewModel viewModel)
         {
             InitializeComponent();
@@ -42,44 +42,44 @@ namespace TurnUp.Views.OnBoardingScreens
                         // A stored latitude or longitude of 0 is replaced by 31 or 74 for the
                         // reverse-geocode lookup only. The pin below still uses the stored values,
                         // so its label and position can describe different places.
-                        var place = await Geocoding.GetPlacemarksAsync(locationdata.latitude == 0 ? 31 : locationdata.latitude, locationdata.longitude == 0 ? 74 : locationdata.longitude);
+                        var placemarks = await Geocoding.GetPlacemarksAsync(locationdata.latitude == 0 ? 31 : locationdata.latitude, locationdata.longitude == 0 ? 74 : locationdata.longitude);
 
-                        var places = place?.FirstOrDefault();
+                        var placemark = placemarks?.FirstOrDefault();
                         // The label and address join six placemark parts with single spaces.
                         // Missing parts are empty, so the text can contain runs of spaces.
-                        maps = new Pin()
+                        pin = new Pin()
                         {
                             Type = PinType.Place,
-                            Label = places.SubThoroughfare + " " + places.Thoroughfare + " " + places.SubLocality + " " + places.Locality + " " + places.AdminArea + " " + places.CountryName,
-                            Address = places.SubThoroughfare + " " + places.Thoroughfare + " " + places.SubLocality + " " + places.Locality + " " + places.AdminArea + " " + places.CountryName,
+                            Label = placemark.SubThoroughfare + " " + placemark.Thoroughfare + " " + placemark.SubLocality + " " + placemark.Locality + " " + placemark.AdminArea + " " + placemark.CountryName,
+                            Address = placemark.SubThoroughfare + " " + placemark.Thoroughfare + " " + placemark.SubLocality + " " + placemark.Locality + " " + placemark.AdminArea + " " + placemark.CountryName,
                             Position = new Position(locationdata.latitude, locationdata.longitude),
                             IsDraggable = true
                         };
                         // Pins are added without clearing the map first. Button_Clicked saves only
                         // the first pin in Maps.Pins, so any later pin added this way is never
                         // saved.
-                        Maps.Pins.Add(maps);
-                        Maps.MoveToRegion(MapSpan.FromCenterAndRadius(maps.Position, Distance.FromMeters(500)), true);
+                        Maps.Pins.Add(pin);
+                        Maps.MoveToRegion(MapSpan.FromCenterAndRadius(pin.Position, Distance.FromMeters(500)), true);
                     }
                     else
                     {
-                        var Location = await Geolocation.GetLocationAsync();
-                        if (Location != null)
+                        var location = await Geolocation.GetLocationAsync();
+                        if (location != null)
                         {
-                            var place = await Geocoding.GetPlacemarksAsync(Location.Latitude, Location.Longitude);
+                            var placemarks = await Geocoding.GetPlacemarksAsync(location.Latitude, location.Longitude);
 
-                            var places = place?.FirstOrDefault();
+                            var placemark = placemarks?.FirstOrDefault();
 
-                            maps = new Pin()
+                            pin = new Pin()
                             {
                                 Type = PinType.Place,
-                                Label = places.SubThoroughfare + " " + places.Thoroughfare + " " + places.SubLocality + " " + places.Locality + " " + places.AdminArea + " " + places.CountryName,
-                                Address = places.SubThoroughfare + " " + places.Thoroughfare + " " + places.SubLocality + " " + places.Locality + " " + places.AdminArea + " " + places.CountryName,
-                                Position = new Position(Location.Latitude, Location.Longitude),
+                                Label = placemark.SubThoroughfare + " " + placemark.Thoroughfare + " " + placemark.SubLocality + " " + placemark.Locality + " " + placemark.AdminArea + " " + placemark.CountryName,
+                                Address = placemark.SubThoroughfare + " " + placemark.Thoroughfare + " " + placemark.SubLocality + " " + placemark.Locality + " " + placemark.AdminArea + " " + placemark.CountryName,
+                                Position = new Position(location.Latitude, location.Longitude),
                                 IsDraggable = true
                             };
-                            Maps.Pins.Add(maps);
-                            Maps.MoveToRegion(MapSpan.FromCenterAndRadius(maps.Position, Distance.FromMeters(500)), true);
+                            Maps.Pins.Add(pin);
+                            Maps.MoveToRegion(MapSpan.FromCenterAndRadius(pin.Position, Distance.FromMeters(500)), true);
                         }
                         else
                         {
@@ -112,15 +112,15 @@ namespace TurnUp.Views.OnBoardingScreens
         {
             try
             {
-                var adddress = await Geocoding.GetPlacemarksAsync(e.Pin.Position.Latitude, e.Pin.Position.Longitude);
-                var place = adddress?.FirstOrDefault();
+                var placemarks = await Geocoding.GetPlacemarksAsync(e.Pin.Position.Latitude, e.Pin.Position.Longitude);
+                var place = placemarks?.FirstOrDefault();
                 // This updates the pin kept in the field rather than e.Pin. Button_Clicked later reads
                 // this pin's Label and Position back from Maps.Pins.
-                maps.Position = new Position(e.Pin.Position.Latitude, e.Pin.Position.Longitude);
-                maps.Label = place.SubThoroughfare + " " + place.Thoroughfare + " " + place.SubLocality + " " + place.Locality + " " + place.AdminArea + " " + place.CountryName;
+                pin.Position = new Position(e.Pin.Position.Latitude, e.Pin.Position.Longitude);
+                pin.Label = place.SubThoroughfare + " " + place.Thoroughfare + " " + place.SubLocality + " " + place.Locality + " " + place.AdminArea + " " + place.CountryName;
                 // After a drag the map zooms in to a 100 m radius, closer than the 500 m radius used
                 // for initial placement and search.
-                Maps.MoveToRegion(MapSpan.FromCenterAndRadius(maps.Position, Distance.FromMeters(100)), true);
+                Maps.MoveToRegion(MapSpan.FromCenterAndRadius(pin.Position, Distance.FromMeters(100)), true);
             }
             catch (Exception ex)
             {
@@ -144,21 +144,21 @@ namespace TurnUp.Views.OnBoardingScreens
                         if (data != null)
                         {
                             viewModel.IsBusy = true;
-                            var location_api = await viewModel.GetPlaceDetails(data.PlaceId);
-                            if (location_api != null)
+                            var place = await viewModel.GetPlaceDetails(data.PlaceId);
+                            if (place != null)
                             {
                                 // Existing pins are cleared so that the searched place becomes the
                                 // only pin, which is the one Button_Clicked saves.
                                 Maps.Pins.Clear();
-                                maps = new Pin()
+                                pin = new Pin()
                                 {
                                     Type = PinType.Place,
-                                    Position = new Position(location_api.Latitude, location_api.Longitude),
+                                    Position = new Position(place.Latitude, place.Longitude),
                                     Label = data.StructuredFormatting.MainText + " " + data.StructuredFormatting.SecondaryText,
                                     IsDraggable = true,
                                 };
-                                Maps.Pins.Add(maps);
-                                Maps.MoveToRegion(MapSpan.FromCenterAndRadius(maps.Position, Distance.FromMeters(500)), true);
+                                Maps.Pins.Add(pin);
+                                Maps.MoveToRegion(MapSpan.FromCenterAndRadius(pin.Position, Distance.FromMeters(500)), true);
                             }
                             // This is reached only when a prediction was selected, which is the
                             // only case where IsBusy was set to true.
