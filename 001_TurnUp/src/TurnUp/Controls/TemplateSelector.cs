@@ -12,10 +12,10 @@ namespace TurnUp.Controls
         {
             // The item must be a SearchTestModel or this cast throws. A null item fails on the
             // next line.
-            var test = (SearchTestModel)item;
+            var searchItem = (SearchTestModel)item;
             // This is a case-sensitive match. Any other SearchType, including null, gets
             // CompanyTemplate.
-            if (test.SearchType == "Employee")
+            if (searchItem.SearchType == "Employee")
             {
                 return EmployeeTemplate;
             }
