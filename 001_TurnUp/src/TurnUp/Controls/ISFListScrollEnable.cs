@@ -5,8 +5,7 @@ namespace TurnUp.Controls
     public interface ISFListScrollEnable
     {
         /// <summary>
-        /// Acts on the SfListView passed in. Note that the interface name differs from the file
-        /// name, IScrollEnable.cs.
+        /// Acts on the SfListView passed in.
         /// </summary>
         void SetNestedScrollingEnabled(SfListView ListView);
     }
