@@ -340,37 +340,37 @@ namespace TurnUp
       
         private void LoadApplicationSettings()
         {
-            var langauge_response = _SQLiteConnection.Table<LangaugeModel>().FirstOrDefault();
-            if (langauge_response != null)
+            var savedLanguage = _SQLiteConnection.Table<LangaugeModel>().FirstOrDefault();
+            if (savedLanguage != null)
             {
                 // A stored language always wins over the device culture, so a language chosen
                 // earlier survives restarts.
-                App.CurrentLanguage = langauge_response.langauge;
+                App.CurrentLanguage = savedLanguage.langauge;
             }
             else
             {
-                var language_saving = new LangaugeModel();
+                var newLanguage = new LangaugeModel();
                 var CurrentLanguageCode = App.CurrentLanguage.ToLower();
                 // The stored ids are 2 for nl and 3 for fr; any other device language is stored
                 // with id 1.
                 switch (CurrentLanguageCode)
                 {
                     case "nl":
-                        language_saving.langauge = App.CurrentLanguage;
-                        language_saving.LanguageID = 2;
+                        newLanguage.langauge = App.CurrentLanguage;
+                        newLanguage.LanguageID = 2;
                         break;
                     case "fr":
-                        language_saving.langauge = App.CurrentLanguage;
-                        language_saving.LanguageID = 3;
+                        newLanguage.langauge = App.CurrentLanguage;
+                        newLanguage.LanguageID = 3;
                         break;
                     default:
-                        language_saving.langauge = App.CurrentLanguage;
-                        language_saving.LanguageID = 1;
+                        newLanguage.langauge = App.CurrentLanguage;
+                        newLanguage.LanguageID = 1;
                         break;
                 }
                 // The language table is cleared first so it always holds exactly one row.
                 _SQLiteConnection.DeleteAll<LangaugeModel>();
-                _SQLiteConnection.Insert(language_saving);
+                _SQLiteConnection.Insert(newLanguage);
             }
         }
 
